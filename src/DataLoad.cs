@@ -262,7 +262,7 @@ public class DataLoad
 		TutoTxt = new List<string>();
 		for (int i = 0; i < strAll.Length; i++)
 		{
-            strAll[i].Remove(strAll[i].Length-1, 1);
+            strAll[i] = strAll[i].Remove(strAll[i].Length - 1, 1);
 			TutoTxt.Add(System.Text.RegularExpressions.Regex.Replace(strAll[i], strSeparator, "\n"));
 		}
 	}
@@ -287,7 +287,7 @@ public class DataLoad
 		StageTutoTxt = new List<string>();
 		for (int i = 0; i < strAll.Length; i++)
 		{
-            strAll[i].Remove(strAll[i].Length - 1, 1);
+            strAll[i] = strAll[i].Remove(strAll[i].Length - 1, 1);
 			StageTutoTxt.Add(System.Text.RegularExpressions.Regex.Replace(strAll[i], strSeparator, "\n"));
 		}
 	}
@@ -312,7 +312,7 @@ public class DataLoad
 		ChapterTutoTxt = new List<string>();
 		for (int i = 0; i < strAll.Length; i++)
 		{
-            strAll[i].Remove(strAll[i].Length - 1, 1);
+            strAll[i] = strAll[i].Remove(strAll[i].Length - 1, 1);
 			ChapterTutoTxt.Add(System.Text.RegularExpressions.Regex.Replace(strAll[i], strSeparator, "\n"));
 		}
 	}

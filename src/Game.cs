@@ -1194,7 +1194,7 @@ public static class Game
 		PopUpSetting(_msg, _type, null, null, null, null);
 	}
 	
-	public static void PopUpSetting(PopUpManager.POPMESSAGE _msg, PopUpManager.POPTYPE _type, MonoBehaviour _Invoke1, string _method1)
+	public static void PopUpSetting(PopUpManager.POPMESSAGE _msg, PopUpManager.POPTYPE _type, MonoBehaviour _Invoke1, string _method1 = null)
 	{
 		PopUpSetting(_msg, _type, _Invoke1, _method1, null, null);
 	}

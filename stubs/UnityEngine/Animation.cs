@@ -1,0 +1,128 @@
+// Stand-in for the Unity engine's Animator and legacy Animation: a state or clip plays for a fixed
+// short time; when it ends, the animation events that the prefab list names for it are sent to the
+// animated object. No curves are evaluated (nothing is drawn).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public struct AnimatorStateInfo
+	{
+		internal string state;
+		public float normalizedTime;
+		public float length;
+		public int nameHash { get { return Animator.StringToHash(state ?? ""); } }
+		public int shortNameHash { get { return nameHash; } }
+		public int fullPathHash { get { return nameHash; } }
+		public bool IsName(string name) { return state == name || (state != null && name.EndsWith("." + state)); }
+	}
+
+	/// <summary>Shared clip clock of Animator and Animation.</summary>
+	public abstract class Animated : Behaviour
+	{
+		/// <summary>Length of every clip in seconds.</summary>
+		public const float ClipLength = 0.5f;
+		/// <summary>"Clip=Event" or "Clip=Event:argument" (from the prefab list).</summary>
+		public List<string> events = new List<string>();
+		/// <summary>The state or clip that plays when the object becomes active.</summary>
+		public string defaultClip;
+		/// <summary>Clips that loop and never end.</summary>
+		public List<string> loops = new List<string>();
+		[NonSerialized] internal string current;
+		[NonSerialized] internal float startTime;
+		[NonSerialized] internal bool ended = true;
+		[NonSerialized] internal bool initialized;
+		public float speed = 1f;
+
+		internal float Normalized { get { return current == null ? 0 : (Time.time - startTime) * speed / ClipLength; } }
+
+		internal void StartClip(string clip, float normalizedTime = 0)
+		{
+			initialized = true;
+			current = clip;
+			startTime = Time.time - normalizedTime * ClipLength / (speed == 0 ? 1 : speed);
+			ended = clip == null || loops.Contains(clip);
+		}
+
+		internal void Tick()
+		{
+			if (!initialized) { initialized = true; if (defaultClip != null) StartClip(defaultClip); }
+			if (ended || Normalized < 1f) return;
+			ended = true;
+			string clip = current;
+			OnClipEnd(clip);
+			foreach (var e in events.ToArray())
+			{
+				var parts = e.Split('=');
+				if (parts[0] != clip) continue;
+				var ev = parts[1].Split(':');
+				gameObject.SendMessage(ev[0], ev.Length > 1 ? (object)ev[1] : null);
+			}
+		}
+		internal virtual void OnClipEnd(string clip) { }
+	}
+
+	public class Animator : Animated
+	{
+		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		/// <summary>"Trigger=State": the state a trigger or a true bool moves to (from the prefab list).</summary>
+		public List<string> transitions = new List<string>();
+		public bool applyRootMotion;
+
+		public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
+		public void Play(string state, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		{
+			StartClip(state, float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime);
+		}
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+		{
+			if (!initialized) { initialized = true; if (defaultClip != null) StartClip(defaultClip); }
+			return new AnimatorStateInfo { state = current, normalizedTime = Normalized, length = ClipLength };
+		}
+		void Move(string name)
+		{
+			foreach (var t in transitions)
+			{
+				var p = t.Split('=');
+				if (p[0] == name) { Play(p[1]); return; }
+			}
+		}
+		public void SetTrigger(string name) { parameters[name] = true; Move(name); }
+		public void ResetTrigger(string name) { parameters.Remove(name); }
+		public void SetBool(string name, bool value) { parameters[name] = value; if (value) Move(name); }
+		public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
+		public void SetInteger(string name, int value) { parameters[name] = value; Move(name + "=" + value); }
+		public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
+		public void SetFloat(string name, float value) { parameters[name] = value; }
+		public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) && v is float f ? f : 0; }
+		/// <summary>The state playing now (for the player's show command and tests).</summary>
+		public string CurrentState { get { return current; } }
+	}
+
+	public class AnimationState
+	{
+		internal Animation owner;
+		internal string clipName;
+		public string name { get { return clipName; } }
+		public float speed { get { return owner.speed; } set { owner.speed = value; } }
+		public float time { get { return owner.current == clipName ? owner.Normalized * Animated.ClipLength : 0; } set { owner.StartClip(clipName, value / Animated.ClipLength); } }
+		public float normalizedTime { get { return owner.current == clipName ? owner.Normalized : 0; } set { owner.StartClip(clipName, value); } }
+		public float length { get { return Animated.ClipLength; } }
+	}
+
+	public class Animation : Animated
+	{
+		public bool playAutomatically = true;
+		public AnimationState this[string clip] { get { return new AnimationState { owner = this, clipName = clip }; } }
+		public bool isPlaying { get { return current != null && !ended; } }
+		public bool IsPlaying(string clip) { return current == clip && !ended; }
+		public bool Play() { StartClip(defaultClip); return defaultClip != null; }
+		public bool Play(string clip) { StartClip(clip); return true; }
+		public void Stop() { ended = true; current = null; }
+		public void Stop(string clip) { if (current == clip) Stop(); }
+		public void Rewind() { if (current != null) StartClip(current); }
+		public void Sample() { }
+		public string CurrentClip { get { return current; } }
+		internal override void OnClipEnd(string clip) { current = null; }
+	}
+}

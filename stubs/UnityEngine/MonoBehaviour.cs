@@ -1,0 +1,33 @@
+// Stand-in for the Unity engine's MonoBehaviour: coroutines and Invoke (run by Engine).
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+		public bool useGUILayout = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(string method, object value = null)
+		{
+			var r = Messages.Call(this, method, value, true);
+			if (r is IEnumerator e) return Engine.StartCoroutine(this, e, method);
+			if (!Messages.HasMethod(this, method)) Debug.Log("StartCoroutine " + method + " has no receiver (" + name + ")");
+			return null;
+		}
+		public void StopCoroutine(string method) { Engine.StopCoroutines(this, c => c.name == method); }
+		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.stack.Contains(routine)); }
+		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
+
+		public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time, 0); }
+		public void InvokeRepeating(string method, float time, float repeatRate) { Engine.AddInvoke(this, method, time, repeatRate); }
+		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+		public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
+		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+		public bool IsInvoking(string method) { return Engine.IsInvoking(this, method); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+}
