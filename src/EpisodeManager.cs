@@ -204,6 +204,7 @@ public class EpisodeManager : MonoBehaviour
     void Finish()
     {        
         Debug.Log("Finish");        
+        ChapterAniEnd = true;
         EpisodeEnd();
     }
 

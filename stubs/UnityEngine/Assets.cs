@@ -104,7 +104,8 @@ namespace UnityEngine
 		/// <summary>The player's data folder (save file, PlayerPrefs, the stand-ins' stores).</summary>
 		public static string DataFolder = Path.Combine(Path.GetTempPath(), "game-data");
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string persistentDataPath { get { Directory.CreateDirectory(DataFolder); return DataFolder; } }
+		/// <summary>As on Android: a "files" folder (the game stores its save beside it, in its parent's "files").</summary>
+		public static string persistentDataPath { get { var p = Path.Combine(DataFolder, "files"); Directory.CreateDirectory(p); return p.Replace('\\', '/'); } }
 		public static string dataPath { get { return persistentDataPath; } }
 		public static string temporaryCachePath { get { var p = Path.Combine(DataFolder, "cache"); Directory.CreateDirectory(p); return p; } }
 		public static bool isEditor { get { return false; } }

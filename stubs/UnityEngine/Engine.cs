@@ -111,6 +111,7 @@ namespace UnityEngine
 				if (g.activeInHierarchy)
 					foreach (var c in g.components.ToArray())
 						if (c is MonoBehaviour m && m.enabled && !m.destroyed && m.awoken) list.Add(m);
+			list.Sort((a, b) => b.order.CompareTo(a.order));
 			return list;
 		}
 		static bool Live(MonoBehaviour m) { return !m.destroyed && m.enabled && m.gameObjectRef.activeInHierarchy; }

@@ -6,6 +6,9 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
+		static long created;
+		/// <summary>Creation order: the newest behaviours run first in each step of a frame.</summary>
+		internal readonly long order = ++created;
 		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
