@@ -1141,6 +1141,7 @@ public static class Game
 		
 		switch(gameState)
 		{
+		case GameState.AREA:
 		case GameState.STAGE:
 			OptionPop = Resources.Load("pjcR/LoadR/Pause_Game") as GameObject;
 			StagePop = Resources.Load("pjcR/Controller/StagePop") as GameObject;

@@ -349,6 +349,7 @@ public class SpinAreaManager : MonoBehaviour {
 		LastValues = new float[SCROLLVALUENUM];
 
 		Game.PlayBGM ("Bgm_Chapter_000");
+		Game.LoadPop();
 
 		Game.topUI = NGUITools.AddChild (GameObject.Find ("UI Root"), Resources.Load ("pjcR/LoadR/StageTop") as GameObject).GetComponent<TopUI> ();
 		Game.topUI.parentIdx = 1;
@@ -504,9 +505,8 @@ public class SpinAreaManager : MonoBehaviour {
 					int StarCount = 0;
 				
 					for(int k=0;k<GropList.Count;k++){
-						// The stage's chapter is STAGE_IDX / 100, and it must match this ring slot
-						// (i+1).
-						StageScore ss = Game.userData.StageScores.Find(x=>(x.STAGE_IDX / 100) == (i+1)  && Game.GetStageIdx(x.STAGE_IDX) == GropList[k].Idx);
+						// The stage's chapter must match this ring slot (i+1).
+						StageScore ss = Game.userData.StageScores.Find(x=>x.CHAPTER_IDX == (i+1)  && Game.GetStageIdx(x.STAGE_IDX) == GropList[k].Idx);
 						if(ss!=null)
 							StarCount += ss.STAR;
 					}

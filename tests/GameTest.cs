@@ -26,6 +26,28 @@ public abstract class GameTest : IDisposable
 		return player;
 	}
 
+	/// <summary>A returning player: the save made by the game with the given changes, then a new start at the title.</summary>
+	protected Player StartWithSave(Action<UserData> edit, string country = "us")
+	{
+		StartGame(country);
+		Game.userData.userInfo.INTRO_FLAG = 1;
+		edit(Game.userData);
+		Game.userData.SaveData();
+		StartGame(country);
+		player.Run(3);
+		return player;
+	}
+
+	/// <summary>From the title (a returning player) to the stage map.</summary>
+	protected void ToStageMap()
+	{
+		player.Send("Title(Clone)", "OnBtnGameStart");
+		player.Run(5);
+		Assert.NotNull(Find("Stages(Clone)"));
+	}
+
+	protected static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
+
 	protected static GameObject Find(string path) { return Player.Find(path); }
 
 	public void Dispose()
