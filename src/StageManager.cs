@@ -227,8 +227,7 @@ public class StageManager : MonoBehaviour
                         int TempCnt = 0;
                         for (int i = 0; i < Input.touchCount; i++)
                         {
-                            // Only the first two touches are recorded; later touches would overrun
-                            // the two-entry arrays if TempCnt were not capped by the check below.
+                            // Only the first two touches are recorded.
                             MapDoubleClkedPos[TempCnt] = Input.GetTouch(i).position;
                             FingerIds[TempCnt] = Input.GetTouch(i).fingerId;
                             ++TempCnt;
@@ -239,6 +238,7 @@ public class StageManager : MonoBehaviour
                                 b_MapDraged = false;
                                 DistanceD = GetDistance(MapDoubleClkedPos);
                                 Debug.Log("Dual2 " + DistanceD);
+                                break;
                             }
                         }
                     }
@@ -921,10 +921,10 @@ public class StageManager : MonoBehaviour
             // The fling decays linearly: frame n moves scrollBase * (1 - n/30), so a base of 30
             // moves 30, 29, ..., 1 per step over 30 steps.
             ScrollSetter.x = scrollBase.x - (scrollBase.x * nowSFrameX / SCROLLFRAME);
-            TempPos.x = IconTrans.localPosition.x + ScrollSetter.x;
+            TempPos.x = TransPanel.localPosition.x + ScrollSetter.x;
 
             ScrollSetter.y = scrollBase.y - (scrollBase.y * nowSFrameY / SCROLLFRAME);
-            TempPos.y = IconTrans.localPosition.y + ScrollSetter.y;
+            TempPos.y = TransPanel.localPosition.y + ScrollSetter.y;
 
             // Each axis stops on its own when it reaches a bound or its 30 steps; the fling ends
             // only when both axes are done.
@@ -964,7 +964,7 @@ public class StageManager : MonoBehaviour
 
             TransBG.localPosition = TempPos * 0.5f;
             TransBGObject.localPosition = TempPos * 0.7f;
-            IconTrans.localPosition = TempPos;
+            TransPanel.localPosition = TempPos;
             if (nowSFrameX >= SCROLLFRAME && nowSFrameY >= SCROLLFRAME)
             {
                 b_Scroll = false;
