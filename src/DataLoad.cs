@@ -112,6 +112,8 @@ public class DataLoad
 		TextAsset asset = Resources.Load("Data/Stage_" + Game.iGameChapter + "_" +Game.iGameStage) as TextAsset;
 
 		lStageDat.Clear();
+		lStageB = new List<int>();
+		lStageT = new List<int>();
 		string[] strLine, strToken;
 
 		strLine = asset.text.Split('\n');
@@ -131,9 +133,13 @@ public class DataLoad
 				continue;
 			}
 			
+			// Each cell is colour * 1000 + BlockType: the block in lStageB, the fixed piece colour
+			// (0 for random) in lStageT.
 			for (int j = 0; j < strToken.Length; j++)
 			{
 				lStageDat.Add(int.Parse(strToken[j]));
+				lStageB.Add(lStageDat[lStageDat.Count - 1] % 1000);
+				lStageT.Add(lStageDat[lStageDat.Count - 1] / 1000);
 			}
 			iStageHeight++;
 		}

@@ -16,7 +16,7 @@ public class FloorTile
     private int floorTileSizeX;
     private int floorTileSizeY;
 
-    public FloorTile(PuzzleTile[] puzzleTile, int iPositionY, Transform transParent)
+    public FloorTile(Tile[] puzzleTile, int iPositionY, Transform transParent)
     {
         listFloorTile = new List<int>();
         // Two extra columns and rows give the one-cell border; a 7x9 box becomes a 9x11 floor
@@ -43,7 +43,7 @@ public class FloorTile
                 // Shifts padded coordinates back by one to index puzzleTile, which must hold at
                 // least iBoxSizeX * iBoxSizeY entries in row-major order.
                 iPositionTile = (i - 1) * Game.iBoxSizeX + (j - 1);
-                if (puzzleTile[iPositionTile].layer1 == 0)
+                if (puzzleTile[iPositionTile].blockType == BlockType.BLOCK_EMPTY)
                 {
                     listFloorTile.Add(0);
                 }

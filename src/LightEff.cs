@@ -54,9 +54,8 @@ public class LightEff : MonoBehaviour {
         fCurPosX += Time.deltaTime * fSpeedX;
         fCurPosY += Time.deltaTime * fSpeedY;
 
-        // Held at 0.5 scale for the first half-second; the linear scale reaches 0.5 then and 1.0
-        // at 1.2 seconds.
-        if (fCurTime < fMinScale)
+        // Held at 0.5 scale until the linear scale reaches it (0.6 seconds); 1.0 at 1.2 seconds.
+        if (fDecScale < fMinScale)
         {
             effTransform.localScale = new Vector3(fMinScale, fMinScale);
         }

@@ -127,6 +127,7 @@ public class
 				l.fCurPosY = transform.localPosition.y;
 				l.fSpeedX = Random.Range(-fBlikRange, fBlikRange);
 				l.fSpeedY = Random.Range(-fBlikRange, fBlikRange);
+				l.SetStart();
     		}
 		}
 

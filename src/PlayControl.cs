@@ -283,6 +283,11 @@ public class PlayControl : MonoBehaviour {
         pBonus = new PlayBonus();
         
         spMask.updateSprites();
+
+        /// 보드 준비 완료: 로딩화면을 닫고 입력을 켜고 Fade 종료
+        Game.loadingCtl.gameObject.SetActive(false);
+        Game.CameraEventOn();
+        Game.screenFade = SCREEN_FADE.FADE_END;
     }
 
     /// 게임판에 배치될 타일 및 피스 생성
@@ -464,7 +469,7 @@ public class PlayControl : MonoBehaviour {
 
         }
 
-        floorTile = new FloorTile( null , iPositionY, FloorTileParent.transform );
+        floorTile = new FloorTile( tileArr , iPositionY, FloorTileParent.transform );
     }
 
     /// <summary>
@@ -2147,7 +2152,6 @@ public class PlayControl : MonoBehaviour {
                     {
                         drawIndex = -1;
                         removeCount = 0;
-                        continue;
                     }
                     else
                     {
@@ -4075,6 +4079,10 @@ public class PlayControl : MonoBehaviour {
 
     void LoadSkinSprite()
     {
+        Game.tileSprite = Resources.LoadAll<Sprite>("Play/Sprite/Tile");
+        Game.effectSprite = Resources.LoadAll<Sprite>("Play/Sprite/Effect");
+        Game.MakeTileSpriteHashtable();
+        Game.MakeEffectSpriteHashTable();
     }
 
     /// <summary>

@@ -93,12 +93,11 @@ public class UIPlayAnimation : MonoBehaviour
 	public Animation target;
 	public Animator animator;
 	public string clipName;
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
+	/// <summary>Plays the target's clip (its end sends the clip's animation events).</summary>
 	public void Play(bool forward)
 	{
 		if (target != null) target.Play(clipName);
 		if (animator != null) animator.Play(clipName);
-		EventDelegate.Execute(onFinished);
 	}
 }
 

@@ -163,6 +163,7 @@ public class Player
 			if (c is UILabel l) s += " \"" + l.text.Replace("\n", "\\n") + "\"";
 			else if (c is UISprite sp && sp.spriteName != "") s += " [" + sp.spriteName + "]";
 			else if (c is SpriteRenderer sr && sr.sprite != null) s += " [" + sr.sprite.name + "]";
+			else if (c is Piece pc) s += " type " + pc.pieceType;
 			else if (c is Animator an && an.CurrentState != null) s += " <" + an.CurrentState + ">";
 			else if (c is Animation am && am.CurrentClip != null) s += " <" + am.CurrentClip + ">";
 			if (c is Behaviour b && !b.enabled) s += " (off)";

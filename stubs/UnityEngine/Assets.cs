@@ -85,7 +85,6 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		static Object Blank<T>(string path) where T : Object, new()
 		{
-			if (Prefabs.IsImage(path) == false) { Debug.LogWarning("Resources.Load: no image at " + path); }
 			var key = typeof(T).Name + ":" + path;
 			if (!loaded.TryGetValue(key, out var o)) loaded[key] = o = new T { name = Path.GetFileName(path) };
 			return o;
