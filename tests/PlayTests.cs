@@ -59,4 +59,73 @@ public class PlayTests : GameTest
 		for (int i = 0; i < Game.iBoxSizeX * Game.iBoxSizeY; i++) Assert.NotNull(At(i));
 		Assert.Equal(PLAY_STATE.PLAY, Play.playState);
 	}
+
+	/// <summary>Two neighbouring cells: the first of type a, the second of type b.</summary>
+	int[] FindPair(System.Func<int, int, bool> fits)
+	{
+		int w = Game.iBoxSizeX, n = w * Game.iBoxSizeY;
+		for (int c = 0; c < n; c++)
+			foreach (var d in new[] { c + 1, c + w })
+				if (d < n && (d == c + w || d % w != 0) && fits(At(c).pieceType, At(d).pieceType)) return new[] { c, d };
+		return null;
+	}
+
+	[Fact]
+	public void OnlyNeighboursOfOneColourChainAndBacktrackingDropsTheLast()
+	{
+		StartStage(2);
+		int turns = Game.iGameTurn;
+		var mixed = FindPair((a, b) => a != b);
+		DragThrough(mixed);
+		player.Run(1);
+		var far = new[] { 0, Game.iBoxSizeX * Game.iBoxSizeY - 1 };
+		DragThrough(far);
+		player.Run(1);
+		Assert.Equal(turns, Game.iGameTurn);
+		Assert.Equal(0, Play.score);
+
+		var row = FindChain(3);
+		var kept = At(row[2]);
+		DragThrough(new[] { row[0], row[1], row[2], row[1] });
+		player.Run(3);
+		Assert.Equal(turns - 1, Game.iGameTurn);
+		Assert.Same(kept, At(row[2]));
+		Assert.Equal(200, Play.score);
+	}
+
+	[Fact]
+	public void AnOrderMissionCountsAChainThatFollowsTheOrder()
+	{
+		StartStage(3);
+		Assert.Equal(3, Game.iClearCount);
+		DragThrough(FindPair((a, b) => a == 2 && b == 1));
+		player.Run(2);
+		Assert.Equal(3, Game.iClearCount);
+		DragThrough(FindPair((a, b) => a == 1 && b == 2));
+		player.Run(2);
+		Assert.Equal(2, Game.iClearCount);
+	}
+
+	[Fact]
+	public void TimeRunsOutOnATimedStageAndTurnsRunOutOnATurnStage()
+	{
+		StartStage(4);
+		Assert.True(Game.GetMissionTime());
+		float time = Game.fPlayTime;
+		player.Run(2);
+		Assert.InRange(Game.fPlayTime, time - 2.2f, time - 1.8f);
+		player.Run(60);
+		Assert.True(Play.gameOver);
+	}
+
+	[Fact]
+	public void NoTurnsLeftEndsTheGame()
+	{
+		StartStage(2);
+		Game.iGameTurn = 1;
+		DragThrough(FindChain(2));
+		player.Run(3);
+		Assert.Equal(0, Game.iGameTurn);
+		Assert.Equal(PLAY_STATE.GAMEOVER, Play.playState);
+	}
 }
