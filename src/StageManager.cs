@@ -835,6 +835,9 @@ public class StageManager : MonoBehaviour
             PlayerPrefs.Save();
         }
 
+        // 기차 이동이 끝나면 moveTrainEnd (스테이지 버튼 잠금 해제)
+        EventDelegate.Add(transMoveTrain.GetComponent<TweenPosition>().onFinished, new EventDelegate(this, "moveTrainEnd"));
+
         //광고 초기화
         StartCoroutine(ADSetting());
     }
