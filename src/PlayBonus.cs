@@ -20,10 +20,9 @@ public class
 		pCtl.comboList.Clear();
 
     	// 만들 퍼즐 갯수 확인
+    	makeCount = 0;
     	for (int i = 0; i < pCtl.htPiece.Count; i++)
     	{
-    		// makeCount is only added to here and never reset, so any value left over from an
-    		// earlier bonus is carried into this one.
     		if (CheckBonusPiece(i))
     			makeCount += 1;
     	}
@@ -86,6 +85,14 @@ public class
 		  // 만들어진 갯수
 		    int		index = 0;
 		    Piece	p;
+
+			// 만들 퍼즐이 없으면 (바꿀 칸이 없으면) 바로 콤보로
+			if (makeCount <= 0)
+			{
+				pCtl.playState = PLAY_STATE.BONUS_COMBO;
+				pCtl.StartCoroutine("PieceComboReady");
+				return;
+			}
 
 	  	  // 스킬 퍼즐
 				while(true)

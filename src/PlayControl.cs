@@ -281,6 +281,10 @@ public class PlayControl : MonoBehaviour {
         pSkill = new PlaySkill();
         pMission = new PlayMission();
         pBonus = new PlayBonus();
+
+        /// 스킬 이펙트 (스킬 별, 무지개, 초코 스킬)
+        Game.puzEffMaker = new GameObject("PuzzleEffectMaker").AddComponent<PuzzleEffectMaker>();
+        Game.puzEffMaker.transform.parent = transform;
         
         spMask.updateSprites();
 
@@ -3346,7 +3350,7 @@ public class PlayControl : MonoBehaviour {
     {
         if ((int) Game.skillType > 0 )
             return;
-        Game.skillType = SKILL_TYPE.METEOR_STRIKE;
+        Game.skillType = SKILL_TYPE.CROSS_FIRE;
         skillPanel.SetSkillType(Game.skillType);
     }
 
@@ -4205,6 +4209,21 @@ public class PlayControl : MonoBehaviour {
         Game.SetResourceList("Play/NewEffect/Combo");
         Game.SetResourceList("Play/NewEffect/Rainbow_skill");
         Game.SetResourceList("Play/NewEffect/Choco_skill");
+
+        /// 퍼즐 이펙트 (PuzzleEffectMaker) 가 만드는 이펙트
+        Game.SetResourceList("Play/Boss_attack");
+        Game.SetResourceList("Play/Rock_effe");
+        Game.SetResourceList("Play/prison_broken");
+        Game.SetResourceList("Play/DynamitePang");
+        Game.SetResourceList("Play/Effect/FlareFloor");
+        Game.SetResourceList("Play/EffectTest");
+        Game.SetResourceList("Play/Clue_effect");
+        Game.SetResourceList("Play/Monster_effe");
+        Game.SetResourceList("Play/Number/PuzzleNumber");
+        Game.SetResourceList("Play/Effect/BigPang");
+        Game.SetResourceList("Play/Effect/FlareEff");
+        Game.SetResourceList("Play/Magnifier_effect");
+        Game.SetResourceList("Play/Effect/Skill_Tail");
         
         LoadSkinSprite();
     }

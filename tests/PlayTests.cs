@@ -128,4 +128,83 @@ public class PlayTests : GameTest
 		Assert.Equal(0, Game.iGameTurn);
 		Assert.Equal(PLAY_STATE.GAMEOVER, Play.playState);
 	}
+
+	/// <summary>Cells whose tile counted a skill hit until the board is back to play.</summary>
+	HashSet<int> RecordHits()
+	{
+		var hits = new HashSet<int>();
+		for (int f = 0; f < 600; f++)
+		{
+			for (int i = 0; i < Play.tileArr.Length; i++) if (Play.tileArr[i].iComboNum > 0) hits.Add(i);
+			if (Play.playState == PLAY_STATE.PLAY && f > 30) break;
+			player.Frame();
+		}
+		return hits;
+	}
+
+	static int Cell(int x, int y) { return y * 7 + x; }
+
+	[Theory]
+	[InlineData(PIECE_SKILL.SKILL_LINE_WIDTH)]
+	[InlineData(PIECE_SKILL.SKILL_LINE_HEIGHT)]
+	[InlineData(PIECE_SKILL.SKILL_CROSS)]
+	[InlineData(PIECE_SKILL.SKILL_9PIECE)]
+	[InlineData(PIECE_SKILL.SKILL_25PIECE)]
+	[InlineData(PIECE_SKILL.SKILL_COLOR)]
+	[InlineData(PIECE_SKILL.SKILL_ALL)]
+	public void ASkillPieceTakenIntoAChainHitsItsShape(PIECE_SKILL skill)
+	{
+		StartStage(5);
+		int cx = 3, cy = 4, center = Cell(cx, cy), partner = Cell(cx, cy - 1);
+		var expected = new HashSet<int>();
+		for (int y = 0; y < 8; y++)
+			for (int x = 0; x < 7; x++)
+			{
+				int dx = System.Math.Abs(x - cx), dy = System.Math.Abs(y - cy);
+				bool inShape =
+					skill == PIECE_SKILL.SKILL_LINE_WIDTH ? dy == 0 :
+					skill == PIECE_SKILL.SKILL_LINE_HEIGHT ? dx == 0 :
+					skill == PIECE_SKILL.SKILL_CROSS ? dx == 0 || dy == 0 :
+					skill == PIECE_SKILL.SKILL_9PIECE ? dx <= 1 && dy <= 1 :
+					skill == PIECE_SKILL.SKILL_25PIECE ? dx <= 2 && dy <= 2 :
+					skill == PIECE_SKILL.SKILL_COLOR ? x == cx && y >= cy :
+					true;
+				if (inShape) expected.Add(Cell(x, y));
+			}
+		At(center).ChangeSkillPiece(skill);
+		DragThrough(new[] { partner, center });
+		var hits = RecordHits();
+		expected.ExceptWith(hits);
+		expected.Remove(partner);
+		Assert.Empty(expected);
+		if (skill == PIECE_SKILL.SKILL_COLOR) Assert.All(hits, h => Assert.Equal(cx, h % 7));
+		Assert.Equal(PLAY_STATE.PLAY, Play.playState);
+	}
+
+	[Fact]
+	public void ASkillThatHitsAnotherSkillPieceFiresItToo()
+	{
+		StartStage(5);
+		At(Cell(0, 4)).ChangeSkillPiece(PIECE_SKILL.SKILL_9PIECE);
+		At(Cell(3, 4)).ChangeSkillPiece(PIECE_SKILL.SKILL_LINE_WIDTH);
+		DragThrough(new[] { Cell(3, 3), Cell(3, 4) });
+		var hits = RecordHits();
+		Assert.Contains(Cell(1, 3), hits);
+		Assert.Contains(Cell(1, 5), hits);
+	}
+
+	[Fact]
+	public void AChainOfFourLeavesASkillPieceAndTheComboBannerShows()
+	{
+		StartStage(5);
+		DragThrough(new[] { Cell(3, 1), Cell(3, 2), Cell(3, 3), Cell(3, 4) });
+		player.Run(2);
+		Assert.Equal(PIECE_SKILL.SKILL_9PIECE, At(Cell(3, 4)).pieceSkill);
+		DragThrough(new[] { Cell(3, 4), Cell(3, 5) });
+		bool banner = false;
+		for (int f = 0; f < 60 && !banner; f++) { player.Frame(); banner = Find("Combo(Clone)") != null; }
+		Assert.True(banner);
+		player.Run(3);
+		Assert.Equal(PLAY_STATE.PLAY, Play.playState);
+	}
 }
