@@ -207,4 +207,53 @@ public class PlayTests : GameTest
 		player.Run(3);
 		Assert.Equal(PLAY_STATE.PLAY, Play.playState);
 	}
+
+	[Theory]
+	[InlineData("OnClickSkill_1", 2 * 500)]
+	[InlineData("OnClickSkill_2", 800)]
+	[InlineData("OnClickSkill_3", 2 * 150 * 14)]
+	[InlineData("OnClickSkill_4", 2 * 330 * 8)]
+	public void AnArmedPlayerSkillFiresOnTheNextTouch(string button, int score)
+	{
+		StartStage(5);
+		player.Send("3MatchCtl(Clone)", button);
+		Assert.NotEqual(SKILL_TYPE.NOT_SKILL, Game.skillType);
+		var target = Player.ScreenPosition(At(Cell(3, 4)).gameObject);
+		player.Touch(target.x, target.y);
+		player.Run(3);
+		Assert.Equal(score, Play.score);
+		Assert.Equal(SKILL_TYPE.NOT_SKILL, Game.skillType);
+		Assert.Equal(PLAY_STATE.PLAY, Play.playState);
+	}
+
+	[Fact]
+	public void ACancelledSkillLeavesTheTouchToAChain()
+	{
+		StartStage(5);
+		player.Send("3MatchCtl(Clone)", "OnClickSkill_1");
+		player.Send("3MatchCtl(Clone)", "OnSkillCancel");
+		Assert.Equal(SKILL_TYPE.NOT_SKILL, Game.skillType);
+		var target = Player.ScreenPosition(At(Cell(3, 4)).gameObject);
+		player.Touch(target.x, target.y);
+		player.Run(2);
+		Assert.Equal(0, Play.score);
+	}
+
+	[Fact]
+	public void BonusTimeTurnsTheTurnsLeftIntoSkillPiecesThenTheStageClears()
+	{
+		StartStage(3);
+		Game.iClearCount = 1;
+		Game.iGameTurn = 4;
+		DragThrough(FindPair((a, b) => a == 1 && b == 2));
+		bool bonus = false;
+		for (int f = 0; f < 900 && Play.playState != PLAY_STATE.CLEAR; f++)
+		{
+			player.Frame();
+			bonus |= Play.playState == PLAY_STATE.BONUS_TIME;
+		}
+		Assert.True(bonus);
+		Assert.Equal(PLAY_STATE.CLEAR, Play.playState);
+		Assert.Equal(0, Game.iGameTurn);
+	}
 }
