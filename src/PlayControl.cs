@@ -3412,6 +3412,13 @@ public class PlayControl : MonoBehaviour {
         Destroy(gameObject);
     }
 
+    /// 같은 스테이지를 다시 시작 (실패 팝업, 일시정지의 다시하기)
+    void	SetReStart()
+    {
+        Game.gameState = GameState.GAME;
+        Game.bStateChange = true;
+    }
+
     void	ClearEnd()
     {
         Game.userData.ClearStage(score, (short)GetStarCnt());
@@ -4090,9 +4097,9 @@ public class PlayControl : MonoBehaviour {
     }
 
     /// <summary>
-    /// A retry grants 15 more seconds or 5 more turns.
+    /// A retry grants 15 more seconds or 5 more turns (the add-turn popup's purchase).
     /// </summary>
-    void	GameRetry()
+    void	SuccessPuchaseRetry(Vector3 buttonPos)
     {
         Destroy( gameOverObj );
 

@@ -175,10 +175,12 @@ public class UserData
 			
             temp.CHAPTER_IDX = Game.iGameChapter;
             temp.STAGE_IDX = Game.iGameStage;
-            temp.STAR = star;
+            if (star > temp.STAR)
+                temp.STAR = star;
 			
 			if (score > temp.SCORE)
 			{
+				temp.SCORE = score;
 				Game.userData.StageScores.RemoveAt(findIndex);
             	Game.userData.StageScores.Add(temp);
 			}			
@@ -188,6 +190,7 @@ public class UserData
             temp.CHAPTER_IDX = Game.iGameChapter;
             temp.STAGE_IDX = Game.iGameStage;
             temp.STAR = star;
+            temp.SCORE = score;
             temp.REGDATE = DateTime.Now;
 
             Game.userData.StageScores.Add(temp);

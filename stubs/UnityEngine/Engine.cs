@@ -351,6 +351,12 @@ namespace UnityEngine
 			if (value != null) m = ms.FirstOrDefault(x => x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(value));
 			if (m == null) m = ms.FirstOrDefault(x => x.GetParameters().Length == 0) ?? ms[0];
 			var ps = m.GetParameters();
+			if (value != null && ps.Length == 0)
+			{
+				// As the engine does: a value sent to a method that takes none is refused.
+				Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + ": calling it with 1 parameter but the function requires 0");
+				return null;
+			}
 			object[] args = ps.Length == 0 ? new object[0] : new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
 			try
 			{
