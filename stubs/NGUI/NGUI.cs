@@ -85,7 +85,9 @@ public class UIButtonScale : MonoBehaviour { }
 
 public class UISlider : MonoBehaviour
 {
-	public float value = 1f;
+	float sliderValue = 1f;
+	/// <summary>The thumb's position, 0 to 1 (the player moves it with: send SLIDER set_value V).</summary>
+	public float value { get { return sliderValue; } set { sliderValue = Mathf.Clamp01(value); } }
 }
 
 public class UIPlayAnimation : MonoBehaviour
