@@ -784,6 +784,35 @@ public static class Game
 	{
 		GoogleIAB.init( googleKey );
 		GoogleIAB.queryInventory( googleProductID );
+
+		// 결제 결과
+		GoogleIAB.purchaseSucceededEvent -= PurchaseSucceeded;
+		GoogleIAB.purchaseSucceededEvent += PurchaseSucceeded;
+		GoogleIAB.purchaseFailedEvent -= PurchaseFailed;
+		GoogleIAB.purchaseFailedEvent += PurchaseFailed;
+	}
+
+	/// <summary>
+	/// purchaseCashSendIdx is the cash row, or 1000 + the heart maximum type.
+	/// </summary>
+	static void PurchaseSucceeded(string productId)
+	{
+		if( purchaseCashSendIdx >= 1000 )
+		{
+			userData.HEARTMAX = googleProductHeartMax[purchaseCashSendIdx - 1000];
+			pCtl.SendMessage("ClosePurchaseHartMaxPopup");
+		}
+		else
+		{
+			userData.userInfo.CASH += googleProductCashMoney[purchaseCashSendIdx];
+		}
+		userData.SaveData();
+		PopUpSetting(PopUpManager.POPMESSAGE.PAYMENT_SUCCESS, PopUpManager.POPTYPE.OK);
+	}
+
+	static void PurchaseFailed(string error, int response)
+	{
+		PopUpSetting(PopUpManager.POPMESSAGE.PAYMENT_FAIL, PopUpManager.POPTYPE.OK);
 	}
 	
 	public static bool GetTouchDown()

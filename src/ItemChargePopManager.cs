@@ -63,7 +63,7 @@ public class ItemChargePopManager : MonoBehaviour {
                 Explain.text = Game.dat.GetCommonTxt("SKILL_TIP2");
                 break;
             case ITEM_TYPE.UFO:
-                Title.text = Game.dat.GetCommonTxt("ITEM_NAME_2") + "×" + 5;
+                Title.text = Game.dat.GetCommonTxt("ITEM_NAME_3") + "×" + 5;
                 Explain.text = Game.dat.GetCommonTxt("SKILL_TIP3");
                 break;
         }   

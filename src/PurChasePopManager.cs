@@ -41,8 +41,8 @@ public class PurChasePopManager : MonoBehaviour {
 		for(int i=0; i<5; i++)
 		{
 			// Five rows are filled, so purchaseItem and the product arrays need at least five
-			// entries; every row gets the product ID at index 0.
-			purchaseItem[i].Setting(Game.googleProductCashMoney[i],Game.googleProductUSD[i],i,Game.googleProductID[0] );
+			// entries; each row gets its own product ID.
+			purchaseItem[i].Setting(Game.googleProductCashMoney[i],Game.googleProductUSD[i],i,Game.googleProductID[i] );
 		}
 	}
 	
