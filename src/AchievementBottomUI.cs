@@ -55,6 +55,7 @@ public class AchievementBottomUI : MonoBehaviour {
 		}
 		
 		if(!doing){
+			currentRewardIndex = -1;
 			RewardBtn.SetActive(false);
 			RewardListBtn.SetActive(true);
 			
