@@ -50,6 +50,7 @@ public class FacebookControl:MonoBehaviour
     {
         friendsData = new List<FriendData>();
         Game.FacebookCtl = this;
+        CallFBInit();
     }
 
     public void CallFBInit()
@@ -249,9 +250,9 @@ public class FacebookControl:MonoBehaviour
                     scores = (List<object>)((Dictionary<string, object>)scoresH)["data"];
                 }
 
-                // Only the first entry in the friend's score list is read.
-                Dictionary<string, object> myScore = (Dictionary<string, object>)scores[0];
-                string score = myScore["score"].ToString();
+                // Only the first entry in the friend's score list is read; an empty list counts as
+                // no score.
+                string score = scores.Count > 0 ? ((Dictionary<string, object>)scores[0])["score"].ToString() : string.Empty;
                 if (score.Length > 3)
                 {
                     temp.CurrentChapter = int.Parse(score.Substring(0, 1));

@@ -29,8 +29,8 @@ public class FriendRankingBar : MonoBehaviour {
             ranking.text = _ranking.ToString();
         
         userName.text = _data.FacebookName;
-        // CurrentChapter is 1-based.
-        chapterName.text = Game.dat.StarNames[_data.CurrentChapter-1];
+        // CurrentChapter is 1-based; a posted new player's score (chapter 0) shows chapter 1.
+        chapterName.text = Game.dat.StarNames[Mathf.Max(1, _data.CurrentChapter)-1];
         stage.text = _data.CurrentStage.ToString();
         starNum.text = _data.Score.ToString();
         

@@ -355,7 +355,10 @@ public class TopManager : MonoBehaviour
     public void OnClickFacebook()
     {
         // 페이스북 로그인 / 로그 아웃 구분
-        Game.FacebookCtl.ClickLogin(FacebookControl.LOGIN_STATUS.OPTION);
+        if (FB.IsLoggedIn)
+            Game.FacebookCtl.ClickLogout();
+        else
+            Game.FacebookCtl.ClickLogin(FacebookControl.LOGIN_STATUS.OPTION);
     }
 
     public void OnClickFacebookInvite()
