@@ -622,8 +622,7 @@ public class
 		int		iBigWidth = 2;
 		int		iBigHeight = 2;
 
-		// 12 matches no monster case in PieceLoad, so this return is never taken when called from
-		// there.
+		// The one-cell monster (type 12) keeps its single cell.
 		if (pieceType == 12)
 			return ;
 
@@ -881,12 +880,14 @@ public class
 				// 보석 죽순이
 				case (61):
 					bObstacle = true;
+					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Obstacle/Obstacle_Jewel_Eater_0")) as GameObject;
 					pieceObj.GetComponent<AnimationFunc>().targetObj = this.gameObject;
 					fObstacle = true;
 					break;
 				case (62):
 					bObstacle = true;
+					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Obstacle/Obstacle_Jewel_Eater_1")) as GameObject;
 					pieceObj.GetComponent<AnimationFunc>().targetObj = this.gameObject;
 					fObstacle = true;
@@ -894,6 +895,7 @@ public class
 				// 자물쇠
 				case (51):
 					bObstacle = true;
+					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Obstacle/Obstacle_Lockpick_0")) as GameObject;
 					pieceObj.GetComponent<AnimationFunc>().targetObj = this.gameObject;
 					fObstacle = true;
@@ -903,6 +905,7 @@ public class
 				case (72):
 				case (73):
 					bObstacle = true;
+					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Obstacle/Obstacle_Skill_Eater")) as GameObject;
 					pieceObj.GetComponent<AnimationFunc>().targetObj = this.gameObject;
 					fObstacle = true;
@@ -926,6 +929,7 @@ public class
 				case (503):
 				case (504):
 				{
+					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Mon/Mon1")) as GameObject;
 					fObstacle = true;
 					fBossAni = true;
@@ -1002,6 +1006,7 @@ public class
 	// 보스 Ani
 	public	void	PlayBossAni(string strAniName)
 	{
+        pieceAni.enabled = true;
         pieceAni.Play(strAniName, -1, 0.0f);
 	}
 }

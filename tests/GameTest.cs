@@ -46,6 +46,28 @@ public abstract class GameTest : IDisposable
 		Assert.NotNull(Find("Stages(Clone)"));
 	}
 
+	/// <summary>A returning player's stage map of the chapter, the stage's popup, start, the mission intro closed.</summary>
+	protected void StartStage(int chapter, int stage)
+	{
+		StartWithSave(u => { u.userInfo.FINAL_CHAPTER = chapter; u.userInfo.FINAL_STAGE = stage - 1; u.userInfo.INTRO_FLAG = chapter; });
+		ToStageMap();
+		player.Send("Stages(Clone)/TransPanel/IconTrans/Stage" + stage, "StageClk");
+		player.Send("StagePop(Clone)", "StartButtonClk");
+		player.Run(4);
+		player.Send("ExplanePop(Clone)", "OnClick");
+		player.Run(1);
+		if (Find("GameExPop(Clone)") != null) { player.Send("GameExPop(Clone)", "CloseSet"); player.Run(0.5f); }
+		Assert.Equal(PLAY_STATE.PLAY, Play.playState);
+	}
+
+	protected PlayControl Play { get { return Game.pCtl.GetComponent<PlayControl>(); } }
+	protected Piece At(int index) { return (Piece)Play.htPiece[index]; }
+	protected static int Cell(int x, int y) { return y * 7 + x; }
+	protected void DragThrough(params int[] cells)
+	{
+		player.Drag(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(cells, c => (Vector2)Player.ScreenPosition(At(c).gameObject))));
+	}
+
 	protected static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
 
 	protected static GameObject Find(string path) { return Player.Find(path); }

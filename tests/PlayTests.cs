@@ -5,23 +5,7 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-	PlayControl Play { get { return Game.pCtl.GetComponent<PlayControl>(); } }
-
-	/// <summary>A returning player's stage map, the stage's popup, start, the mission intro closed.</summary>
-	void StartStage(int stage)
-	{
-		StartWithSave(u => { u.userInfo.FINAL_CHAPTER = 1; u.userInfo.FINAL_STAGE = stage - 1; });
-		ToStageMap();
-		player.Send("Stages(Clone)/TransPanel/IconTrans/Stage" + stage, "StageClk");
-		player.Send("StagePop(Clone)", "StartButtonClk");
-		player.Run(4);
-		player.Send("ExplanePop(Clone)", "OnClick");
-		player.Run(1);
-		if (Find("GameExPop(Clone)") != null) { player.Send("GameExPop(Clone)", "CloseSet"); player.Run(0.5f); }
-		Assert.Equal(PLAY_STATE.PLAY, Play.playState);
-	}
-
-	Piece At(int index) { return (Piece)Play.htPiece[index]; }
+	void StartStage(int stage) { StartStage(1, stage); }
 
 	/// <summary>Three neighbouring cells of one colour in a row or a column.</summary>
 	List<int> FindChain(int length)
@@ -39,11 +23,6 @@ public class PlayTests : GameTest
 		return null;
 	}
 
-	void DragThrough(IEnumerable<int> cells)
-	{
-		player.Drag(cells.Select(c => (Vector2)Player.ScreenPosition(At(c).gameObject)).ToArray());
-	}
-
 	[Fact]
 	public void ADraggedChainClearsAndTheBoardRefills()
 	{
@@ -52,7 +31,7 @@ public class PlayTests : GameTest
 		Assert.NotNull(chain);
 		int turns = Game.iGameTurn;
 		var removed = chain.Select(At).ToList();
-		DragThrough(chain);
+		DragThrough(chain.ToArray());
 		player.Run(3);
 		Assert.Equal(turns - 1, Game.iGameTurn);
 		Assert.True(Play.score > 0);
@@ -86,7 +65,7 @@ public class PlayTests : GameTest
 
 		var row = FindChain(3);
 		var kept = At(row[2]);
-		DragThrough(new[] { row[0], row[1], row[2], row[1] });
+		DragThrough(row[0], row[1], row[2], row[1]);
 		player.Run(3);
 		Assert.Equal(turns - 1, Game.iGameTurn);
 		Assert.Same(kept, At(row[2]));
@@ -123,7 +102,7 @@ public class PlayTests : GameTest
 	{
 		StartStage(2);
 		Game.iGameTurn = 1;
-		DragThrough(FindChain(2));
+		DragThrough(FindChain(2).ToArray());
 		player.Run(3);
 		Assert.Equal(0, Game.iGameTurn);
 		Assert.Equal(PLAY_STATE.GAMEOVER, Play.playState);
@@ -142,7 +121,6 @@ public class PlayTests : GameTest
 		return hits;
 	}
 
-	static int Cell(int x, int y) { return y * 7 + x; }
 
 	[Theory]
 	[InlineData(PIECE_SKILL.SKILL_LINE_WIDTH)]
@@ -172,7 +150,7 @@ public class PlayTests : GameTest
 				if (inShape) expected.Add(Cell(x, y));
 			}
 		At(center).ChangeSkillPiece(skill);
-		DragThrough(new[] { partner, center });
+		DragThrough(partner, center);
 		var hits = RecordHits();
 		expected.ExceptWith(hits);
 		expected.Remove(partner);
@@ -187,7 +165,7 @@ public class PlayTests : GameTest
 		StartStage(5);
 		At(Cell(0, 4)).ChangeSkillPiece(PIECE_SKILL.SKILL_9PIECE);
 		At(Cell(3, 4)).ChangeSkillPiece(PIECE_SKILL.SKILL_LINE_WIDTH);
-		DragThrough(new[] { Cell(3, 3), Cell(3, 4) });
+		DragThrough(Cell(3, 3), Cell(3, 4));
 		var hits = RecordHits();
 		Assert.Contains(Cell(1, 3), hits);
 		Assert.Contains(Cell(1, 5), hits);
@@ -197,10 +175,10 @@ public class PlayTests : GameTest
 	public void AChainOfFourLeavesASkillPieceAndTheComboBannerShows()
 	{
 		StartStage(5);
-		DragThrough(new[] { Cell(3, 1), Cell(3, 2), Cell(3, 3), Cell(3, 4) });
+		DragThrough(Cell(3, 1), Cell(3, 2), Cell(3, 3), Cell(3, 4));
 		player.Run(2);
 		Assert.Equal(PIECE_SKILL.SKILL_9PIECE, At(Cell(3, 4)).pieceSkill);
-		DragThrough(new[] { Cell(3, 4), Cell(3, 5) });
+		DragThrough(Cell(3, 4), Cell(3, 5));
 		bool banner = false;
 		for (int f = 0; f < 60 && !banner; f++) { player.Frame(); banner = Find("Combo(Clone)") != null; }
 		Assert.True(banner);

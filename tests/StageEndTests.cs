@@ -4,8 +4,6 @@ using Xunit;
 
 public class StageEndTests : GameTest
 {
-	PlayControl Play { get { return Game.pCtl.GetComponent<PlayControl>(); } }
-	Piece At(int index) { return (Piece)Play.htPiece[index]; }
 
 	void StartStage(int stage, int finalStage)
 	{
