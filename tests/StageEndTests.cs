@@ -5,17 +5,6 @@ using Xunit;
 public class StageEndTests : GameTest
 {
 
-	void StartStage(int stage, int finalStage)
-	{
-		StartWithSave(u => { u.userInfo.FINAL_CHAPTER = 1; u.userInfo.FINAL_STAGE = finalStage; u.userInfo.CASH = 7; });
-		ToStageMap();
-		player.Send("Stages(Clone)/TransPanel/IconTrans/Stage" + stage, "StageClk");
-		player.Send("StagePop(Clone)", "StartButtonClk");
-		player.Run(4);
-		player.Send("ExplanePop(Clone)", "OnClick");
-		player.Run(1);
-	}
-
 	/// <summary>The last turn: a chain of the bottom two cells of a column (stage 5 has fixed colours per column).</summary>
 	void LastTurn(int score, int column = 0)
 	{
@@ -28,7 +17,7 @@ public class StageEndTests : GameTest
 	[Fact]
 	public void ClearingSavesTheStarsAndNextOpensTheNextStage()
 	{
-		StartStage(5, 4);
+		StartStage(1, 5);
 		LastTurn(300000);
 		Assert.Equal(PLAY_STATE.CLEAR, Play.playState);
 		Assert.NotNull(Find("StagePop(Clone)"));
@@ -71,7 +60,8 @@ public class StageEndTests : GameTest
 	[Fact]
 	public void GameOverOffersTurnsForCashThenTheFailPopupRetries()
 	{
-		StartStage(5, 4);
+		StartStage(1, 5);
+		Game.userData.userInfo.CASH = 7;
 		LastTurn(0);
 		Assert.NotNull(Find("AddTurnPop(Clone)"));
 		player.Send("AddTurnPop(Clone)", "OnClickCharge");
@@ -94,5 +84,22 @@ public class StageEndTests : GameTest
 		Assert.Equal(hearts - 1, Game.userData.userInfo.HEART);
 		Assert.NotSame(old, Game.pCtl);
 		Assert.Equal(99, Game.iGameTurn);
+	}
+
+	[Fact]
+	public void RetryFromThePauseMenuRestartsTheStageForAHeart()
+	{
+		StartStage(1, 5);
+		DragThrough(Cell(0, 6), Cell(0, 7));
+		player.Run(2);
+		int hearts = Game.userData.userInfo.HEART;
+		var old = Game.pCtl;
+		player.Send("3MatchCtl(Clone)", "OnClickCancel");
+		player.Send("Pause_Game(Clone)", "RetryClk");
+		player.Run(5);
+		Assert.Equal(hearts - 1, Game.userData.userInfo.HEART);
+		Assert.NotSame(old, Game.pCtl);
+		Assert.Equal(99, Game.iGameTurn);
+		Assert.Equal(0, Play.score);
 	}
 }
