@@ -60,7 +60,6 @@ public class UIPanel : UIRect
 	public Vector2 clipSoftness;
 	public Vector4 clipRange;
 	public int sortingOrder;
-	public int depth;
 }
 
 public class UIScrollView : MonoBehaviour
@@ -117,7 +116,6 @@ public class UITweener : MonoBehaviour
 
 	public void PlayForward() { forward = true; elapsed = 0; enabled = true; }
 	public void PlayReverse() { forward = false; elapsed = 0; enabled = true; }
-	public void ResetToBeginning() { elapsed = 0; }
 	protected virtual void Sample(float factor) { }
 
 	void Update()
@@ -163,7 +161,6 @@ public static class NGUITools
 		}
 		return go;
 	}
-	public static GameObject AddChild(GameObject parent) { var g = new GameObject("GameObject"); if (parent != null) g.transform.SetParent(parent.transform, false); return g; }
 	public static Camera FindCameraForLayer(int layer)
 	{
 		foreach (var g in Engine.AllSceneObjects())

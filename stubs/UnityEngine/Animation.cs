@@ -10,10 +10,7 @@ namespace UnityEngine
 	{
 		internal string state;
 		public float normalizedTime;
-		public float length;
 		public int nameHash { get { return Animator.StringToHash(state ?? ""); } }
-		public int shortNameHash { get { return nameHash; } }
-		public int fullPathHash { get { return nameHash; } }
 		public bool IsName(string name) { return state == name || (state != null && name.EndsWith("." + state)); }
 	}
 
@@ -67,7 +64,6 @@ namespace UnityEngine
 		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		/// <summary>"Trigger=State": the state a trigger or a true bool moves to (from the prefab list).</summary>
 		public List<string> transitions = new List<string>();
-		public bool applyRootMotion;
 
 		public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
 		public void Play(string state, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -77,7 +73,7 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
 			if (!initialized) { initialized = true; if (defaultClip != null) StartClip(defaultClip); }
-			return new AnimatorStateInfo { state = current, normalizedTime = Normalized, length = ClipLength };
+			return new AnimatorStateInfo { state = current, normalizedTime = Normalized };
 		}
 		void Move(string name)
 		{
@@ -91,10 +87,6 @@ namespace UnityEngine
 		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void SetBool(string name, bool value) { parameters[name] = value; if (value) Move(name); }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
-		public void SetInteger(string name, int value) { parameters[name] = value; Move(name + "=" + value); }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) && v is int i ? i : 0; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) && v is float f ? f : 0; }
 		/// <summary>The state playing now (for the player's show command and tests).</summary>
 		public string CurrentState { get { return current; } }
 	}
@@ -112,16 +104,12 @@ namespace UnityEngine
 
 	public class Animation : Animated
 	{
-		public bool playAutomatically = true;
 		public AnimationState this[string clip] { get { return new AnimationState { owner = this, clipName = clip }; } }
 		public bool isPlaying { get { return current != null && !ended; } }
-		public bool IsPlaying(string clip) { return current == clip && !ended; }
 		public bool Play() { StartClip(defaultClip); return defaultClip != null; }
 		public bool Play(string clip) { StartClip(clip); return true; }
 		public void Stop() { ended = true; current = null; }
 		public void Stop(string clip) { if (current == clip) Stop(); }
-		public void Rewind() { if (current != null) StartClip(current); }
-		public void Sample() { }
 		public string CurrentClip { get { return current; } }
 		internal override void OnClipEnd(string clip) { current = null; }
 	}

@@ -38,7 +38,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public class GUIStyleState { public Texture2D background; public Color textColor; }
@@ -107,9 +106,7 @@ namespace UnityEngine
 		public static string persistentDataPath { get { var p = Path.Combine(DataFolder, "files"); Directory.CreateDirectory(p); return p.Replace('\\', '/'); } }
 		public static string dataPath { get { return persistentDataPath; } }
 		public static string temporaryCachePath { get { var p = Path.Combine(DataFolder, "cache"); Directory.CreateDirectory(p); return p; } }
-		public static bool isEditor { get { return false; } }
 		public static void Quit() { PlayerPrefs.Save(); Engine.QuitRequested = true; Debug.Log("Application.Quit"); }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
 	public static class PlayerPrefs
@@ -144,8 +141,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float def = 0) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : def; }
 		public static string GetString(string key, string def = "") { return Values.TryGetValue(key, out var v) ? v : def; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save() { if (values != null) File.WriteAllLines(FilePath, values.Select(p => p.Key + "=" + p.Value)); }
 	}
 
@@ -182,8 +177,6 @@ namespace UnityEngine
 		public WWW(string url) { this.url = url; }
 		public string error { get { return "no network"; } }
 		public Texture2D texture { get { return null; } }
-		public string text { get { return null; } }
-		public bool isDone { get { return true; } }
 		public void Dispose() { }
 	}
 

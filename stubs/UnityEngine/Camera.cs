@@ -8,10 +8,7 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = Screen.height / 2f;
-		public float depth;
 		public int cullingMask = -1;
-		public float fieldOfView = 60;
-		public Color backgroundColor;
 
 		public static Camera main
 		{
@@ -33,7 +30,6 @@ namespace UnityEngine
 			var c = transform.position;
 			return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
 		public Ray ScreenPointToRay(Vector3 p)
 		{
 			var w = ScreenToWorldPoint(p);

@@ -143,8 +143,8 @@ namespace UnityEngine
 			{
 				var due = invokes.Where(i => i.due <= Time.time + 1e-4f).OrderBy(i => i.due).ThenBy(i => i.order).FirstOrDefault();
 				if (due == null) break;
-				if (due.repeat > 0) { due.due += due.repeat; } else invokes.Remove(due);
-				if (due.owner.destroyed) { invokes.Remove(due); continue; }
+				invokes.Remove(due);
+				if (due.owner.destroyed) continue;
 				Messages.Call(due.owner, due.method, null);
 			}
 			foreach (var m in behaviours) if (Live(m)) Messages.Call(m, "LateUpdate", null, true);
@@ -212,22 +212,14 @@ namespace UnityEngine
 			foreach (var co in coroutines.ToArray())
 				if (co.owner == owner && (which == null || which(co))) { co.done = true; coroutines.Remove(co); }
 		}
-		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
 		{
-			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + delay, repeat = repeat, order = invokeOrder++ });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Any(i => i.owner == owner && (method == null || i.method == method));
+			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + delay, order = invokeOrder++ });
 		}
 
 		class InvokeEntry
 		{
-			public MonoBehaviour owner; public string method; public float due, repeat; public long order;
+			public MonoBehaviour owner; public string method; public float due; public long order;
 		}
 
 		/// <summary>Logs an exception thrown by a script and goes on, as the engine does.</summary>
@@ -293,10 +285,6 @@ namespace UnityEngine
 		public static float time;
 		public static float deltaTime = Engine.FrameTime;
 		public static int frameCount;
-		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 	}
 
 	public static class Debug

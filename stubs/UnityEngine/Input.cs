@@ -43,13 +43,8 @@ namespace UnityEngine
 		public static Touch GetTouch(int i) { return current[i]; }
 		public static Touch[] touches { get { return current.ToArray(); } }
 		public static Vector3 mousePosition { get { return mouse; } }
-		public static bool GetMouseButton(int b) { return b == 0 && current.Count > 0 && current[0].phase != TouchPhase.Ended; }
-		public static bool GetMouseButtonDown(int b) { return b == 0 && current.Count > 0 && current[0].phase == TouchPhase.Began; }
-		public static bool GetMouseButtonUp(int b) { return b == 0 && current.Count > 0 && current[0].phase == TouchPhase.Ended; }
 		public static bool GetKey(KeyCode k) { return keysDown.Contains(k.ToString().ToLowerInvariant()); }
 		public static bool GetKeyDown(KeyCode k) { return GetKey(k); }
-		public static bool GetKeyUp(KeyCode k) { return false; }
 		public static bool GetKeyDown(string k) { return keysDown.Contains(k.ToLowerInvariant()); }
-		public static bool GetKey(string k) { return GetKeyDown(k); }
 	}
 }

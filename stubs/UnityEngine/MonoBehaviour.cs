@@ -9,7 +9,6 @@ namespace UnityEngine
 		static long created;
 		/// <summary>Creation order: the newest behaviours run first in each step of a frame.</summary>
 		internal readonly long order = ++created;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string method, object value = null)
@@ -22,14 +21,8 @@ namespace UnityEngine
 		public void StopCoroutine(string method) { Engine.StopCoroutines(this, c => c.name == method); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.stack.Contains(routine)); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
-		public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time, 0); }
-		public void InvokeRepeating(string method, float time, float repeatRate) { Engine.AddInvoke(this, method, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-		public bool IsInvoking(string method) { return Engine.IsInvoking(this, method); }
+		public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return IsAlive(o); }
 		public override bool Equals(object o) { return o is Object u ? this == u : (o == null && !IsAlive(this)); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public int GetInstanceID() { return GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
@@ -34,8 +33,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
 		public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
 		public static void DestroyObject(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			foreach (var g in Engine.AllSceneObjects())
@@ -83,7 +80,6 @@ namespace UnityEngine
 			}
 		}
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public bool active { get { return activeFlag; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -141,14 +137,8 @@ namespace UnityEngine
 			for (Transform t = transform; t != null; t = t.parentRef) any |= Messages.Send(t.gameObjectRef, method, value, true);
 			if (!any) Debug.Log("SendMessageUpwards " + method + " has no receiver (" + name + ")");
 		}
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var b in GetComponentsInChildren<MonoBehaviour>()) Messages.Call(b, method, value);
-		}
 
 		public static GameObject Find(string name) { return Engine.Find(name); }
-		public static GameObject FindWithTag(string tag) { return Engine.AllSceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -166,7 +156,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectRef.SendMessage(method, value); }
 		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectRef.SendMessageUpwards(method, value); }
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectRef.BroadcastMessage(method, value); }
 	}
 
 	public class Behaviour : Component
@@ -183,7 +172,6 @@ namespace UnityEngine
 					Messages.Call(m, value ? "OnEnable" : "OnDisable", null, true);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && gameObjectRef.activeInHierarchy; } }
 	}
 
 	public class Collider : Component
