@@ -59,4 +59,17 @@ public class ChapterMapTests : GameTest
 		Assert.Equal("10/90", Text("TempArea(Clone)/Map_btn/uiNum"));
 		Assert.NotNull(Find("TempArea(Clone)/TransPanel/Star1/ChapterStar_2(Clone)"));
 	}
+
+	[Fact]
+	public void TheOptionsOpenOnAChapterMapReachedStraightFromAnEpisode()
+	{
+		StartWithSave(u => { u.userInfo.FINAL_CHAPTER = 1; u.userInfo.FINAL_STAGE = 10; });
+		player.Send("Title(Clone)", "OnBtnGameStart");
+		player.Run(4);
+		player.Send("EpisodeManager(Clone)", "Skip");
+		player.Run(5);
+		Assert.Equal(GameState.AREA, Game.gameState);
+		player.Send("StageTop", "OnClickCancel");
+		Assert.NotNull(Find("Pause_Game(Clone)"));
+	}
 }
