@@ -73,13 +73,7 @@ public class OptionsTests : GameTest
 	[Fact]
 	public void PausingPlayAndExitingGoesBackToTheStageMap()
 	{
-		StartWithSave(u => { });
-		ToStageMap();
-		player.Send("Stages(Clone)/TransPanel/IconTrans/Stage2", "StageClk");
-		player.Send("StagePop(Clone)", "StartButtonClk");
-		player.Run(4);
-		player.Send("ExplanePop(Clone)", "OnClick");
-		player.Run(1);
+		StartStage(1, 2);
 		player.Send("3MatchCtl(Clone)", "OnClickCancel");
 		player.Send("Pause_Game(Clone)", "ExitGame");
 		player.Send("PopUp(Clone)", "YESButtonClk");

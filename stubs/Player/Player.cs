@@ -94,10 +94,7 @@ public class Player
 	{
 		var g = Find(path);
 		if (g == null) { Debug.Log("send: no active object " + path); return false; }
-		bool any = false;
-		foreach (var m in g.GetComponents<MonoBehaviour>())
-			if (Messages.HasMethod(m, method)) { any = true; Messages.Call(m, method, arg); }
-		if (!any) Debug.Log("send: " + path + " has no " + method);
+		bool any = Messages.Send(g, method, arg, false);
 		Frame();
 		return any;
 	}

@@ -355,7 +355,7 @@ namespace UnityEngine
 			catch (Exception e) { Engine.ScriptError(e); return null; }
 		}
 
-		internal static bool Send(GameObject g, string name, object value, bool upwards)
+		public static bool Send(GameObject g, string name, object value, bool upwards)
 		{
 			bool any = false;
 			foreach (var c in g.components.ToArray())
