@@ -70,6 +70,15 @@ public abstract class GameTest : IDisposable
 
 	protected static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
 
+	/// <summary>The characters a NumberMgr or NumberManager shows: the last letter of each shown digit sprite.</summary>
+	protected static string Digits(string path)
+	{
+		var s = "";
+		foreach (Transform t in Find(path).transform)
+			if (t.gameObject.activeSelf && t.GetComponent<UISprite>() != null) s += t.GetComponent<UISprite>().spriteName[^1];
+		return s;
+	}
+
 	protected static GameObject Find(string path) { return Player.Find(path); }
 
 	public void Dispose()

@@ -72,9 +72,14 @@ public class StageMapTests : GameTest
 		StartWithSave(u => { u.userInfo.CASH = 10; });
 		ToStageMap();
 		player.Run(2);
-		player.Send("Stages(Clone)", "ADButtonClk");
+		Assert.Equal("10", Digits("StageTop/Text_GoldNum"));
+		player.Send("Stages(Clone)/ADButton", "ADButtonClk");
 		Assert.Equal(11, Game.userData.userInfo.CASH);
 		Assert.NotNull(Find("Reward_Get_PopUp(Clone)"));
+		player.Run(1);
+		Assert.Equal("11", Digits("StageTop/Text_GoldNum"));
+		Assert.False(player.Send("Stages(Clone)/ADButton", "ADButtonClk"));
+		Assert.Equal(11, Game.userData.userInfo.CASH);
 		StartGame();
 		Assert.Equal(11, Game.userData.userInfo.CASH);
 	}
@@ -93,5 +98,44 @@ public class StageMapTests : GameTest
 		player.Run(1);
 		Assert.True(panel.localPosition.y < released);
 		Assert.Equal(Vector3.zero, icons.localPosition);
+	}
+
+	[Fact]
+	public void BothMapsTopBarsShowCashAndHearts()
+	{
+		StartWithSave(u => { u.userInfo.CASH = 20; u.userInfo.HEART = 4; u.userInfo.FINAL_HEART_UPDATE = DateTime.Now; });
+		ToStageMap();
+		Assert.Equal("20", Digits("StageTop/Text_GoldNum"));
+		Assert.Equal("4", Digits("StageTop/Text_MoonNum"));
+		player.Send("Stages(Clone)", "BackButtonClk");
+		player.Run(3);
+		Assert.Equal(GameState.AREA, Game.gameState);
+		Assert.Equal("20", Digits("StageTop/Text_GoldNum"));
+		Assert.Equal("4", Digits("StageTop/Text_MoonNum"));
+	}
+
+	[Fact]
+	public void AStageIconShowsOnlyTheStarsEarned()
+	{
+		StartWithSave(u => { u.userInfo.FINAL_STAGE = 1; u.StageScores.Add(new StageScore { CHAPTER_IDX = 1, STAGE_IDX = 1, STAR = 1 }); });
+		ToStageMap();
+		Assert.Equal(new[] { true, false, false }, Array.ConvertAll(Find("Stages(Clone)/TransPanel/IconTrans/Stage1").GetComponent<StageIcon>().Stars, s => s.enabled));
+		Assert.DoesNotContain(Find("Stages(Clone)/TransPanel/IconTrans/Stage2").GetComponent<StageIcon>().Stars, s => s.enabled);
+	}
+
+	[Fact]
+	public void TheFullMapZoomsOutAndBackAndStagesStayTappable()
+	{
+		StartWithSave(u => { });
+		ToStageMap();
+		var camera = Game.mainCamera;
+		player.Send("Stages(Clone)", "FullScreenButtonClk");
+		player.Run(1);
+		Assert.True(camera.orthographicSize > 1);
+		player.Send("Stages(Clone)", "FullScreenButtonClk");
+		player.Run(1);
+		Assert.Equal(1, camera.orthographicSize);
+		TapStage(1);
+		Assert.NotNull(Find("StagePop(Clone)"));
 	}
 }

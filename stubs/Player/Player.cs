@@ -89,12 +89,18 @@ public class Player
 		return null;
 	}
 
-	/// <summary>What a bound button, slider or event does: calls METHOD on the object's scripts, then runs a frame.</summary>
+	/// <summary>What a bound button, slider or event does: calls METHOD on the object's scripts (a button
+	/// without one calls the screen above it that takes METHOD), then runs a frame.</summary>
 	public bool Send(string path, string method, string arg = null)
 	{
 		var g = Find(path);
 		if (g == null) { Debug.Log("send: no active object " + path); return false; }
-		bool any = Messages.Send(g, method, arg, false);
+		// A tap can't reach a button whose own collider is off.
+		var collider = g.GetComponent<Collider>();
+		if (collider != null && !collider.enabled) { Debug.Log("send: " + path + " refused, its collider is disabled"); return false; }
+		var target = g;
+		while (target != null && !target.GetComponents<MonoBehaviour>().Any(m => Messages.HasMethod(m, method))) target = target.transform.parent?.gameObject;
+		bool any = Messages.Send(target ?? g, method, arg, false);
 		Frame();
 		return any;
 	}
