@@ -441,12 +441,12 @@ public class StagePopManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// This appears to be called from an animation event once per star shown. It reveals the next
+	/// Called by each star clip's animation event. It reveals the next
 	/// star and starts its sparkle.
 	/// </summary>
 	public void StarMessage()
 	{
-		Stars[StarAniIdx].enabled = true;
+		Stars[StarAniIdx].gameObject.SetActive(true);
 		StarAniIdx++;
 		StartCoroutine("BlingAni", StarAniIdx);
 		

@@ -38,6 +38,25 @@ public class StageEndTests : GameTest
 	}
 
 	[Fact]
+	public void TheResultShowsOnlyTheStarsTheClearEarned()
+	{
+		StartStage(1, 5);
+		LastTurn(170000);
+		player.Run(3);
+		var stars = Find("StagePop(Clone)").GetComponent<StagePopManager>().Stars;
+		Assert.Equal(new[] { true, true, false }, stars.Select(s => s.gameObject.activeSelf).ToArray());
+		Assert.DoesNotContain(Debug.Lines, l => l.Contains("StarMessage has no receiver"));
+
+		player.Send("StagePop(Clone)", "CloseButtonClk");
+		player.Run(8);
+		player.Send("StagePop(Clone)", "CloseButtonClk");
+		player.Run(2);
+		player.Send("Stages(Clone)/TransPanel/IconTrans/Stage5", "StageClk");
+		stars = Find("StagePop(Clone)").GetComponent<StagePopManager>().Stars;
+		Assert.Equal(new[] { true, true, false }, stars.Select(s => s.gameObject.activeSelf).ToArray());
+	}
+
+	[Fact]
 	public void ClearStageKeepsTheBestResultAndMovesTheFinalStageOnlyOnAFirstClear()
 	{
 		StartWithSave(u => { u.userInfo.FINAL_CHAPTER = 1; u.userInfo.FINAL_STAGE = 4; });

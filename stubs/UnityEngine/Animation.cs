@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's Animator and legacy Animation: a state or clip plays for a fixed
-// short time; when it ends, the animation events that the prefab list names for it are sent to the
-// animated object. No curves are evaluated (nothing is drawn).
+// short time; when it reaches an animation event's time (by default its end), the events that the
+// prefab list names for it are sent to the animated object. No curves are evaluated (nothing is drawn).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -19,7 +20,7 @@ namespace UnityEngine
 	{
 		/// <summary>Length of every clip in seconds.</summary>
 		public const float ClipLength = 0.5f;
-		/// <summary>"Clip=Event" or "Clip=Event:argument" (from the prefab list).</summary>
+		/// <summary>"Clip=Event" or "Clip=Event:argument", "Clip@seconds=..." for an event before the clip's end (from the prefab list).</summary>
 		public List<string> events = new List<string>();
 		/// <summary>The state or clip that plays when the object becomes active.</summary>
 		public string defaultClip;
@@ -29,6 +30,8 @@ namespace UnityEngine
 		[NonSerialized] internal float startTime;
 		[NonSerialized] internal bool ended = true;
 		[NonSerialized] internal bool initialized;
+		/// <summary>The time in the clip up to which its events have been sent.</summary>
+		[NonSerialized] float eventTime;
 		public float speed = 1f;
 
 		internal float Normalized { get { return current == null ? 0 : (Time.time - startTime) * speed / ClipLength; } }
@@ -39,20 +42,28 @@ namespace UnityEngine
 			current = clip;
 			startTime = Time.time - normalizedTime * ClipLength / (speed == 0 ? 1 : speed);
 			ended = clip == null || loops.Contains(clip);
+			eventTime = normalizedTime <= 0 ? -1 : normalizedTime * ClipLength;
 		}
 
 		internal void Tick()
 		{
 			if (!initialized) { initialized = true; if (defaultClip != null) StartClip(defaultClip); }
-			if (ended || Normalized < 1f) return;
-			ended = true;
+			if (ended) return;
 			string clip = current;
-			OnClipEnd(clip);
+			float now = Math.Min(Normalized, 1f) * ClipLength;
+			var due = new List<string>();
 			foreach (var e in events.ToArray())
 			{
 				var parts = e.Split('=');
-				if (parts[0] != clip) continue;
-				var ev = parts[1].Split(':');
+				var at = parts[0].Split('@');
+				float time = at.Length > 1 ? float.Parse(at[1], CultureInfo.InvariantCulture) : ClipLength;
+				if (at[0] == clip && time > eventTime && time <= now) due.Add(parts[1]);
+			}
+			eventTime = now;
+			if (now >= ClipLength) { ended = true; OnClipEnd(clip); }
+			foreach (var d in due)
+			{
+				var ev = d.Split(':');
 				gameObject.SendMessage(ev[0], ev.Length > 1 ? (object)ev[1] : null);
 			}
 		}
