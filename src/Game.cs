@@ -1163,7 +1163,7 @@ public static class Game
 		return Tan(Mathf.RoundToInt(angle));
 	}
 	/// <summary>
-	/// Only STAGE and GAME load prefabs. Other states leave the previous popup references in place.
+	/// Only AREA, STAGE and GAME load prefabs. Other states leave the previous popup references in place.
 	/// </summary>
 	public static void LoadPop()
 	{

@@ -130,8 +130,8 @@ public class TopManager : MonoBehaviour
     private bool b_SeSoundChanged;
     public void SEChangerValue()
     {
-        // Setting the slider value in Setting fires this once; that first call is skipped so it
-        // changes nothing and plays no preview sound.
+        // The slider calls this once when it starts, after Setting; that first call is skipped so
+        // it changes nothing and plays no preview sound.
         if (b_First)
         {
             b_First = false;

@@ -19,6 +19,10 @@ public class OptionsTests : GameTest
 		player.Send("Pause_Game(Clone)/BGSlider", "set_value", "0.3");
 		player.Send("Pause_Game(Clone)", "BGChangeValue");
 		Assert.Equal(0.3f, Game.NowBG.volume, 3);
+		player.Send("Pause_Game(Clone)/SESlider", "set_value", "0.6");
+		player.Send("Pause_Game(Clone)/SESlider", "SEChangerValue");
+		player.Touch(10, 10);
+		Assert.Contains("Audio play Eff_Ingame_000", Debug.Lines);
 		player.Send("Pause_Game(Clone)", "OnClickVib");
 		player.Send("Pause_Game(Clone)", "RemoveWindow");
 		player.Run(1);
@@ -27,6 +31,7 @@ public class OptionsTests : GameTest
 		StartGame();
 		player.Run(1);
 		Assert.Equal(0.3f, Game.soundBG, 3);
+		Assert.Equal(0.6f, Game.soundSE, 3);
 		Assert.False(Game.bVib);
 		Assert.Equal(0.3f, AudioController.Music.volume, 3);
 	}

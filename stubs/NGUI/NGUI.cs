@@ -85,8 +85,13 @@ public class UIButtonScale : MonoBehaviour { }
 public class UISlider : MonoBehaviour
 {
 	float sliderValue = 1f;
+	/// <summary>The method bound to the slider and the object that takes it (from the prefab list).</summary>
+	public GameObject eventReceiver;
+	public string functionName;
 	/// <summary>The thumb's position, 0 to 1 (the player moves it with: send SLIDER set_value V).</summary>
 	public float value { get { return sliderValue; } set { sliderValue = Mathf.Clamp01(value); } }
+	/// <summary>As NGUI does, the bound method is called once when the slider starts.</summary>
+	void Start() { if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName); }
 }
 
 public class UIPlayAnimation : MonoBehaviour
