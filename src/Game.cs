@@ -800,7 +800,8 @@ public static class Game
 		if( purchaseCashSendIdx >= 1000 )
 		{
 			userData.HEARTMAX = googleProductHeartMax[purchaseCashSendIdx - 1000];
-			pCtl.SendMessage("ClosePurchaseHartMaxPopup");
+			GameObject heartMaxPop = GameObject.Find("PurchaseHeartMaxPopUp(Clone)");
+			if (heartMaxPop != null) heartMaxPop.GetComponent<PurchaseHeartMaxPopManager>().OnClickClose();
 		}
 		else
 		{

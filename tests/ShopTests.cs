@@ -65,4 +65,32 @@ public class ShopTests : GameTest
 		Assert.Equal(113, Game.userData.userInfo.CASH);
 		Assert.Equal(7, Game.userData.HEARTMAX);
 	}
+
+	[Fact]
+	public void EachCashPackRowShowsItsOwnAmountAndPrice()
+	{
+		StartWithSave(u => { });
+		ToStageMap();
+		player.Send("StageTop", "GoldPlusClk");
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.Equal(Game.googleProductCashMoney[i].ToString(), Digits("PurChasePop(Clone)/purchaseItem" + i + "/nmgrNum"));
+			Assert.Equal(Game.googleProductUSD[i].Replace('.', 'c'), Digits("PurChasePop(Clone)/purchaseItem" + i + "/nmgrSum"));
+		}
+	}
+
+	[Fact]
+	public void APaidHeartMaximumClosesItsOfferInPlay()
+	{
+		StartStage(1, 5);
+		Game.userData.userInfo.HEART = 0;
+		Game.userData.userInfo.FINAL_HEART_UPDATE = DateTime.Now;
+		player.Send("3MatchCtl(Clone)", "OnClickCancel");
+		player.Send("Pause_Game(Clone)", "RetryClk");
+		GoogleIAB.PayNextPurchase();
+		player.Send("PurchaseHeartMaxPopUp(Clone)", "OnClickPuchase");
+		Assert.Equal(7, Game.userData.HEARTMAX);
+		Assert.Null(Find("PurchaseHeartMaxPopUp(Clone)"));
+		Assert.DoesNotContain(Debug.Lines, l => l.Contains("has no receiver"));
+	}
 }
