@@ -86,11 +86,15 @@ public class
 		    int		index = 0;
 		    Piece	p;
 
-			// 만들 퍼즐이 없으면 (바꿀 칸이 없으면) 바로 콤보로
+			// 바꿀 칸이 없으면 남은 턴(시간)을 다 쓴 것으로 하고 클리어로
 			if (makeCount <= 0)
 			{
-				pCtl.playState = PLAY_STATE.BONUS_COMBO;
-				pCtl.StartCoroutine("PieceComboReady");
+				if (Game.GetMissionTime())
+					Game.fPlayTime = 0.0f;
+				else
+					Game.iGameTurn = 0;
+				pCtl.playState = PLAY_STATE.BONUS_MOVE;
+				pCtl.topUi.SetTurnNTime();
 				return;
 			}
 

@@ -234,4 +234,16 @@ public class PlayTests : GameTest
 		Assert.Equal(PLAY_STATE.CLEAR, Play.playState);
 		Assert.Equal(0, Game.iGameTurn);
 	}
+
+	[Fact]
+	public void BonusTimeWithNoCellToChangeEndsAndTheStageClears()
+	{
+		StartStage(3);
+		Game.iClearCount = 1;
+		DragThrough(FindPair((a, b) => a == 1 && b == 2));
+		for (int i = 0; i < Game.iBoxSizeX * Game.iBoxSizeY; i++) Play.tileArr[i].blockType = BlockType.BLOCK_BULB_ON;
+		for (int f = 0; f < 900 && Play.playState != PLAY_STATE.CLEAR; f++) player.Frame();
+		Assert.Equal(PLAY_STATE.CLEAR, Play.playState);
+		Assert.Equal(0, Game.iGameTurn);
+	}
 }
