@@ -46,6 +46,27 @@ public class FacebookTests : GameTest
 	}
 
 	[Fact]
+	public void FriendsPicturesShowOnTheStageTheyReachedAndOnlyTheTopThreeHaveMedals()
+	{
+		StartWithSave(u => { });
+		FB.AddFriend("f1", "Ann", 10345);
+		FB.AddFriend("f2", "Bob", 10345);
+		FB.AddFriend("f3", "Cid", 10712);
+		var pictures = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DataFolder, "files", "pictures"));
+		foreach (var id in new[] { "f1", "f2", "f3" }) System.IO.File.WriteAllBytes(System.IO.Path.Combine(pictures.FullName, id + ".png"), new byte[8]);
+		ToStageMap();
+		player.Send("Stages(Clone)", "FriendButtonClk");
+		player.Run(1);
+		Assert.Equal("f1", Find("Stages(Clone)/TransPanel/IconTrans/Stage4/FListObjects0/Pic").GetComponent<UITexture>().mainTexture.name);
+		Assert.Equal("f2", Find("Stages(Clone)/TransPanel/IconTrans/Stage4/FListObjects1/Pic").GetComponent<UITexture>().mainTexture.name);
+
+		player.Send("Stages(Clone)", "FriendButtonClk");
+		var bars = Find("Ranking_Pop_up(Clone)/Grid").GetComponentsInChildren<FriendRankingBar>();
+		Assert.Equal(4, bars.Length);
+		Assert.Equal(new[] { 1, 1, 1, 0 }, bars.Select(b => b.topRanker.Count(m => m.activeSelf)));
+	}
+
+	[Fact]
 	public void FriendScoresFollowTheFormatRules()
 	{
 		string Friends(string score) { return "{\"friends\":{\"data\":[{\"id\":\"1\",\"name\":\"A\"" + (score == null ? "" : ",\"scores\":{\"data\":[" + score + "]}") + "}]}}"; }

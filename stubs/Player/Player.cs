@@ -166,6 +166,7 @@ public class Player
 			if (c is UILabel l) s += " \"" + l.text.Replace("\n", "\\n") + "\"";
 			else if (c is UISprite sp && sp.spriteName != "") s += " [" + sp.spriteName + "]";
 			else if (c is SpriteRenderer sr && sr.sprite != null) s += " [" + sr.sprite.name + "]";
+			else if (c is UITexture tx && tx.mainTexture != null) s += " [" + tx.mainTexture.name + "]";
 			else if (c is Piece pc) s += " type " + pc.pieceType;
 			else if (c is Animator an && an.CurrentState != null) s += " <" + an.CurrentState + ">";
 			else if (c is Animation am && am.CurrentClip != null) s += " <" + am.CurrentClip + ">";

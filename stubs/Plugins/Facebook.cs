@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK (FB, FBResult, Facebook.HttpMethod, Facebook.MiniJSON.Json): a plain
 // local sign-in. Login signs in the local player named by FB.PlayerName; the Graph calls the game
 // makes are answered from a small store, facebook.json in the data folder (the player, friends and
-// their posted scores); a posted score is stored; picture addresses point nowhere (no network).
+// their posted scores); a posted score is stored; a picture's address is the file
+// pictures/ID.png beside the store when there is one, else an address that points nowhere (no network).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,7 +73,7 @@ public static class FB
 	static Store Load() { return File.Exists(StorePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(StorePath)) : new Store(); }
 	static void Save(Store s) { File.WriteAllText(StorePath, JsonSerializer.Serialize(s)); }
 
-	/// <summary>Adds a friend to the store (the player's fbfriend setting and tests).</summary>
+	/// <summary>Adds a friend to the store (for tests; a user edits facebook.json).</summary>
 	public static void AddFriend(string id, string name, long? score)
 	{
 		var s = Load();
@@ -111,7 +112,11 @@ public static class FB
 			text = "true";
 		}
 		else if (path.EndsWith("/picture"))
-			text = Json.Serialize(new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", "local://picture/" + path.Split('/')[0] } } } });
+		{
+			string id = path.Split('/')[0], file = Path.Combine(UnityEngine.Application.persistentDataPath, "pictures", id + ".png");
+			string url = File.Exists(file) ? "file://" + file : "local://picture/" + id;
+			text = Json.Serialize(new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", url } } } });
+		}
 		else if (query.Contains("friends"))
 		{
 			var data = s.friends.Select(id =>

@@ -9,7 +9,6 @@ namespace GooglePlayGames
 
 	public class SavedGame
 	{
-		public string Filename { get; internal set; }
 		internal string path;
 	}
 
@@ -28,7 +27,7 @@ namespace GooglePlayGames
 			if (!IsAuthenticated) { callback(SavedGameRequestStatus.AuthenticationError, null); return; }
 			var dir = Path.Combine(UnityEngine.Application.persistentDataPath, "cloud");
 			Directory.CreateDirectory(dir);
-			callback(SavedGameRequestStatus.Success, new SavedGame { Filename = name, path = Path.Combine(dir, name + ".bin") });
+			callback(SavedGameRequestStatus.Success, new SavedGame { path = Path.Combine(dir, name + ".bin") });
 		}
 
 		public static void ReadBinaryData(SavedGame game, Action<SavedGameRequestStatus, byte[]> callback)

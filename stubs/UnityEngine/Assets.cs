@@ -145,7 +145,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The Android device: the telephony manager answers the country setting.</summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		/// <summary>The device's country code (the player's setting).</summary>
 		public static string Country = "us";
@@ -157,26 +157,36 @@ namespace UnityEngine
 				return (T)(object)Country;
 			throw new InvalidOperationException("AndroidJavaObject " + className + "." + method + " is not on this device");
 		}
-		public void Call(string method, params object[] args) { Debug.Log("AndroidJavaObject " + className + "." + method); }
-		public void Dispose() { }
 	}
 
 	public static class Handheld
 	{
-		public static int VibrateCount;
-		public static void Vibrate() { VibrateCount++; Debug.Log("Handheld.Vibrate"); }
+		public static void Vibrate() { Debug.Log("Handheld.Vibrate"); }
 	}
 }
 
 namespace UnityEngine
 {
-	/// <summary>Stand-in for WWW: there is no network here, so every download fails.</summary>
+	/// <summary>Stand-in for WWW: there is no network here, so every download fails; a file:// address
+	/// of a file that exists loads into a texture named after the file (a PNG's size read from its header).</summary>
 	public class WWW : IDisposable
 	{
 		public string url;
-		public WWW(string url) { this.url = url; }
-		public string error { get { return "no network"; } }
-		public Texture2D texture { get { return null; } }
+		readonly Texture2D loaded;
+		public WWW(string url)
+		{
+			this.url = url;
+			if (url == null || !url.StartsWith("file://") || !File.Exists(url.Substring(7))) return;
+			var bytes = File.ReadAllBytes(url.Substring(7));
+			loaded = new Texture2D(1, 1) { name = Path.GetFileNameWithoutExtension(url) };
+			if (bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G')
+			{
+				loaded.width = bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19];
+				loaded.height = bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23];
+			}
+		}
+		public string error { get { return loaded != null ? null : "no network"; } }
+		public Texture2D texture { get { return loaded; } }
 		public void Dispose() { }
 	}
 
