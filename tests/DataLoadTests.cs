@@ -39,6 +39,19 @@ public class DataLoadTests : IDisposable
 		Assert.Equal(new[] { "first line", "second line", "end" }, dat.TutoTxt);
 	}
 
+	[Theory]
+	[InlineData("us", "data_eng")]
+	[InlineData("kr", "data_kr")]
+	public void TheShippedTutorialTextsKeepTheirLastRecordWhole(string country, string folder)
+	{
+		Game.countryISO = country;
+		var dat = new DataLoad();
+		string Last(string file) { return File.ReadAllText(Path.Combine(root, "Data", folder, file + ".txt")).Split('\n')[^1].TrimEnd('\r'); }
+		Assert.Equal(Last("Tutorial_text"), dat.TutoTxt[^1]);
+		Assert.Equal(Last("Constellation_Tutorial_Text"), dat.StageTutoTxt[^1]);
+		Assert.Equal(Last("Constellation_C_Tutorial_Text"), dat.ChapterTutoTxt[^1]);
+	}
+
 	public void Dispose()
 	{
 		Resources.Root = original;
