@@ -52,7 +52,7 @@ namespace UnityEngine
 			string clip = current;
 			float now = Math.Min(Normalized, 1f) * ClipLength;
 			var due = new List<string>();
-			foreach (var e in events.ToArray())
+			foreach (var e in events)
 			{
 				var parts = e.Split('=');
 				var at = parts[0].Split('@');
