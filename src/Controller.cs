@@ -28,7 +28,9 @@ public class Controller : MonoBehaviour {
 		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
 
 		// 국가 코드 가져오기
-		AndroidJavaObject myAJO = new AndroidJavaObject("android.telephony.TelephonyManager");
+		// The telephony manager has no public constructor: it is the activity's "phone" system service.
+		AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject myAJO = activity.Call<AndroidJavaObject>("getSystemService", "phone");
 		string IMEI = myAJO.Call<string>("getNetworkCountryIso"); 
 		string IMEI2 = myAJO.Call<string>("getSimCountryIso"); 
 		// Only the network country code is used. It is lower-cased and trimmed so DataLoad can

@@ -263,7 +263,7 @@ public class DataLoad
 			asset = Resources.Load("Data/data_kr/Tutorial_text") as TextAsset;
 		}
 		
-		strAll = asset.text.Split('\n');
+		strAll = asset.text.TrimEnd('\n').Split('\n');
 		
 		TutoTxt = new List<string>();
 		for (int i = 0; i < strAll.Length; i++)
@@ -288,7 +288,7 @@ public class DataLoad
 			asset = Resources.Load("Data/data_kr/Constellation_Tutorial_Text") as TextAsset;
 		}
 		
-		strAll = asset.text.Split('\n');
+		strAll = asset.text.TrimEnd('\n').Split('\n');
 		
 		StageTutoTxt = new List<string>();
 		for (int i = 0; i < strAll.Length; i++)
@@ -313,7 +313,7 @@ public class DataLoad
 			asset = Resources.Load("Data/data_kr/Constellation_C_Tutorial_Text") as TextAsset;
 		}
 		
-		strAll = asset.text.Split('\n');
+		strAll = asset.text.TrimEnd('\n').Split('\n');
 		
 		ChapterTutoTxt = new List<string>();
 		for (int i = 0; i < strAll.Length; i++)
@@ -338,12 +338,13 @@ public class DataLoad
 			asset = Resources.Load("Data/data_kr/Mission_Txt") as TextAsset;
 		}
 		
-		strAll = asset.text.Split('\n');
+		strAll = asset.text.TrimEnd('\n').Split('\n');
 		htPopStageExplane = new Hashtable();
 		for (int i = 0; i < strAll.Length; i++)
 		{
 			strToken = strAll[i].Split(',');
-			// Every line, including an empty last line, must hold a number and a text field.
+			// Every line must hold a number and a text field; a newline ending the file is dropped
+			// before the split.
 			htPopStageExplane[int.Parse(strToken[0])]= System.Text.RegularExpressions.Regex.Replace(strToken[1], strSeparator, "\n");
 		}
 	}
@@ -363,7 +364,7 @@ public class DataLoad
 			asset = Resources.Load("Data/data_kr/Q_Text_00") as TextAsset;
 		}
 		
-		strWord = asset.text.Split('\n');
+		strWord = asset.text.TrimEnd('\n').Split('\n');
 		QuestTxt = new List<string>();
 		QuestChar = new List<int>();
 		for (int i = 0; i < strWord.Length; i++)

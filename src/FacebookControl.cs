@@ -127,6 +127,8 @@ public class FacebookControl:MonoBehaviour
 
     public void MyDataCallback(FBResult result )
     {
+        if (result.Error != null)
+            return;
         var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
         myName = dict["name"].ToString();
 
@@ -157,11 +159,15 @@ public class FacebookControl:MonoBehaviour
     void RequestHeartCallback(FBResult result)
     {
         Debug.Log("RequestHeartCallback : " + result.Text);
+        if (result.Error != null)
+            return;
 
         List<object> toIDs = DeserializeIDs(result.Text);
         string[] requestIDs = new string[toIDs.Count];
 
-        Game.PopUpSetting(PopUpManager.POPMESSAGE.REQUESTMOON, PopUpManager.POPTYPE.OK);
+        // A cancelled dialog sends to no one.
+        if (toIDs.Count > 0)
+            Game.PopUpSetting(PopUpManager.POPMESSAGE.REQUESTMOON, PopUpManager.POPTYPE.OK);
     }
 
     void SendToHeart(string[] to)
@@ -349,12 +355,16 @@ public class FacebookControl:MonoBehaviour
 
     void FriendPictureUrlCallback(FBResult result)
     {
+        if (result.Error != null)
+            return;
         string url = DeserializePictureURLString(result.Text);
         StartCoroutine(RequestImageFriend(url));
     }
 
     void MyPictureUrlCallback(FBResult result)
     {
+        if (result.Error != null)
+            return;
         string url = DeserializePictureURLString(result.Text);
         StartCoroutine(RequestImageMy(url));
     }

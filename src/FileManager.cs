@@ -186,8 +186,10 @@ public class FileManager {
     //직렬화 된 데이터를 파일에 저장
     private void SerializeEncryptObject(string path, object obj, System.Type type, System.Security.Cryptography.DESCryptoServiceProvider key)
     {
+        // The new save is written beside the old one, which it replaces only once it is whole.
+        bool bSaved = false;
         // Crypto와 Stream 정리
-        using (System.IO.FileStream fStream = System.IO.File.Open(path, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None))
+        using (System.IO.FileStream fStream = System.IO.File.Open(path + ".tmp", System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None))
         {
             using (System.Security.Cryptography.CryptoStream cStream = new System.Security.Cryptography.CryptoStream(fStream, key.CreateEncryptor(), System.Security.Cryptography.CryptoStreamMode.Write))
             {
@@ -203,6 +205,7 @@ public class FileManager {
                         //직렬화할 인스턴스 만들기
                         System.Xml.Serialization.XmlSerializer ser = new System.Xml.Serialization.XmlSerializer(type);
                         ser.Serialize(writer, obj, ns);
+                        bSaved = true;
                     }
                     catch (System.Exception e)
                     {
@@ -218,6 +221,11 @@ public class FileManager {
                 }
             }
         }
+        if (bSaved)
+        {
+            System.IO.File.Copy(path + ".tmp", path, true);
+        }
+        System.IO.File.Delete(path + ".tmp");
     }
 
     private string LoadXmlFromEncryptFile(string _filePath, System.Security.Cryptography.DESCryptoServiceProvider key)

@@ -27,8 +27,9 @@ public class DataLoadTests : IDisposable
 	public void TextFilesFollowTheirParsingRules()
 	{
 		Write("Common_Txt", "A,one\\ntwo\nshort\nB,x,dropped\n");
-		Write("Q_Text_00", "Clear 10, fast,3\nPlain,1");
-		Write("Tutorial_text", "first line\r\nsecond line\r\nend\r");
+		Write("Q_Text_00", "Clear 10, fast,3\nPlain,1\n");
+		Write("Tutorial_text", "first line\r\nsecond line\r\nend\r\n");
+		Write("Mission_Txt", "1,one\r\n2,two\r\n");
 		var dat = new DataLoad();
 
 		Assert.Equal("one\ntwo", dat.GetCommonTxt("A"));
@@ -37,6 +38,7 @@ public class DataLoadTests : IDisposable
 		Assert.Equal(new[] { "Clear 10, fast", "Plain" }, dat.QuestTxt);
 		Assert.Equal(new[] { 3, 1 }, dat.QuestChar);
 		Assert.Equal(new[] { "first line", "second line", "end" }, dat.TutoTxt);
+		Assert.Equal(2, dat.htPopStageExplane.Count);
 	}
 
 	[Theory]

@@ -35,6 +35,9 @@ public class TitleTests : GameTest
 		Game.userData.UserItem.Add(new UserItem { NO_ITEM_IDX = 7, NO_ITEM_CNT = 3 });
 		Game.userData.achivementStar[0].bReward = true;
 		Game.userData.SaveData();
+		Game.userData.temp = new System.Collections.Generic.List<object> { Vector3.zero };	// a save that fails part way
+		Game.userData.userInfo.CASH = 1;
+		Game.userData.SaveData();
 
 		TitleUp();
 		Assert.Equal(1, Game.userData.userInfo.INTRO_FLAG);

@@ -144,18 +144,37 @@ namespace UnityEngine
 		public static void Save() { if (values != null) File.WriteAllLines(FilePath, values.Select(p => p.Key + "=" + p.Value)); }
 	}
 
-	/// <summary>The Android device: the telephony manager answers the country setting.</summary>
+	/// <summary>The Android device: the current activity hands out the telephony manager as its "phone"
+	/// service (it has no public constructor), and that answers the country setting.</summary>
 	public class AndroidJavaObject
 	{
 		/// <summary>The device's country code (the player's setting).</summary>
 		public static string Country = "us";
+		const string Telephony = "android.telephony.TelephonyManager";
 		readonly string className;
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public AndroidJavaObject(string className, params object[] args) : this(className, true)
+		{
+			if (className == Telephony) throw new InvalidOperationException("java.lang.NoSuchMethodError: " + Telephony + " has no public constructor");
+		}
+		/// <summary>An object the device hands out.</summary>
+		internal AndroidJavaObject(string className, bool fromDevice) { this.className = className; }
 		public T Call<T>(string method, params object[] args)
 		{
-			if (className == "android.telephony.TelephonyManager" && (method == "getNetworkCountryIso" || method == "getSimCountryIso"))
+			if (className == "android.app.Activity" && method == "getSystemService" && (string)args[0] == "phone")
+				return (T)(object)new AndroidJavaObject(Telephony, true);
+			if (className == Telephony && (method == "getNetworkCountryIso" || method == "getSimCountryIso"))
 				return (T)(object)Country;
 			throw new InvalidOperationException("AndroidJavaObject " + className + "." + method + " is not on this device");
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className, true) { }
+		public T GetStatic<T>(string field)
+		{
+			if (field == "currentActivity") return (T)(object)new AndroidJavaObject("android.app.Activity", true);
+			throw new InvalidOperationException("AndroidJavaClass." + field + " is not on this device");
 		}
 	}
 
