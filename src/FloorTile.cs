@@ -186,7 +186,7 @@ public class FloorTile
                     case 2:
                         {
                             // Two diagonals: same-side pairs use piece 4 rotated to that side,
-                            // while opposite-corner pairs use piece 5 or piece 3.
+                            // while opposite-corner pairs use piece 5.
                             if (bLeftTop)
                             {
                                 if (bLeftBottom)
@@ -209,7 +209,7 @@ public class FloorTile
                             {
                                 if (bRigthTop)
                                 {
-                                    iRet = 3;
+                                    iRet = 5;
                                 }
                                 else if (bRigthBottom)
                                 {

@@ -760,9 +760,8 @@ public class
            	if (maxPosY < posY)
            		maxPosY = posY;
         }
-    	// This rebuilds the index from the flipped posY, so for an index row r it points at row
-    	// iBoxSizeY - 1 - r rather than back at r.
-    	int		index = minPosX + minPosY * Game.iBoxSizeX;
+    	// The top index row is flipped back from the highest posY.
+    	int		index = minPosX + (Game.iBoxSizeY - 1 - maxPosY) * Game.iBoxSizeX;
 
     	// 리스트 초기화
     	listPos.Clear();
@@ -772,10 +771,7 @@ public class
         {
             for (int j = 0; j < (maxPosX - minPosX) + 1; j++)
                 listPos.Add(index++);
-            // This step subtracts the row count where the other two fill loops subtract the width,
-            // so it only lands on the next row's first cell when the rectangle is as wide as it is
-            // tall.
-            index += Game.iBoxSizeX - ((maxPosY - minPosY) + 1);
+            index += Game.iBoxSizeX - ((maxPosX - minPosX) + 1);
         }
     }
 

@@ -2589,7 +2589,7 @@ public class PlayControl : MonoBehaviour {
         for( int i = 0; i < touchPosition.Count; i ++ )
         {
             piecePos = touchPosition[i];
-            GetPieceTouchId(0).NotSelectPiece();
+            GetPieceTouchId(i).NotSelectPiece();
             GetPiecePosition( piecePos ).pieceLine2Sprite.enabled = false;
         }
         touchPosition.Clear();

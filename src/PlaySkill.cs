@@ -202,6 +202,8 @@ public class PlaySkill {
 	}
 	void Skill_All(){
 		for(int i=0;i<pCtl.htPiece.Count;i++){
+			// The skill piece itself is removed separately on the first tick.
+			if(i == iSkillPiece)continue;
 			skillPosition2.Add(i);
 		}
 		int rCnt = 0;

@@ -487,9 +487,7 @@ public class PuzzleEffectMaker : MonoBehaviour {
 	// 플레어 이팩트
 	public void MakePuzzleFlare(Vector3 curPos, PuzzlePiece puzPiece, float fDelayTime){
 		puzzleFlare[flareEffCnt].gameObject.SetActive(true);
-		// Unlike the other pools, Play is called without a normalized time, so the effect does not
-		// restart from 0 here.
-		puzzleFlare[flareEffCnt].anim.Play("Flare");
+		puzzleFlare[flareEffCnt].anim.Play("Flare", -1, 0);
 		puzzleFlare[flareEffCnt].curPos = curPos;
 		puzzleFlare[flareEffCnt].fDelayTime = fDelayTime;
 		puzzleFlare[flareEffCnt].puzzlePiece = puzPiece;

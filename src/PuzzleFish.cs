@@ -99,8 +99,8 @@ public class PuzzleFish : MonoBehaviour {
     {
         this.fAnimation = 0f;
         this.StartPos = gameObject.transform.localPosition;
-        // A world position is stored as EndPos and then used as a local target in Update.
-        this.EndPos = Game.puzCtl.puzzleTop.missionObj.transform.position;
+        // The target's world position is taken into the parent's space, where Update moves the fish.
+        this.EndPos = gameObject.transform.parent.InverseTransformPoint(Game.puzCtl.puzzleTop.missionObj.transform.position);
         this.bFishMove = true;
     	Game.puzEffMaker.MakeScoreEffect(this.StartPos, 3000, 0, false);
 

@@ -1214,7 +1214,7 @@ public class PuzzleSkillRuntime : MonoBehaviour
     {
         List<int> basePiece = new List<int>();
         int score = 0;
-        int removePieceIdx = 0;
+        int removePieceIdx = -1;
         bool checkTile = false;
         
         Vector3 scorePos = removePiece.transform.localPosition;
@@ -1224,8 +1224,7 @@ public class PuzzleSkillRuntime : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
         
-        // Mission kinds with no case here leave removePieceIdx at 0, not -1, so the random
-        // fallback does not run and cell 0 is targeted.
+        // Mission kinds with no case here leave removePieceIdx at -1, so a random cell is targeted.
         switch(Game.iMissionKind)
         {
             case Misson.JewelEater:
@@ -1279,8 +1278,9 @@ public class PuzzleSkillRuntime : MonoBehaviour
 
         piece = (PuzzlePiece)pCtl.htPiece[removePieceIdx];
         // Adds the target to the list used by CheckMagnifierList. The entry is never removed in
-        // this class, and for fish tiles it can be null.
-        this.MagnifierList.Add(piece);
+        // this class; a fish tile with no piece is not added.
+        if(piece != null)
+            this.MagnifierList.Add(piece);
 
         pCtl.waitSortLine = false;
         

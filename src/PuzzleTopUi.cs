@@ -94,7 +94,7 @@ public class PuzzleTopUi : MonoBehaviour{
 			star3Sprite.transform.localEulerAngles = new Vector3(0, 0, fAniTime * 360);
 			
 			if(fAniTime == 1){
-				star3Sprite.transform.localRotation = new Quaternion(0, 0, 0, 0);
+				star3Sprite.transform.localRotation = Quaternion.identity;
 				break;
 			}
 		}

@@ -53,6 +53,13 @@ public class ObstacleTests : GameTest
 		DragThrough(Cell(2, 6), Cell(2, 7));
 		Settle();
 		Assert.True(Play.stageClear);
+
+		StartStage(1, 9);
+		Game.iClearCount = 99;
+		At(Cell(0, 7)).ChangeSkillPiece(PIECE_SKILL.SKILL_ALL);
+		DragThrough(Cell(0, 6), Cell(0, 7));
+		Settle();
+		Assert.Equal(BlockType.BLOCK_BULB_ON, TileAt(0, 7).blockType);
 	}
 
 	[Fact]

@@ -39,6 +39,20 @@ public class PlayTests : GameTest
 		Assert.Equal(PLAY_STATE.PLAY, Play.playState);
 	}
 
+	[Fact]
+	public void AFloorGapWithTwoOppositeCornerCellsDrawsBothCorners()
+	{
+		StartStage(2);
+		var tiles = new Tile[Game.iBoxSizeX * Game.iBoxSizeY];
+		for (int i = 0; i < tiles.Length; i++) tiles[i] = new GameObject().AddComponent<Tile>();
+		tiles[Cell(0, 2)].blockType = tiles[Cell(2, 0)].blockType = BlockType.BLOCK_BASE;
+		var floor = new GameObject("floor").transform;
+		new FloorTile(tiles, 0, floor);
+		var gap = floor.GetChild(2 * (Game.iBoxSizeX + 2) + 2);
+		Assert.Equal("05", gap.GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal(0f, gap.localEulerAngles.z);
+	}
+
 	/// <summary>Two neighbouring cells: the first of type a, the second of type b.</summary>
 	int[] FindPair(System.Func<int, int, bool> fits)
 	{
