@@ -77,13 +77,13 @@ public class FriendPop : MonoBehaviour {
 		print("SendClick");
 		friendPopAnim.enabled = true;
 		friendPopAnim.Play("SendClick" , -1 , 0);
-		buttonAllCol.enabled = false;
+		buttonSendCol.enabled = false;
 	}
 	
 	void SendEnd()
 	{
 		friendPopAnim.enabled = false;
-		buttonAllCol.enabled = true;
+		buttonSendCol.enabled = true;
 		print("AllEnd");
 	}
 }

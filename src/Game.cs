@@ -761,14 +761,14 @@ public static class Game
 	}
 
 	/// <summary>
-	/// Input to the game camera is blocked only while the count is exactly 1. Any other value,
-	/// including 2 or more, restores the default masks.
+	/// Input to the game camera is blocked while any popup is open; a count of 0 restores the
+	/// default masks.
 	/// </summary>
 	public static int popUpCount
 	{
 		set {
 			_popUpCount = value;
-			if( _popUpCount == 1 )
+			if( _popUpCount >= 1 )
 			{
 				SetCameraUi();
 			}

@@ -158,8 +158,10 @@ public class NumberManager : MonoBehaviour {
 		char[] NumArr = NumberData.ToCharArray();
 		if(NumArr.Length <= 0)
 			return;
-		// Loops over the existing glyphs, not the new string, so a longer string is cut to the
-		// glyph count.
+		// Loops over the existing glyphs, not the new string; a longer string is cut to the glyph
+		// count.
+		if(NumArr.Length > Objects.Length)
+			NumberData = _Data.Substring(0, Objects.Length);
 		for(int i = 0; i < Objects.Length; i++)
 		{
 			if(i < NumArr.Length)
@@ -263,7 +265,7 @@ public class NumberManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Starts at minus half the total width so the row is centred on x = 0; for two 20-wide glyphs
-	/// with gap 1, StartX ends at -20 - 1 = -21 and the glyphs sit at -11 and 10.
+	/// with gap 1, StartX ends at -20 - 0.5 = -20.5 and the glyphs sit at -10.5 and 10.5.
 	/// </summary>
 	private void CenterPivotSetting()
 	{
@@ -277,9 +279,7 @@ public class NumberManager : MonoBehaviour {
 			StartX -= GetNumWidth(i) / 2;
 		}
 		
-		// Subtracts the full gap total, not half of it, so the row shifts left by half the total
-		// gap compared with an exact centre.
-		StartX -= (NumberData.Length-1)*NumberGab;
+		StartX -= (NumberData.Length-1)*NumberGab/2;
 		for(int i=0;i<NumberData.Length;i++)
 		{
 			TempVector.Set(StartX + GetNumWidth(i) / 2, 0.0f, 0.0f);
@@ -298,7 +298,7 @@ public class NumberManager : MonoBehaviour {
 			StartX -= BattleNumberRenderer[i].sprite.textureRect.width / 2;
 		}
 		
-		StartX -= (NumberData.Length-1)*NumberGab;
+		StartX -= (NumberData.Length-1)*NumberGab/2;
 		for(int i=0;i<NumberData.Length;i++)
 		{
 			// Adds a full width here, where CenterPivotSetting adds half, so battle glyphs are

@@ -66,7 +66,7 @@ public class NumberMgr : MonoBehaviour {
 	{
 		char[] buff = NumberData.ToCharArray();
 		// Characters beyond maxChiper are ignored, and unused slots are hidden.
-		curChiper = buff.Length;
+		curChiper = Mathf.Min(buff.Length, maxChiper);
 		
 		for(int i=0; i<maxChiper; ++i)
 		{
@@ -187,7 +187,7 @@ public class NumberMgr : MonoBehaviour {
 			checkSum -= GetNumWidth(i)/2;
 		}
 		
-		checkSum -= (curChiper-1)*NumberGab;
+		checkSum -= (curChiper-1)*NumberGab/2;
 		
 		for(int i=0; i<curChiper; ++i)
 		{

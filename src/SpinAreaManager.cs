@@ -207,6 +207,10 @@ public class SpinAreaManager : MonoBehaviour {
 
 	public void LeftClk()
 	{
+		// Ignored while the ring is flinging, snapping or auto-moving, as in QuickClk.
+		if(b_Scroll|| b_Fix || b_Quick){
+			return;
+		}
 
 		b_MapDraged = false;
 
@@ -237,6 +241,10 @@ public class SpinAreaManager : MonoBehaviour {
 
 	public void RightClk()
 	{
+		// Ignored while the ring is flinging, snapping or auto-moving, as in QuickClk.
+		if(b_Scroll|| b_Fix || b_Quick){
+			return;
+		}
 
 		b_MapDraged = false;
 

@@ -375,10 +375,13 @@ public class StagePopManager : MonoBehaviour
     void SucessPopSetting()
     {
 		
-		// Progress only moves forward. The chapter is raised first so that the stage comparison
-		// below applies to the chapter just cleared.
+		// Progress only moves forward. The chapter is raised first, its stage count starting over,
+		// so that the stage comparison below applies to the chapter just cleared.
 		if(Game.userData.userInfo.FINAL_CHAPTER < Game.iGameChapter)
+		{
 			Game.userData.userInfo.FINAL_CHAPTER = Game.iGameChapter;
+			Game.userData.userInfo.FINAL_STAGE = 0;
+		}
 		int stageIdx = Game.SetStageIdx(Game.iGameChapter, Game.iGameStage);
 		if(Game.userData.userInfo.FINAL_CHAPTER == Game.iGameChapter)
 		{
@@ -462,7 +465,9 @@ public class StagePopManager : MonoBehaviour
 	}
     public void RtryButtonClk()
     {
-        
+        // As in StartButtonClk, a second tap during the close animation spends no second life.
+        if (b_Start)
+            return;
 		
 		Game.PlaySE("Eff_Chapter_001");
 
@@ -810,10 +815,9 @@ public class StagePopManager : MonoBehaviour
 		if(b_Draged && Game.GetTouchUp())
 		{
             b_Draged = false;
-            // Only the last buffer entry survives this loop, so the fling speed is that delta
-            // divided by 5.
+            // The fling speed is the average of the last SCROLLVALUENUM deltas.
             for (int i = 0; i < LastValues.Length; i++)
-                scrollBase = LastValues[i];
+                scrollBase += LastValues[i];
 
             scrollBase = scrollBase / SCROLLVALUENUM;
 			

@@ -21,6 +21,8 @@ public class ChapterMapTests : GameTest
 		player.Run(2);
 		Assert.Equal("Chapter 1", Text("TempArea(Clone)/StarName"));
 		player.Send("TempArea(Clone)", "RightClk");
+		player.Run(0.1f);
+		player.Send("TempArea(Clone)", "LeftClk");	// ignored while the ring moves
 		player.Run(2);
 		Assert.Equal("Chapter 2", Text("TempArea(Clone)/StarName"));
 

@@ -21,6 +21,9 @@ public class ShopTests : GameTest
 		player.Send("MoonChargePop(Clone)", "OnClickCharge3");
 		Assert.Equal("Not enough cash. Open the shop?", Text("PopUp(Clone)/MsgText"));
 		Assert.Equal(5, Game.userData.userInfo.CASH);
+		player.Frame();
+		Assert.Equal(2, Game.popUpCount);
+		Assert.Equal(0, (int)Game.mainCamera.GetComponent<UICamera>().eventReceiverMask);
 		player.Send("PopUp(Clone)", "YESButtonClk");
 		Assert.NotNull(Find("PurChasePop(Clone)"));
 

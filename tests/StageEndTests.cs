@@ -99,6 +99,7 @@ public class StageEndTests : GameTest
 		int hearts = Game.userData.userInfo.HEART;
 		var old = Game.pCtl;
 		player.Send("StagePop(Clone)", "RtryButtonClk");
+		player.Send("StagePop(Clone)", "RtryButtonClk");
 		player.Run(5);
 		Assert.Equal(hearts - 1, Game.userData.userInfo.HEART);
 		Assert.NotSame(old, Game.pCtl);
