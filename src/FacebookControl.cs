@@ -213,6 +213,8 @@ public class FacebookControl:MonoBehaviour
     {
 
         Debug.Log("FriendsCallback : " + result.Text);
+        if (result.Error != null)
+            return;
 
         // Pictures load one friend at a time. Each finished download requests the next, indexed by
         // requestFriendImagCount, so this reset must come with the new list. A failed download

@@ -482,7 +482,7 @@ public class SpinAreaManager : MonoBehaviour {
 			
 			if(temp!=null){
 				temp.transform.parent = tStar;
-				temp.transform.rotation = new Quaternion(0,0,0,0);
+				temp.transform.rotation = Quaternion.identity;
 				temp.transform.localPosition = new Vector3(0,-320);
 
 				// Unlocked planets are scaled to 0.6 and have their PlanetBack child hidden.
