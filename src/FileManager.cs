@@ -187,9 +187,10 @@ public class FileManager {
     private void SerializeEncryptObject(string path, object obj, System.Type type, System.Security.Cryptography.DESCryptoServiceProvider key)
     {
         // The new save is written beside the old one, which it replaces only once it is whole.
+        string tempPath = path + ".tmp";
         bool bSaved = false;
         // Crypto와 Stream 정리
-        using (System.IO.FileStream fStream = System.IO.File.Open(path + ".tmp", System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None))
+        using (System.IO.FileStream fStream = System.IO.File.Open(tempPath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None))
         {
             using (System.Security.Cryptography.CryptoStream cStream = new System.Security.Cryptography.CryptoStream(fStream, key.CreateEncryptor(), System.Security.Cryptography.CryptoStreamMode.Write))
             {
@@ -223,9 +224,9 @@ public class FileManager {
         }
         if (bSaved)
         {
-            System.IO.File.Copy(path + ".tmp", path, true);
+            System.IO.File.Copy(tempPath, path, true);
         }
-        System.IO.File.Delete(path + ".tmp");
+        System.IO.File.Delete(tempPath);
     }
 
     private string LoadXmlFromEncryptFile(string _filePath, System.Security.Cryptography.DESCryptoServiceProvider key)
