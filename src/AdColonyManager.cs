@@ -33,7 +33,7 @@ public class AdColonyManager : MonoBehaviourSingleton<AdColonyManager>
         return AdColony.IsVideoAvailable(zoneString);
     }
 
-    public void SetFinishCollback(VideoFinishedDelegate videoFinishedDelegate_)
+    public void SetFinishCallback(VideoFinishedDelegate videoFinishedDelegate_)
     {
         videoFinishedDelegate = videoFinishedDelegate_;
     }

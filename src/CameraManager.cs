@@ -9,7 +9,7 @@ public class CameraManager : MonoBehaviourSingleton<CameraManager>
 
 	private Camera mainCamera;		// 主摄像机
 	private Camera uiCamera;		// UI摄像机
-	private Camera bakcCamera;		// 背景摄像机
+	private Camera backCamera;		// 背景摄像机
 
 
 	/// <summary>
@@ -20,7 +20,7 @@ public class CameraManager : MonoBehaviourSingleton<CameraManager>
 	{
 		mainCamera = Game.mainCamera;
 		uiCamera = Game.uiCamera;
-		bakcCamera = Game.cameraBack;
+		backCamera = Game.cameraBack;
 
 	}
 	/// <summary>

@@ -27,7 +27,7 @@ public class ChartboostManager : MonoBehaviourSingleton<ChartboostManager>
         return Chartboost.hasRewardedVideo(CBLocation.Default);
     }
 
-    public void SetFinishCollback(VideoFinishedDelegate videoFinishedDelegate_)
+    public void SetFinishCallback(VideoFinishedDelegate videoFinishedDelegate_)
     {
         videoFinishedDelegate = videoFinishedDelegate_;
     }

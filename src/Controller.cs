@@ -30,13 +30,13 @@ public class Controller : MonoBehaviour {
 		// 국가 코드 가져오기
 		// The telephony manager has no public constructor: it is the activity's "phone" system service.
 		AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject myAJO = activity.Call<AndroidJavaObject>("getSystemService", "phone");
-		string IMEI = myAJO.Call<string>("getNetworkCountryIso"); 
-		string IMEI2 = myAJO.Call<string>("getSimCountryIso"); 
+		AndroidJavaObject telephonyManager = activity.Call<AndroidJavaObject>("getSystemService", "phone");
+		string networkCountryIso = telephonyManager.Call<string>("getNetworkCountryIso"); 
+		string simCountryIso = telephonyManager.Call<string>("getSimCountryIso"); 
 		// Only the network country code is used. It is lower-cased and trimmed so DataLoad can
 		// compare it with "kr", and it is set before Game.InitGame runs.
-		Game.countryISO = IMEI.ToLower().Trim();
-		Debug.Log("IMEI : " + IMEI +", IMEI2 : " + IMEI2);
+		Game.countryISO = networkCountryIso.ToLower().Trim();
+		Debug.Log("networkCountryIso : " + networkCountryIso +", simCountryIso : " + simCountryIso);
 
 		// Fade
 		m_FadeTexture = new Texture2D( 1, 1 );
@@ -60,8 +60,8 @@ public class Controller : MonoBehaviour {
 		((GameObject)Instantiate(Resources.Load("Sound/AudioController"))).transform.parent = transform;
 
 		// Pop_up/Indicators	// 패키지 연동 인디게이터
-		GameObject indigate = NGUITools.AddChild(Game.uiRoot, Resources.Load("Pop_up/Indicators") as GameObject);
-		indigate.transform.localScale = Vector3.zero;
+		GameObject indicators = NGUITools.AddChild(Game.uiRoot, Resources.Load("Pop_up/Indicators") as GameObject);
+		indicators.transform.localScale = Vector3.zero;
 
 		// 첫상태로 만들기
 		StateChange();

@@ -166,7 +166,6 @@ public class EpisodeManager : MonoBehaviour
 
         episode.transform.localScale = new Vector3(heightRatio, heightRatio, heightRatio);
 
-        var scaleTemp = Cover.transform.localScale;        
         Cover.transform.localScale = new Vector3(200, 116f * heightRatio, 1f);
         
         // The letterbox bars move outward as scale grows. At scale 1 they sit at ±834.

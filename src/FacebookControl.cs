@@ -41,7 +41,7 @@ public class FacebookControl:MonoBehaviour
 
     LOGIN_STATUS loginStatus;
     bool initFlag = false;
-    int requestFriendImagCount = 0;
+    int requestFriendImageCount = 0;
 
 
 
@@ -120,7 +120,7 @@ public class FacebookControl:MonoBehaviour
 
             RequestFriendsData();
             FacebookScoreSave();
-            FB.API(RequsetFacebookPictureUrl(FB.UserId, 90, 90), Facebook.HttpMethod.GET , MyPictureUrlCallback);
+            FB.API(RequestFacebookPictureUrl(FB.UserId, 90, 90), Facebook.HttpMethod.GET , MyPictureUrlCallback);
             FB.API("me?fields=id,name", Facebook.HttpMethod.GET, MyDataCallback);
         }
     }
@@ -163,7 +163,6 @@ public class FacebookControl:MonoBehaviour
             return;
 
         List<object> toIDs = DeserializeIDs(result.Text);
-        string[] requestIDs = new string[toIDs.Count];
 
         // A cancelled dialog sends to no one.
         if (toIDs.Count > 0)
@@ -217,15 +216,15 @@ public class FacebookControl:MonoBehaviour
             return;
 
         // Pictures load one friend at a time. Each finished download requests the next, indexed by
-        // requestFriendImagCount, so this reset must come with the new list. A failed download
+        // requestFriendImageCount, so this reset must come with the new list. A failed download
         // ends the chain.
         friendsData = MyFriendsList(result.Text);
 
-        requestFriendImagCount = 0;
+        requestFriendImageCount = 0;
 
         if (friendsData.Count > 0)
         {
-            FB.API(RequsetFacebookPictureUrl(friendsData[0].FacebookId, 80, 80), Facebook.HttpMethod.GET, FriendPictureUrlCallback);
+            FB.API(RequestFacebookPictureUrl(friendsData[0].FacebookId, 80, 80), Facebook.HttpMethod.GET, FriendPictureUrlCallback);
         }
 
 
@@ -238,16 +237,16 @@ public class FacebookControl:MonoBehaviour
     /// </summary>
     public static List<FriendData> MyFriendsList(string response)
     {
-        List<object> friends = DeserializeIDD(response, "friends");
+        List<object> friends = DeserializeDataList(response, "friends");
 
         List<FriendData> returnList = new List<FriendData>();
         for (int i = 0; i < friends.Count; i++)
         {
-            FriendData temp = new FriendData();
+            FriendData friend = new FriendData();
             Dictionary<string, object> dict = (Dictionary<string, object>)friends[i];
 
-            temp.FacebookId = dict["id"].ToString();
-            temp.FacebookName = dict["name"].ToString();
+            friend.FacebookId = dict["id"].ToString();
+            friend.FacebookName = dict["name"].ToString();
             if (dict.ContainsKey("scores"))
             {
 
@@ -263,20 +262,20 @@ public class FacebookControl:MonoBehaviour
                 string score = scores.Count > 0 ? ((Dictionary<string, object>)scores[0])["score"].ToString() : string.Empty;
                 if (score.Length > 3)
                 {
-                    temp.CurrentChapter = int.Parse(score.Substring(0, 1));
-                    temp.CurrentStage = int.Parse(score.Substring(1, 2));
-                    temp.Score = int.Parse(score.Substring(3, score.Length - 3));
+                    friend.CurrentChapter = int.Parse(score.Substring(0, 1));
+                    friend.CurrentStage = int.Parse(score.Substring(1, 2));
+                    friend.Score = int.Parse(score.Substring(3, score.Length - 3));
 
                     // Past stage 30 the count moves to stage 1 of the next chapter. Beyond chapter
                     // 5 it stays at chapter 5, stage 30.
-                    if ((++temp.CurrentStage) > 30)
+                    if ((++friend.CurrentStage) > 30)
                     {
-                        temp.CurrentStage = 1;
-                        temp.CurrentChapter++;
-                        if (temp.CurrentChapter > 5)
+                        friend.CurrentStage = 1;
+                        friend.CurrentChapter++;
+                        if (friend.CurrentChapter > Game.LASTCHAPTER)
                         {
-                            temp.CurrentChapter = 5;
-                            temp.CurrentStage = 30;
+                            friend.CurrentChapter = Game.LASTCHAPTER;
+                            friend.CurrentStage = 30;
                         }
                     }
                 }
@@ -284,19 +283,19 @@ public class FacebookControl:MonoBehaviour
                 {
                     // A score of three characters or fewer, like a missing one, means starting at
                     // chapter 1, stage 1.
-                    temp.CurrentChapter = 1;
-                    temp.CurrentStage = 1;
-                    temp.Score = 0;
+                    friend.CurrentChapter = 1;
+                    friend.CurrentStage = 1;
+                    friend.Score = 0;
                 }
             }
             else
             {
-                temp.CurrentChapter = 1;
-                temp.CurrentStage = 1;
-                temp.Score = 0;
+                friend.CurrentChapter = 1;
+                friend.CurrentStage = 1;
+                friend.Score = 0;
             }
 
-            returnList.Add(temp);
+            returnList.Add(friend);
         }
         return returnList;
     }
@@ -319,7 +318,7 @@ public class FacebookControl:MonoBehaviour
     /// <summary>
     /// Returns the "data" array under key, or an empty list when the key is absent.
     /// </summary>
-    public static List<object> DeserializeIDD(string response, string key)
+    public static List<object> DeserializeDataList(string response, string key)
     {
         var dict = Json.Deserialize(response) as Dictionary<string, object>;
 
@@ -339,7 +338,7 @@ public class FacebookControl:MonoBehaviour
     /// "/{id}/picture?g&amp;width=80&amp;height=80&amp;redirect=false". That flag makes the Graph
     /// API return JSON with data.url instead of the image.
     /// </summary>
-    public string RequsetFacebookPictureUrl(string facebookID, int? width = null, int? height = null, string type = null)
+    public string RequestFacebookPictureUrl(string facebookID, int? width = null, int? height = null, string type = null)
     {
         string url = string.Format("/{0}/picture", facebookID);
         string q = width != null ? "&width=" + width.ToString() : string.Empty;
@@ -393,16 +392,15 @@ public class FacebookControl:MonoBehaviour
         if (www.error == null)
         {
             Debug.Log("Img Load" + url);
-            FriendData temp = new FriendData();
-            temp = friendsData[requestFriendImagCount];
-            temp.Picture = www.texture;
-            friendsData.RemoveAt(requestFriendImagCount);
-            friendsData.Insert(requestFriendImagCount,temp);
-            requestFriendImagCount++;
+            FriendData friend = friendsData[requestFriendImageCount];
+            friend.Picture = www.texture;
+            friendsData.RemoveAt(requestFriendImageCount);
+            friendsData.Insert(requestFriendImageCount,friend);
+            requestFriendImageCount++;
 
             
             // After the last picture, the stage icons refresh so friend pictures appear.
-            if (requestFriendImagCount >= friendsData.Count)
+            if (requestFriendImageCount >= friendsData.Count)
             {
                 if (Game.gameState == GameState.STAGE)
                 {
@@ -416,7 +414,7 @@ public class FacebookControl:MonoBehaviour
             }
             else
             {
-                FB.API(RequsetFacebookPictureUrl(friendsData[requestFriendImagCount].FacebookId, 80, 80), Facebook.HttpMethod.GET, FriendPictureUrlCallback);
+                FB.API(RequestFacebookPictureUrl(friendsData[requestFriendImageCount].FacebookId, 80, 80), Facebook.HttpMethod.GET, FriendPictureUrlCallback);
             }
 
         }
@@ -454,7 +452,7 @@ public class FacebookControl:MonoBehaviour
         www = null;
     }
 
-    public IEnumerator RequsetImage(string url)
+    public IEnumerator RequestImage(string url)
     {
         WWW www = new WWW(url);
 

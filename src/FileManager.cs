@@ -139,7 +139,7 @@ public class FileManager {
             string xmlString = LoadXmlFromEncryptFile(fileTotalPath, mCryptoProvider);
 
             //NULL이 아니라면 나는 개인정보 스크립트를 불러온다
-            if (xmlString.ToString() != "NULL")
+            if (xmlString != "NULL")
             {
                 //디시리얼 라이즈드 오브젝트를 통해서 나의 개인정보를 불러온다
                 UserData loaded = (UserData)DeserializeObject(xmlString, typeof(UserData));
@@ -178,8 +178,7 @@ public class FileManager {
     private byte[] StringToUTF8ByteArray(string pXmlString)
     {
         System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-        byte[] byteArray = encoding.GetBytes(pXmlString);
-        return byteArray;
+        return encoding.GetBytes(pXmlString);
     }
 
 

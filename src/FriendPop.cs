@@ -18,12 +18,12 @@ public class FriendPop : MonoBehaviour {
 			
 			for (int i = 0; i < len; i++)
 			{
-				Object dd;
-				FriendItem ee;
-				dd= Instantiate(Resources.Load ("FaceBook/FriendItem"),new Vector3(0,0,0) , Quaternion.identity);
-				ee = (dd as GameObject).GetComponent<FriendItem>();
-				ee.transform.parent = FriendList.transform;
-				ee.transform.localScale = new Vector3(1,1,1);
+				Object itemObj;
+				FriendItem item;
+				itemObj= Instantiate(Resources.Load ("FaceBook/FriendItem"),new Vector3(0,0,0) , Quaternion.identity);
+				item = (itemObj as GameObject).GetComponent<FriendItem>();
+				item.transform.parent = FriendList.transform;
+				item.transform.localScale = new Vector3(1,1,1);
 			}
 		}		
 		

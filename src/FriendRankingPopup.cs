@@ -27,14 +27,14 @@ public class FriendRankingPopup : MonoBehaviour {
         {
             nStage = 1;
             nChapter++;
-            if(nChapter>5)
+            if(nChapter>Game.LASTCHAPTER)
             {
                 nStage = 30;
-                nChapter = 5;
+                nChapter = Game.LASTCHAPTER;
             }
         }
-        myData.CurrentChapter = (int)Mathf.Max(1f, (float)nChapter);
-        myData.CurrentStage = (int)Mathf.Max(1f, (float)nStage);
+        myData.CurrentChapter = (int)Mathf.Max(1f, nChapter);
+        myData.CurrentStage = (int)Mathf.Max(1f, nStage);
         int myscore = 0;
         for (int i = 0; i < Game.userData.StageScores.Count; i++ )
         {
@@ -60,12 +60,12 @@ public class FriendRankingPopup : MonoBehaviour {
         
         for (int i = 0; i < ListForSort.Count; i++ )
         {
-            FriendRankingBar temp = (Instantiate(Resources.Load("Pop_up/Ranking_Bar"),
+            FriendRankingBar rankingBar = (Instantiate(Resources.Load("Pop_up/Ranking_Bar"),
                                                 new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject).GetComponent<FriendRankingBar>();
                                                 
-            temp.transform.parent = Grid.transform;
-            temp.transform.localScale = new Vector3(1f, 1f, 1f);
-            temp.Setting(ListForSort[i], i + 1);
+            rankingBar.transform.parent = Grid.transform;
+            rankingBar.transform.localScale = new Vector3(1f, 1f, 1f);
+            rankingBar.Setting(ListForSort[i], i + 1);
 
             // The player's own bar at the bottom gets the same rank as the player's row in the
             // list.

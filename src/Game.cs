@@ -240,15 +240,15 @@ public static class Game
 
 		// The starting masks are saved so CameraEventOn and SetDefaultCamera can restore input
 		// after it is switched off.
-		uiLayer   = (int)uiCamera.GetComponent<UICamera>().eventReceiverMask;
-		gameLayer = (int)mainCamera.GetComponent<UICamera>().eventReceiverMask;
+		uiLayer   = uiCamera.GetComponent<UICamera>().eventReceiverMask;
+		gameLayer = mainCamera.GetComponent<UICamera>().eventReceiverMask;
 		
 		fWidth = Screen.width * fRate;
 		fWidth2 = fWidth * 0.5f;
 		fHeight2 = fHeight * 0.5f;
 		
-		fWidthRate = (float)Screen.width / fWidth;
-		fHeightRate = (float)Screen.height / fHeight;
+		fWidthRate = Screen.width / fWidth;
+		fHeightRate = Screen.height / fHeight;
 	}
 	
 	/// <summary>
@@ -745,10 +745,8 @@ public static class Game
 	
 	public static float ABS( float val )
 	{
-		float temp = 0f;
-		temp = val;
-		if( temp < 0 ) temp *= -1;
-		return temp;
+		if( val < 0 ) val *= -1;
+		return val;
 	}
 	
 	public static long GetUserItem(long noitemIdx)
@@ -931,50 +929,46 @@ public static class Game
 	public static void SetNetWorkData(string _data, ref Dictionary<string,object>  _result)
 	{
 
-		string tt = _data;
+		string flat = _data;
 		
-		tt = tt.Replace('{',' ');
-		tt = tt.Replace('}',' ');
-		tt = tt.Replace('"',' ');
+		flat = flat.Replace('{',' ');
+		flat = flat.Replace('}',' ');
+		flat = flat.Replace('"',' ');
 		
 		// Braces and quotes were blanked first so that splitting on ':' and ',' leaves a flat list
 		// of alternating keys and values. Values holding ':' or ',' split apart and shift every
 		// later pair.
-		string[] ttt = tt.Split(new char[] {':',','}, StringSplitOptions.RemoveEmptyEntries);
-		Dictionary<string,object> temp;
-		for(int cnt = 0; cnt < ttt.Length; )
+		string[] tokens = flat.Split(new char[] {':',','}, StringSplitOptions.RemoveEmptyEntries);
+		Dictionary<string,object> child;
+		for(int cnt = 0; cnt < tokens.Length; )
 		{
-			string tempstr = ttt[cnt].Trim();
-			if(tempstr == string.Empty) break;
+			string key = tokens[cnt].Trim();
+			if(key == string.Empty) break;
 			// Reads the entry after the key, so input with an odd token count runs past the end of
 			// the array.
-			string tempValue = ttt[cnt + 1].Trim();
+			string value = tokens[cnt + 1].Trim();
 			// A value starting with '[' opens a list; SetChildDic consumes its entries and
 			// advances cnt past them.
-			if(tempValue.Contains('['))
+			if(value.Contains('['))
 			{
-				tempValue = tempValue.Replace('[',' ');
-				tempValue = tempValue.Trim();
-				temp = null;
-				temp = new Dictionary<string, object>();
+				value = value.Replace('[',' ');
+				value = value.Trim();
+				child = new Dictionary<string, object>();
 				++cnt;
 				
-				SetChildDic(ttt, ref cnt, ref temp);
+				SetChildDic(tokens, ref cnt, ref child);
 				
-				object temp1 = (object)temp;
 				// Dictionary.Add throws on a repeated key, so each top-level key may appear only
 				// once.
-				_result.Add (tempstr, temp1);
+				_result.Add (key, child);
 			}
 			else
 			{
-				object temp1 = (object)tempValue;
-				
-				_result.Add (tempstr, temp1);
+				_result.Add (key, value);
 				cnt += 2;
 			}
 			
-			if(cnt >= ttt.Length) break;
+			if(cnt >= tokens.Length) break;
 		}
 	
 	}
@@ -984,24 +978,22 @@ public static class Game
 	/// step, until a value holding ']' ends it. On return i points past the last entry consumed.
 	/// The list must end with ']', or the loop reads past the array.
 	/// </summary>
-	static void SetChildDic(string[] tt, ref int i, ref Dictionary<string, object> _dic)
+	static void SetChildDic(string[] tokens, ref int i, ref Dictionary<string, object> _dic)
 	{
 		bool end = false;
 		for(;;)
 		{
-			string temp = tt[i + 1].Trim();
-			string temp1 = tt[i + 3].Trim();
-			if(temp1.Contains(']'))
+			string key = tokens[i + 1].Trim();
+			string value = tokens[i + 3].Trim();
+			if(value.Contains(']'))
 			{
-				temp1 = temp1.Replace(']',' ');
-				temp1 = temp1.Trim();
+				value = value.Replace(']',' ');
+				value = value.Trim();
 				end = true;
 			}
-			object tempValue1 = (object)temp1;
-			
 			
 			// Add throws if the same key appears twice inside one list.
-			_dic.Add (temp, tempValue1);
+			_dic.Add (key, value);
 			i = i + 4;
 			if(end) break;
 		}
@@ -1293,16 +1285,16 @@ public static class Game
 	
 	public static int GetChapterAble()
 	{
-		int ii = Mathf.Max(1,(int)userData.userInfo.FINAL_CHAPTER);
-		int jj = GetStageIdx(userData.userInfo.FINAL_STAGE);
+		int finalChapter = Mathf.Max(1,(int)userData.userInfo.FINAL_CHAPTER);
+		int finalStage = GetStageIdx(userData.userInfo.FINAL_STAGE);
 		
-		dat.LoadStageData( ii );
+		dat.LoadStageData( finalChapter );
 		// Clearing the last stage of the furthest chapter unlocks the next one, capped at
 		// LASTCHAPTER. Loading that chapter's stage data here replaces dat.MapData as a side
 		// effect.
-		if(jj == dat.MapData.Count ) return Mathf.Min(ii + 1,LASTCHAPTER);
+		if(finalStage == dat.MapData.Count ) return Mathf.Min(finalChapter + 1,LASTCHAPTER);
 		
-		return Mathf.Min(ii,LASTCHAPTER);
+		return Mathf.Min(finalChapter,LASTCHAPTER);
 	}	
 	
 	public static void HeartNTimeUpdate()
@@ -1436,8 +1428,7 @@ public static class Game
 	/// </summary>
 	public static void UseGameItem(long NO_ITEM_IDX, int useCnt)
 	{
-		int idx = -1;
-		idx = userData.UserItem.FindIndex(i => i.NO_ITEM_IDX == NO_ITEM_IDX);
+		int idx = userData.UserItem.FindIndex(i => i.NO_ITEM_IDX == NO_ITEM_IDX);
 		UserItem item = new UserItem();
 		if(idx == -1)
 		{

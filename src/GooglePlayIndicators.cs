@@ -20,7 +20,7 @@ public class GooglePlayIndicators : MonoBehaviourSingleton<GooglePlayIndicators>
 		anim.Play("Loading2_Ani",0,0);
 	}
 
-	public void HIde()
+	public void Hide()
 	{
 		anim.enabled = false;
 		panel.SetActive(false);
@@ -32,14 +32,14 @@ public class GooglePlayIndicators : MonoBehaviourSingleton<GooglePlayIndicators>
 		test = !test;
 		
 		if(test)Show();
-		else HIde();
+		else Hide();
 	}
 	
 	IEnumerator Warmingup()
 	{
 		yield return new WaitForSeconds(1);
 		transform.localScale = Vector3.one;
-		HIde();
+		Hide();
 	}
 
 }

@@ -70,7 +70,7 @@ public class GooglePlayManager : MonoBehaviourSingleton<GooglePlayManager>
 
     private void Answer(GoogleNetMassage message)
     {
-        MonoBehaviourSingleton<GooglePlayIndicators>.Instance.HIde();
+        MonoBehaviourSingleton<GooglePlayIndicators>.Instance.Hide();
         if (OnNetProcessCallback != null)
         {
             OnNetProcessCallback(message);

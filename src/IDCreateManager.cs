@@ -45,7 +45,7 @@ public class IDCreateManager : MonoBehaviour
     {
         for (int i = 0; i < ANIMAXFRAME; i++)
         {
-            TempV.z = i * SPINDEGREE / (float)ANIMAXFRAME;
+            TempV.z = i * SPINDEGREE / ANIMAXFRAME;
             SpinTransForm.localEulerAngles = TempV;
             yield return new WaitForFixedUpdate();
         }
@@ -55,7 +55,7 @@ public class IDCreateManager : MonoBehaviour
 
         for (int i = 0; i < ANIMAXFRAME; i++)
         {
-            TempV.z = (float)SPINDEGREE - i * SPINDEGREE / (float)ANIMAXFRAME;
+            TempV.z = SPINDEGREE - i * SPINDEGREE / ANIMAXFRAME;
             SpinTransForm.localEulerAngles = TempV;
             yield return new WaitForFixedUpdate();
         }

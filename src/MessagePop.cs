@@ -18,12 +18,12 @@ public class MessagePop : MonoBehaviour {
 			
 			for (int i = 0; i < len; i++)
 			{
-				Object dd;
-				MessageItem ee;
-				dd= Instantiate(Resources.Load ("FaceBook/MessageItem"),new Vector3(0,0,0) , Quaternion.identity);
-				ee = (dd as GameObject).GetComponent<MessageItem>();
-				ee.transform.parent = MessageList.transform;
-				ee.transform.localScale = new Vector3(1,1,1);
+				Object itemObj;
+				MessageItem item;
+				itemObj= Instantiate(Resources.Load ("FaceBook/MessageItem"),new Vector3(0,0,0) , Quaternion.identity);
+				item = (itemObj as GameObject).GetComponent<MessageItem>();
+				item.transform.parent = MessageList.transform;
+				item.transform.localScale = new Vector3(1,1,1);
 			}
 		}		
 		

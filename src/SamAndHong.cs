@@ -27,25 +27,25 @@ public static class SamAndHong
 	private static int samInt32 = 777;
 	public static int SamInt32(int value_)
 	{
-		return (int)(value_ + samInt32);
+		return value_ + samInt32;
 	}
 	//uint 32
 	private static uint samUInt32 = 777;
 	public static uint SamUInt32(uint value_)
 	{
-		return (uint)(value_ + samUInt32);
+		return value_ + samUInt32;
 	}
 	//int64
 	private static long samInt64 = 7777;
 	public static long SamInt64(long value_)
 	{
-		return (long)(value_ + samInt64);
+		return value_ + samInt64;
 	}
 	//UInt64
 	private static ulong samUInt64 = 7777;
 	public static ulong SamUInt64(ulong value_)
 	{
-		return (ulong)(value_ + samUInt64);
+		return value_ + samUInt64;
 	}
 
 
@@ -86,22 +86,22 @@ public static class SamAndHong
 	//int 32
 	public static int HongInt32(int value_)
 	{
-		return (int)(value_ - samInt32);
+		return value_ - samInt32;
 	}
 	//uint 32
 	public static uint HongUInt32(uint value_)
 	{
-		return (uint)(value_ - samUInt32);
+		return value_ - samUInt32;
 	}
 	//int64
 	public static long HongInt64(long value_)
 	{
-		return (long)(value_ - samInt64);
+		return value_ - samInt64;
 	}
 	//UInt64
 	public static ulong HongUInt64(ulong value_)
 	{
-		return (ulong)(value_ - samUInt64);
+		return value_ - samUInt64;
 	}
 	
 	

@@ -1063,19 +1063,19 @@ public class StageManager : MonoBehaviour
 
             if (UnityAdsManager.Instance.IsReady())
             {
-                UnityAdsManager.Instance.SetFinishCollback(OnAdsShowResultCallBack);
+                UnityAdsManager.Instance.SetFinishCallback(OnAdsShowResultCallBack);
                 ADShowOn = true;
             }
 
             if (AdColonyManager.Instance.IsReady())
             {
-                AdColonyManager.Instance.SetFinishCollback(OnAdsShowResultCallBack);
+                AdColonyManager.Instance.SetFinishCallback(OnAdsShowResultCallBack);
                 ADShowOn = true;
             }
 
             if (ChartboostManager.Instance.IsReady())
             {
-                ChartboostManager.Instance.SetFinishCollback(OnChartboostShowResultCallBack);
+                ChartboostManager.Instance.SetFinishCallback(OnChartboostShowResultCallBack);
                 ADShowOn = true;
             }
         }

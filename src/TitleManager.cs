@@ -218,9 +218,9 @@ public class TitleManager : MonoBehaviour {
     /// <summary>
     /// Any result other than the two named ones is shown as a network error.
     /// </summary>
-    private void OnNetProcessDelegate(GoogleNetMassage _success)
+    private void OnNetProcessDelegate(GoogleNetMassage result)
     {
-        switch (_success)
+        switch (result)
         {
             case GoogleNetMassage.NOT_LOAD_DATA:
                 Game.PopUpSetting(Game.dat.GetCommonTxt("NOT_LOAD_DATA"), PopUpManager.POPTYPE.OK);

@@ -16,14 +16,14 @@ public class Train_rankingObj : MonoBehaviour {
         // Ranks 1 to 3 are drawn by the image, so the number is written only from rank 4.
         if (idx_ > 2)
         {
-            ranking.text = ((idx_ + 1)).ToString();
+            ranking.text = (idx_ + 1).ToString();
         }
         userName.text = Game.userData.NowStageRank[idx_].USERNAME;
-        userScore.text = string.Format("{0}" ,Game.userData.NowStageRank[idx_].SCORE.ToString("n0"));       
-        int idx = Game.userData.NowStageRank.FindIndex(x => x.USERINFO_IDX == Game.userData.userInfo.USERINFO_IDX);
+        userScore.text = Game.userData.NowStageRank[idx_].SCORE.ToString("n0");       
+        int myIdx = Game.userData.NowStageRank.FindIndex(x => x.USERINFO_IDX == Game.userData.userInfo.USERINFO_IDX);
         // The row of the current user is tinted; FindIndex gives -1 when that user is not listed,
         // so no row is tinted.
-        if (idx == idx_)
+        if (myIdx == idx_)
         {
             // 동일 한 사람,,,
             // 마이 넘버 색 체인지

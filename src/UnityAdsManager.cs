@@ -25,7 +25,7 @@ public class UnityAdsManager   : MonoBehaviourSingleton<UnityAdsManager>
     {
 
         // Only a fully watched video reports true; any other result gives false. The delegate must
-        // be set through SetFinishCollback before an ad is shown.
+        // be set through SetFinishCallback before an ad is shown.
         if( result_ == ShowResult.Finished)
         {
             videoFinishedDelegate(true);
@@ -51,7 +51,7 @@ public class UnityAdsManager   : MonoBehaviourSingleton<UnityAdsManager>
         return Advertisement.IsReady();
     }
 
-    public void SetFinishCollback(VideoFinishedDelegate videoFinishedDelegate_)
+    public void SetFinishCallback(VideoFinishedDelegate videoFinishedDelegate_)
     {
         videoFinishedDelegate = videoFinishedDelegate_;
     }

@@ -83,19 +83,19 @@ public class UserData
 
     public void LoadAchievement()
     {
-        List< AchievementStar > temp = new List<AchievementStar>();
+        List< AchievementStar > achievements = new List<AchievementStar>();
 
-        UnityEngine.TextAsset temptext;
+        UnityEngine.TextAsset asset;
         if ( Game.countryISO != "kr")
         {
-            temptext = UnityEngine.Resources.Load("Data/" + "data_eng" + "/" + "acheivement_star")as UnityEngine.TextAsset;
+            asset = UnityEngine.Resources.Load("Data/data_eng/acheivement_star")as UnityEngine.TextAsset;
         }
         else
         {
-            temptext = UnityEngine.Resources.Load("Data/" + "data_kr" + "/" + "acheivement_star")as UnityEngine.TextAsset;
+            asset = UnityEngine.Resources.Load("Data/data_kr/acheivement_star")as UnityEngine.TextAsset;
         }
 
-        string[] mLine = temptext.text.Split('\r');
+        string[] mLine = asset.text.Split('\r');
 
         for (int i = 0; i < mLine.Length; i++)
         {
@@ -103,43 +103,43 @@ public class UserData
             string[] mData = mLine[i].Split(',');
 
 
-            AchievementStar tempChapter = new AchievementStar();
+            AchievementStar achievement = new AchievementStar();
 
-            tempChapter.targetStar = int.Parse(mData[0]);
-            tempChapter.rewardItemType = int.Parse(mData[2]);
-            tempChapter.rewardItemNum = int.Parse(mData[3]);
-            tempChapter.Explain = string.Format(mData[1], mData[0], mData[3]);
+            achievement.targetStar = int.Parse(mData[0]);
+            achievement.rewardItemType = int.Parse(mData[2]);
+            achievement.rewardItemNum = int.Parse(mData[3]);
+            achievement.Explain = string.Format(mData[1], mData[0], mData[3]);
 
             //에치비먼트 정보 보유량의 수령여부 정보.
             if ( achivementStar != null && achivementStar.Count > i )
             {
-                tempChapter.bReward = achivementStar[i].bReward;
+                achievement.bReward = achivementStar[i].bReward;
             }
             else
             {
-                tempChapter.bReward = false;
+                achievement.bReward = false;
             }
             
 
-            temp.Add(tempChapter);
+            achievements.Add(achievement);
             
         }
-        achivementStar = temp;       
+        achivementStar = achievements;       
     }
 
     void InitAchievement()
     {
-        UnityEngine.TextAsset temptext;
+        UnityEngine.TextAsset asset;
         if ( Game.countryISO != "kr")
         {
-            temptext = UnityEngine.Resources.Load("Data/" + "data_eng" + "/" + "acheivement_star")as UnityEngine.TextAsset;
+            asset = UnityEngine.Resources.Load("Data/data_eng/acheivement_star")as UnityEngine.TextAsset;
         }
         else
         {
-            temptext = UnityEngine.Resources.Load("Data/" + "data_kr" + "/" + "acheivement_star")as UnityEngine.TextAsset;
+            asset = UnityEngine.Resources.Load("Data/data_kr/acheivement_star")as UnityEngine.TextAsset;
         }
 
-        string[] mLine = temptext.text.Split('\r');
+        string[] mLine = asset.text.Split('\r');
 
         for (int i = 0; i < mLine.Length; i++)
         {
@@ -147,53 +147,50 @@ public class UserData
             string[] mData = mLine[i].Split(',');
 
 
-            AchievementStar tempChapter = new AchievementStar();
+            AchievementStar achievement = new AchievementStar();
 
-            tempChapter.targetStar = int.Parse(mData[0]);
-            tempChapter.rewardItemType = int.Parse(mData[2]);
-            tempChapter.rewardItemNum = int.Parse(mData[3]);
-            tempChapter.Explain = string.Format(mData[1], mData[0], mData[3]);
-            tempChapter.bReward = false;
+            achievement.targetStar = int.Parse(mData[0]);
+            achievement.rewardItemType = int.Parse(mData[2]);
+            achievement.rewardItemNum = int.Parse(mData[3]);
+            achievement.Explain = string.Format(mData[1], mData[0], mData[3]);
+            achievement.bReward = false;
 
-            achivementStar.Add(tempChapter);
+            achivementStar.Add(achievement);
         }
     }
 
     public void ClearStage(int score , short star )
     {
-        int findIndex = -1;
-		
-				
-        findIndex = Game.userData.StageScores.FindIndex(x => x.CHAPTER_IDX == Game.iGameChapter && x.STAGE_IDX == Game.iGameStage);
+        int findIndex = Game.userData.StageScores.FindIndex(x => x.CHAPTER_IDX == Game.iGameChapter && x.STAGE_IDX == Game.iGameStage);
 		
 		
-        StageScore temp = new StageScore();
+        StageScore stageScore = new StageScore();
 
         if (findIndex != -1)
         {   
-			temp = Game.userData.StageScores[findIndex];
+			stageScore = Game.userData.StageScores[findIndex];
 			
-            temp.CHAPTER_IDX = Game.iGameChapter;
-            temp.STAGE_IDX = Game.iGameStage;
-            if (star > temp.STAR)
-                temp.STAR = star;
+            stageScore.CHAPTER_IDX = Game.iGameChapter;
+            stageScore.STAGE_IDX = Game.iGameStage;
+            if (star > stageScore.STAR)
+                stageScore.STAR = star;
 			
-			if (score > temp.SCORE)
+			if (score > stageScore.SCORE)
 			{
-				temp.SCORE = score;
+				stageScore.SCORE = score;
 				Game.userData.StageScores.RemoveAt(findIndex);
-            	Game.userData.StageScores.Add(temp);
+            	Game.userData.StageScores.Add(stageScore);
 			}			
         }
         else
         {
-            temp.CHAPTER_IDX = Game.iGameChapter;
-            temp.STAGE_IDX = Game.iGameStage;
-            temp.STAR = star;
-            temp.SCORE = score;
-            temp.REGDATE = DateTime.Now;
+            stageScore.CHAPTER_IDX = Game.iGameChapter;
+            stageScore.STAGE_IDX = Game.iGameStage;
+            stageScore.STAR = star;
+            stageScore.SCORE = score;
+            stageScore.REGDATE = DateTime.Now;
 
-            Game.userData.StageScores.Add(temp);
+            Game.userData.StageScores.Add(stageScore);
             Game.userData.userInfo.FINAL_CHAPTER = Game.iGameChapter;
             Game.userData.userInfo.FINAL_STAGE = Game.iGameStage;
 			
