@@ -81,10 +81,10 @@ public class FloorTile
     private string GetFloorSprite(int posX, int posY, ref int iFloorTileRotate)
     {
         bool bLeft = false, bRight = false, bTop = false, bBottom = false
-            , bLeftTop = false, bRigthTop = false, bLeftBottom = false, bRigthBottom = false;
-        // iSelfCnt counts occupied orthogonal neighbours and iDignolCnt occupied diagonal ones;
+            , bLeftTop = false, bRightTop = false, bLeftBottom = false, bRightBottom = false;
+        // iSelfCnt counts occupied orthogonal neighbours and iDiagonalCnt occupied diagonal ones;
         // together they select the piece shape.
-        int iPosition = posX + posY * floorTileSizeX, iRet = 0, iSelfCnt = 0, iDignolCnt = 0;
+        int iPosition = posX + posY * floorTileSizeX, iRet = 0, iSelfCnt = 0, iDiagonalCnt = 0;
 
         // Reset first so every return path, including the "01" one, leaves a defined rotation.
         iFloorTileRotate = 0;
@@ -108,7 +108,7 @@ public class FloorTile
                 if (listFloorTile[iPosition - 1 - floorTileSizeX] == 1)
                 {
                     bLeftTop = true;
-                    iDignolCnt++;
+                    iDiagonalCnt++;
                 }
             }
             if (posY < floorTileSizeY - 1)
@@ -116,7 +116,7 @@ public class FloorTile
                 if (listFloorTile[iPosition - 1 + floorTileSizeX] == 1)
                 {
                     bLeftBottom = true;
-                    iDignolCnt++;
+                    iDiagonalCnt++;
                 }
             }
         }
@@ -131,16 +131,16 @@ public class FloorTile
             {
                 if (listFloorTile[iPosition + 1 - floorTileSizeX] == 1)
                 {
-                    bRigthTop = true;
-                    iDignolCnt++;
+                    bRightTop = true;
+                    iDiagonalCnt++;
                 }
             }
             if (posY < floorTileSizeY - 1)
             {
                 if (listFloorTile[iPosition + 1 + floorTileSizeX] == 1)
                 {
-                    bRigthBottom = true;
-                    iDignolCnt++;
+                    bRightBottom = true;
+                    iDiagonalCnt++;
                 }
             }
         }
@@ -166,7 +166,7 @@ public class FloorTile
         switch (iSelfCnt)
         {
             case 0:
-                switch (iDignolCnt)
+                switch (iDiagonalCnt)
                 {
                     // An empty cell with no occupied neighbour at all gets piece 2.
                     case 0:
@@ -179,8 +179,8 @@ public class FloorTile
                             iRet = 3;
                             // A single bottom-left diagonal falls through with rotation 0.
                             if (bLeftTop) iFloorTileRotate = 90;
-                            else if (bRigthTop) iFloorTileRotate = 180;
-                            else if (bRigthBottom) iFloorTileRotate = 270;
+                            else if (bRightTop) iFloorTileRotate = 180;
+                            else if (bRightBottom) iFloorTileRotate = 270;
                             break;
                         }
                     case 2:
@@ -194,12 +194,12 @@ public class FloorTile
                                     iFloorTileRotate = 90;
                                     iRet = 4;
                                 }
-                                else if (bRigthTop)
+                                else if (bRightTop)
                                 {
                                     iFloorTileRotate = 180;
                                     iRet = 4;
                                 }
-                                else if (bRigthBottom)
+                                else if (bRightBottom)
                                 {
                                     iFloorTileRotate = 90;
                                     iRet = 5;
@@ -207,18 +207,18 @@ public class FloorTile
                             }
                             else if (bLeftBottom)
                             {
-                                if (bRigthTop)
+                                if (bRightTop)
                                 {
                                     iRet = 5;
                                 }
-                                else if (bRigthBottom)
+                                else if (bRightBottom)
                                 {
                                     iRet = 4;
                                 }
                             }
                             else
                             {
-                                if (bRigthTop)
+                                if (bRightTop)
                                 {
                                     iFloorTileRotate = 270;
                                     iRet = 4;
@@ -235,7 +235,7 @@ public class FloorTile
                             {
                                 iFloorTileRotate = 180;
                             }
-                            else if (!bRigthTop)
+                            else if (!bRightTop)
                             {
                                 iFloorTileRotate = 270;
                             }
@@ -258,9 +258,9 @@ public class FloorTile
                 if (bLeft)
                 {
                     iFloorTileRotate = 90;
-                    if (bRigthTop)
+                    if (bRightTop)
                     {
-                        if (bRigthBottom)
+                        if (bRightBottom)
                         {
                             iRet = 15;
                         }
@@ -269,7 +269,7 @@ public class FloorTile
                             iRet = 14;
                         }
                     }
-                    else if (bRigthBottom)
+                    else if (bRightBottom)
                     {
                         iRet = 13;
                     }
@@ -306,7 +306,7 @@ public class FloorTile
                     iFloorTileRotate = 180;
                     if (bLeftBottom)
                     {
-                        if (bRigthBottom)
+                        if (bRightBottom)
                         {
                             iRet = 15;
                         }
@@ -315,7 +315,7 @@ public class FloorTile
                             iRet = 13;
                         }
                     }
-                    else if (bRigthBottom)
+                    else if (bRightBottom)
                     {
                         iRet = 14;
                     }
@@ -328,7 +328,7 @@ public class FloorTile
                 {
                     if (bLeftTop)
                     {
-                        if (bRigthTop)
+                        if (bRightTop)
                         {
                             iRet = 15;
                         }
@@ -337,7 +337,7 @@ public class FloorTile
                             iRet = 14;
                         }
                     }
-                    else if (bRigthTop)
+                    else if (bRightTop)
                     {
                         iRet = 13;
                     }
@@ -359,7 +359,7 @@ public class FloorTile
                     }
                     else if (bBottom)
                     {
-                        if (bRigthTop)
+                        if (bRightTop)
                         {
                             iRet = 16;
                         }
@@ -371,7 +371,7 @@ public class FloorTile
                     else
                     {
                         iFloorTileRotate = 90;
-                        if (bRigthBottom)
+                        if (bRightBottom)
                         {
                             iRet = 16;
                         }
@@ -413,8 +413,8 @@ public class FloorTile
                     iRet = 10;
                 }
                 break;
-            // Three orthogonal neighbours: rotation faces the open side; an open bottom... wait,
-            // an open top keeps rotation 0.
+            // Three orthogonal neighbours: rotation faces the open side; an open top keeps
+            // rotation 0.
             case 3:
                 iRet = 11;
                 if (!bLeft)

@@ -37,7 +37,7 @@ public class MissionUi : MonoBehaviour {
                     spScoreBox.enabled = true;
                     missionTxt.enabled = true;
 
-                    missionTxt.text = String.Format("{0}", Game.iClearScore.ToString("n0")) + Game.dat.GetCommonTxt("MISSION_TXT_3");
+                    missionTxt.text = Game.iClearScore.ToString("n0") + Game.dat.GetCommonTxt("MISSION_TXT_3");
                     missionTxt.transform.localPosition = new Vector3(110, 121);
                     break;
                 }
@@ -122,7 +122,7 @@ public class MissionUi : MonoBehaviour {
                     missionTxt.text = Game.dat.GetCommonTxt("MISSION_TXT_9");
                     break;
                 }
-            case 14: // 보석 몇개 이상 먹기
+            case MISSION_KIND.JEWEL_EATER: // 보석 몇개 이상 먹기
                 {
                     spWindow.enabled = true;
                     spWindow.width = 110;
@@ -146,7 +146,7 @@ public class MissionUi : MonoBehaviour {
                     lbWindowNum.transform.localPosition = new Vector3(spWindow.width - 50, 101);
                     break;
                 }
-            case 16: // 스킬아이템 몇개 이상 먹기
+            case MISSION_KIND.SKILL_EATER: // 스킬아이템 몇개 이상 먹기
                 {
                     spWindow.enabled = true;
                     spWindow.width = 110;
@@ -159,7 +159,7 @@ public class MissionUi : MonoBehaviour {
                     break;
                 }
             case 13:
-            case 17: // 보스 몇개 이상 먹기
+            case MISSION_KIND.BOSS: // 보스 몇개 이상 먹기
                 {
                     spWindow.enabled = true;
                     spWindow.width = 110;
@@ -248,7 +248,7 @@ public class MissionUi : MonoBehaviour {
         }
     }
 
-    public void SetBlubNum()
+    public void SetBulbNum()
     {
         // Shows how many bulbs remain to be lit.
         lbWindowNum.text = (Game.iClearCount - Game.iBulbOnCount).ToString();

@@ -37,7 +37,7 @@ public class
 	private
 		float	fWidthSpeed = 1200.0f;
 	private
-		float	fShupleTime = 1.5f;
+		float	fShuffleTime = 1.5f;
 	// Vector3
 	private
 		Vector3	myPos;
@@ -108,11 +108,11 @@ public class
 		if (bSelect)
 		{
 			float	fBlinkTime = 0.2f;
-			float	fBlikRange = 60.0f;
+			float	fBlinkRange = 60.0f;
 			if (bTremble2)
 			{
 				fBlinkTime = 0.1f;
-				fBlikRange = 80.0f;
+				fBlinkRange = 80.0f;
 			}
 
 		    fSelect += Time.deltaTime;
@@ -121,13 +121,13 @@ public class
     		if (fSelect > fBlinkTime)
     		{
 				fSelect = 0.0f;
-	   		    GameObject g = Instantiate(Game.GetResourceList("Play/Effect/Chain/lightEff")) as GameObject;
-				LightEff	l = g.GetComponent<LightEff>();
-				l.fCurPosX = transform.localPosition.x;
-				l.fCurPosY = transform.localPosition.y;
-				l.fSpeedX = Random.Range(-fBlikRange, fBlikRange);
-				l.fSpeedY = Random.Range(-fBlikRange, fBlikRange);
-				l.SetStart();
+	   		    GameObject lightObj = Instantiate(Game.GetResourceList("Play/Effect/Chain/lightEff")) as GameObject;
+				LightEff	lightEff = lightObj.GetComponent<LightEff>();
+				lightEff.fCurPosX = transform.localPosition.x;
+				lightEff.fCurPosY = transform.localPosition.y;
+				lightEff.fSpeedX = Random.Range(-fBlinkRange, fBlinkRange);
+				lightEff.fSpeedY = Random.Range(-fBlinkRange, fBlinkRange);
+				lightEff.SetStart();
     		}
 		}
 
@@ -163,11 +163,11 @@ public class
 						case (100):
 							Game.pCtl.SendMessage("StrawberryMoveEnd", this.gameObject);
 							break;
-						case (61):
-						case (62):
+						case ((int)BlockType.BLOCK_JEWEL_EATER_0):
+						case ((int)BlockType.BLOCK_JEWEL_EATER_1):
 							Game.pCtl.SendMessage("JewelEaterEnd", this.gameObject);
 							break;
-						case (51):
+						case ((int)BlockType.BLOCK_LOCKPICK):
 							Game.pCtl.SendMessage("LockPickMoveEnd", this.gameObject);
 							break;
 						default:
@@ -207,11 +207,11 @@ public class
 						case (100):
 							Game.pCtl.SendMessage("StrawberryMoveEnd", this.gameObject);
 							break;
-						case (61):
-						case (62):
+						case ((int)BlockType.BLOCK_JEWEL_EATER_0):
+						case ((int)BlockType.BLOCK_JEWEL_EATER_1):
 							Game.pCtl.SendMessage("JewelEaterEnd", this.gameObject);
 							break;
-						case (51):
+						case ((int)BlockType.BLOCK_LOCKPICK):
 							Game.pCtl.SendMessage("LockPickMoveEnd", this.gameObject);
 							break;
 						default:
@@ -222,10 +222,10 @@ public class
 				break;
 			case (MoveType.MOVE_SHUFFLE):
 				moveTime += Time.deltaTime;
-				// Progress is moveTime / fShupleTime, so 0.75 s into a 1.5 s shuffle puts the tile
+				// Progress is moveTime / fShuffleTime, so 0.75 s into a 1.5 s shuffle puts the tile
 				// halfway.
-				if (moveTime < fShupleTime)
-					myPos = Vector3.Lerp(vecMoveStart, vecTargetPos, moveTime / fShupleTime);
+				if (moveTime < fShuffleTime)
+					myPos = Vector3.Lerp(vecMoveStart, vecTargetPos, moveTime / fShuffleTime);
 				else
 				{
 					moveCheck = false;
@@ -352,33 +352,33 @@ public class
 		{
 			// 몬스터, 보스
 				// 곰		
-				case (300):
-				case (301):
-				case (302):
-				case (303):
-				case (304):
+				case ((int)BlockType.BLOCK_ICE_BOSS_1):
+				case ((int)BlockType.BLOCK_ICE_BOSS_2):
+				case ((int)BlockType.BLOCK_ICE_BOSS_3):
+				case ((int)BlockType.BLOCK_ICE_BOSS_4):
+				case ((int)BlockType.BLOCK_ICE_BOSS_5):
 					bossHpObj.SetActive(false);
 					Destroy(pieceObj);
 					pieceMonster = false;
 					pieceObj = null;
 					break;
 				// 늑대
-				case (400):
-				case (401):
-				case (402):
-				case (403):
-				case (404):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_1):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_2):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_3):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_4):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_5):
 					bossHpObj.SetActive(false);
 					Destroy(pieceObj);
 					pieceMonster = false;
 					pieceObj = null;
 					break;
 				// 해골
-				case (500):
-				case (501):
-				case (502):
-				case (503):
-				case (504):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_1):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_2):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_3):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_4):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_5):
 					bossHpObj.SetActive(false);
 					Destroy(pieceObj);
 					pieceMonster = false;
@@ -387,10 +387,10 @@ public class
 
 		// 방해물
 			// 보석 죽순이
-			case (61):
-			case (62):
+			case ((int)BlockType.BLOCK_JEWEL_EATER_0):
+			case ((int)BlockType.BLOCK_JEWEL_EATER_1):
 			// 자물쇠
-			case (51):
+			case ((int)BlockType.BLOCK_LOCKPICK):
 				Destroy(pieceObj);
 				bObstacle = false;
 				pieceObj = null;
@@ -416,9 +416,9 @@ public class
 		pieceLine2Sprite.enabled = false;
 		bSelect = false;
 		PieceLoad();
-	    GameObject	g = Instantiate(Game.GetResourceList("Play/Effect/Rainbow_Puzzle")) as GameObject;
-		g.transform.parent = transform;
-		g.transform.localPosition = new Vector3(0, 0);
+	    GameObject	effect = Instantiate(Game.GetResourceList("Play/Effect/Rainbow_Puzzle")) as GameObject;
+		effect.transform.parent = transform;
+		effect.transform.localPosition = new Vector3(0, 0);
 	}
 
     //================================================
@@ -476,9 +476,9 @@ public class
 		PieceLoad();
 
 	  // 이팩트 발생
-	    GameObject	g = Instantiate(Game.GetResourceList("Play/Skill_make_effe")) as GameObject;
-		g.transform.parent = transform;
-		g.transform.localPosition = new Vector3(0, 0);
+	    GameObject	effect = Instantiate(Game.GetResourceList("Play/Skill_make_effe")) as GameObject;
+		effect.transform.parent = transform;
+		effect.transform.localPosition = new Vector3(0, 0);
 	}
 
     //================================================
@@ -608,7 +608,7 @@ public class
 	{
 		// iBossMaxHp must be non-zero here. It is set in PieceBossMake only for the listed monster
 		// types.
-		spHpBar.fillAmount = (float)iBossHp / (float)iBossMaxHp;
+		spHpBar.fillAmount = (float)iBossHp / iBossMaxHp;
 		bossHpLabel.text = iBossHp.ToString();
 	}
 
@@ -649,29 +649,29 @@ public class
 		switch (pieceType)
 		{
 			// 곰
-			case (300):
-			case (400):
-			case (500):
+			case ((int)BlockType.BLOCK_ICE_BOSS_1):
+			case ((int)BlockType.BLOCK_ICE2_BOSS_1):
+			case ((int)BlockType.BLOCK_BRICKS_BOSS_1):
 				iBossMaxHp = iBossHp = 100;
 				break;
-			case (301):
-			case (401):
-			case (501):
+			case ((int)BlockType.BLOCK_ICE_BOSS_2):
+			case ((int)BlockType.BLOCK_ICE2_BOSS_2):
+			case ((int)BlockType.BLOCK_BRICKS_BOSS_2):
 				iBossMaxHp = iBossHp = 200;
 				break;
-			case (302):
-			case (402):
-			case (502):
+			case ((int)BlockType.BLOCK_ICE_BOSS_3):
+			case ((int)BlockType.BLOCK_ICE2_BOSS_3):
+			case ((int)BlockType.BLOCK_BRICKS_BOSS_3):
 				iBossMaxHp = iBossHp = 400;
 				break;
-			case (303):
-			case (403):
-			case (503):
+			case ((int)BlockType.BLOCK_ICE_BOSS_4):
+			case ((int)BlockType.BLOCK_ICE2_BOSS_4):
+			case ((int)BlockType.BLOCK_BRICKS_BOSS_4):
 				iBossMaxHp = iBossHp = 500;
 				break;
-			case (304):
-			case (404):
-			case (504):
+			case ((int)BlockType.BLOCK_ICE_BOSS_5):
+			case ((int)BlockType.BLOCK_ICE2_BOSS_5):
+			case ((int)BlockType.BLOCK_BRICKS_BOSS_5):
 				iBossMaxHp = iBossHp = 1000;
 				break;
 		}
@@ -864,9 +864,9 @@ public class
     	// 준비
    	private void	PieceLoad()
 	{
-	    bool fObstacle = false;
-    	bool fAni = false;
-	    bool fBossAni = false;
+	    bool bObstacleLoad = false;
+    	bool bEaterAni = false;
+	    bool bBossAni = false;
 
 	    if (pieceType == -1)
 	    	return ;
@@ -874,61 +874,61 @@ public class
 		{
 			// Obstacle
 				// 보석 죽순이
-				case (61):
+				case ((int)BlockType.BLOCK_JEWEL_EATER_0):
 					bObstacle = true;
 					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Obstacle/Obstacle_Jewel_Eater_0")) as GameObject;
 					pieceObj.GetComponent<AnimationFunc>().targetObj = this.gameObject;
-					fObstacle = true;
+					bObstacleLoad = true;
 					break;
-				case (62):
+				case ((int)BlockType.BLOCK_JEWEL_EATER_1):
 					bObstacle = true;
 					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Obstacle/Obstacle_Jewel_Eater_1")) as GameObject;
 					pieceObj.GetComponent<AnimationFunc>().targetObj = this.gameObject;
-					fObstacle = true;
+					bObstacleLoad = true;
 					break;
 				// 자물쇠
-				case (51):
+				case ((int)BlockType.BLOCK_LOCKPICK):
 					bObstacle = true;
 					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Obstacle/Obstacle_Lockpick_0")) as GameObject;
 					pieceObj.GetComponent<AnimationFunc>().targetObj = this.gameObject;
-					fObstacle = true;
+					bObstacleLoad = true;
 					break;
 				// 스킬 먹기
-				case (71):
-				case (72):
-				case (73):
+				case ((int)BlockType.BLOCK_SKILL_EATER_1):
+				case ((int)BlockType.BLOCK_SKILL_EATER_2):
+				case ((int)BlockType.BLOCK_SKILL_EATER_3):
 					bObstacle = true;
 					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Obstacle/Obstacle_Skill_Eater")) as GameObject;
 					pieceObj.GetComponent<AnimationFunc>().targetObj = this.gameObject;
-					fObstacle = true;
-					fAni = true;
+					bObstacleLoad = true;
+					bEaterAni = true;
 					break;
 
 			// 몬스터, 보스
-				case (300):
-				case (301):
-				case (302):
-				case (303):
-				case (304):
-				case (400):
-				case (401):
-				case (402):
-				case (403):
-				case (404):
-				case (500):
-				case (501):
-				case (502):
-				case (503):
-				case (504):
+				case ((int)BlockType.BLOCK_ICE_BOSS_1):
+				case ((int)BlockType.BLOCK_ICE_BOSS_2):
+				case ((int)BlockType.BLOCK_ICE_BOSS_3):
+				case ((int)BlockType.BLOCK_ICE_BOSS_4):
+				case ((int)BlockType.BLOCK_ICE_BOSS_5):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_1):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_2):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_3):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_4):
+				case ((int)BlockType.BLOCK_ICE2_BOSS_5):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_1):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_2):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_3):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_4):
+				case ((int)BlockType.BLOCK_BRICKS_BOSS_5):
 				{
 					if (pieceObj != null) Destroy(pieceObj);
 					pieceObj = Instantiate(Game.GetResourceList("Play/Mon/Mon1")) as GameObject;
-					fObstacle = true;
-					fBossAni = true;
+					bObstacleLoad = true;
+					bBossAni = true;
 					pieceMonster = true;
 					notMove = true;
 					break;
@@ -951,28 +951,28 @@ public class
 		pieceAni = pieceObj.GetComponent<Animator>();
 		// Only bosses start with their animator running. Other tiles enable it when a clip is
 		// first played.
-		pieceAni.enabled = fBossAni;
+		pieceAni.enabled = bBossAni;
 
 	  // 몬스터, 보스
 		if (pieceMonster)
 			PieceBossMake();
 
-		if (fAni)
+		if (bEaterAni)
 		{
 			switch(pieceType)
 			{
-				case (71):
+				case ((int)BlockType.BLOCK_SKILL_EATER_1):
 					PlayObstacleAni("Obstacle_Skill_Eater_1");
 					break;
-				case (72):
+				case ((int)BlockType.BLOCK_SKILL_EATER_2):
 					PlayObstacleAni("Obstacle_Skill_Eater_2");
 					break;
-				case (73):
+				case ((int)BlockType.BLOCK_SKILL_EATER_3):
 					PlayObstacleAni("Obstacle_Skill_Eater_3");
 					break;
 			}
 		}
-		if (fObstacle)
+		if (bObstacleLoad)
 			return ;
    	}
 
@@ -980,7 +980,7 @@ public class
 	// 장애물 Ani
 	public	bool	PlayObstacleAni(string strAniName)
 	{
-		// After SetObstacleTriger, the next play request is skipped once so that the triggered
+		// After SetObstacleTrigger, the next play request is skipped once so that the triggered
 		// animation can run. The return tells the caller whether the clip actually started.
 		if (iDelayCnt > 0)
 		{
@@ -993,10 +993,10 @@ public class
         return (true);
 	}
 	// 장애물 Ani
-	public	void	SetObstacleTriger(string strTrigerName)
+	public	void	SetObstacleTrigger(string strTriggerName)
 	{
 		iDelayCnt = 1;
-		pieceAni.SetTrigger(strTrigerName);
+		pieceAni.SetTrigger(strTriggerName);
 	}
 
 	// 보스 Ani

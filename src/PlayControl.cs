@@ -80,14 +80,14 @@ public class PlayControl : MonoBehaviour {
     public GameObject bigBoxObj;					/// 큰피스 연결 클래스
     public UILabel comboLabel;
 
-    private float fWatingTime;					// 캐릭터 대기모션 출력까지의 타임
+    private float fWaitingTime;					// 캐릭터 대기모션 출력까지의 타임
     private int iLaughCnt;						// 웃음이 나오기까지의 카운트
     float fDownDelay = 0.2f;											// 삭제 후의 피스 정리 딜레이
     int boxSpace = 10;			// 보드게임의 여백
     int iPositionY = -108;		// 게임판의 시작 Y위치
     bool bPause;
 
-    List<Piece> tempPiece;
+    List<Piece> shufflePieces;
 
     List<int> nullPiece;
     bool bJewelEater = true;					// 보석 먹는 몬스터 빈공간 찾기용 변수
@@ -178,7 +178,7 @@ public class PlayControl : MonoBehaviour {
 
         htPiece				= new Hashtable();							// 정리되지 않은 피스가 쌓이는 곳
         usePiece			= new List<Piece>();						// 정리될 피스가 쌓이는 곳
-        tempPiece           = new List<Piece>();                        // 셔플용
+        shufflePieces           = new List<Piece>();                        // 셔플용
         nullPiece            = new List<int>();
         comboList           = new List<Piece>();
 
@@ -230,7 +230,7 @@ public class PlayControl : MonoBehaviour {
         spMask = pnPiece.gameObject.AddComponent <SpriteMask>();
         // The board is shifted down by iPositionY, so the mask pivot moves by the same fraction of
         // its height. For example, 0.5 - (-108/570) ≈ 0.689.
-        spMask.pivot = new Vector2(0.5f, 0.5f - (float)iPositionY / (float)ySize);
+        spMask.pivot = new Vector2(0.5f, 0.5f - (float)iPositionY / ySize);
         spMask.type = SpriteMask.Type.Rectangle;
         spMask.size = new Vector2(xSize, ySize);
 
@@ -320,7 +320,7 @@ public class PlayControl : MonoBehaviour {
             lineOffset[i] = Game.iBoxSizeY;
         }
 
-        int Add = 0 ;	// 홀수행과 짝수행의 첫번째 배경타일 값을 다르게
+        int checkerIndex = 0 ;	// 홀수행과 짝수행의 첫번째 배경타일 값을 다르게
         iStageJewelEater = 0;
         lockPickCnt = 0;
 
@@ -333,11 +333,11 @@ public class PlayControl : MonoBehaviour {
                 obj = Instantiate(pieceObj) as GameObject;
 
                 /// 타일 만들기
-                Add = i + j;
+                checkerIndex = i + j;
 
                 tile = (Instantiate(tileObj)as GameObject).GetComponent<Tile>();
 
-                tile.sprBack.sprite = Resources.Load<Sprite>("Play/Planet/tile0" + (Add % 2 + 1));
+                tile.sprBack.sprite = Resources.Load<Sprite>("Play/Planet/tile0" + (checkerIndex % 2 + 1));
 
 
                 tile.transform.parent = pnTile.gameObject.transform;
@@ -1174,11 +1174,11 @@ public class PlayControl : MonoBehaviour {
             
             if( piece.pieceType == iType )
             {
-                GameObject m = (GameObject)Instantiate(Game.GetResourceList("Play/Effect/skill_4"));
-                m.transform.parent = this.transform;
-                m.transform.localPosition = piece.transform.localPosition;
-                m.GetComponentInChildren<AnimationFunc>().strEvent = "MeteorStrikeEffEnd2";
-                m.GetComponentInChildren<AnimationFunc>().targetObj = gameObject;
+                GameObject meteor = (GameObject)Instantiate(Game.GetResourceList("Play/Effect/skill_4"));
+                meteor.transform.parent = this.transform;
+                meteor.transform.localPosition = piece.transform.localPosition;
+                meteor.GetComponentInChildren<AnimationFunc>().strEvent = "MeteorStrikeEffEnd2";
+                meteor.GetComponentInChildren<AnimationFunc>().targetObj = gameObject;
             }
         }
     }
@@ -1222,29 +1222,29 @@ public class PlayControl : MonoBehaviour {
         }
 
         /// 선택한 피스의 인덱스
-        int monPos = GetPosition();
+        int touchPos = GetPosition();
 
-        if (monPos == -1)
+        if (touchPos == -1)
             return;
 
         /// 스킬 사용중이 아니면 평범한 터치
         switch( Game.skillType )
         {
         case	SKILL_TYPE.NOT_SKILL:
-            PiecePress( monPos );
+            PiecePress( touchPos );
             break;
             /// 스킬 눌림
         case	SKILL_TYPE.MAGIC_MISSILE:
-            MagicMissilePress( monPos );
+            MagicMissilePress( touchPos );
             break;
         case	SKILL_TYPE.RAINBOW_CHANGE:
-            RainBowChangePress(  monPos );
+            RainBowChangePress(  touchPos );
             break;
         case	SKILL_TYPE.CROSS_FIRE:
-            CrossFirePress(  monPos );
+            CrossFirePress(  touchPos );
             break;
         case	SKILL_TYPE.METEOR_STRIKE:
-            MeteorStrikePress(  monPos );
+            MeteorStrikePress(  touchPos );
             break;
         }
     }
@@ -1273,66 +1273,66 @@ public class PlayControl : MonoBehaviour {
     void	TouchBox_Move()
     {
         /// 마우스포인터의 index Id	
-        int monPos = GetPosition();
+        int touchPos = GetPosition();
 
-        if( monPos == -1 )
+        if( touchPos == -1 )
             return;
 
         /// 터치박스 PiecePress
-        if( GetPiecePosition( monPos ) == null )
+        if( GetPiecePosition( touchPos ) == null )
             return;
 
         /// 선택 중인 마지막 2개 중에 맨 위라면
-        if( CheckNotMove( monPos ) )
+        if( CheckNotMove( touchPos ) )
         {
             bigBoxObj.SetActive( false );
             return;
         }
 
         /// 이전에 선택한 곳인가
-        if( CheckOldPiece( monPos ) )
+        if( CheckOldPiece( touchPos ) )
         {
             MakeComboEffect( true );
             return;
         }
 
         /// 터치박스 PiecePress
-        if( CheckBlockType( tileArr[ monPos].blockType ) )
+        if( CheckBlockType( tileArr[ touchPos].blockType ) )
             return;
 
         /// 터치박스 PiecePress
-        if( GetPiecePosition( monPos ).bObstacle )
+        if( GetPiecePosition( touchPos ).bObstacle )
             return;
 
         /// 빅피스 체크
-        if( GetPiecePosition( monPos ).pieceBig )
+        if( GetPiecePosition( touchPos ).pieceBig )
         {
             // Between two big pieces the target is replaced by whichever of its cells touches the
             // last piece, so the path stores an adjacent cell.
             if (GetPiecePosition(touchPosition[touchPosition.Count - 1]).pieceBig)
             {
-                for (int j = 0; j < GetPiecePosition(monPos).listPos.Count; j++)
+                for (int j = 0; j < GetPiecePosition(touchPos).listPos.Count; j++)
                 {
-                    courseType = Game.GetCourseTypeList(GetPiecePosition(touchPosition[touchPosition.Count - 1]).listPos, GetPiecePosition(monPos).listPos[j], false);
+                    courseType = Game.GetCourseTypeList(GetPiecePosition(touchPosition[touchPosition.Count - 1]).listPos, GetPiecePosition(touchPos).listPos[j], false);
 
                     if (courseType != CourseType.COURSE_NOT)
                     {
-                        monPos = GetPiecePosition(monPos).listPos[j];
+                        touchPos = GetPiecePosition(touchPos).listPos[j];
                         break;
                     }
                 }
             }
             else
             {
-                courseType = Game.GetCourseTypeList(GetPiecePosition(monPos).listPos, touchPosition[touchPosition.Count - 1], true);
+                courseType = Game.GetCourseTypeList(GetPiecePosition(touchPos).listPos, touchPosition[touchPosition.Count - 1], true);
             }
         }
         else
         {
             if( GetPiecePosition( touchPosition[ touchPosition.Count -1 ] ).pieceBig )
-                courseType = Game.GetCourseTypeList(GetPiecePosition( touchPosition[ touchPosition.Count -1 ] ).listPos, monPos, false );
+                courseType = Game.GetCourseTypeList(GetPiecePosition( touchPosition[ touchPosition.Count -1 ] ).listPos, touchPos, false );
             else
-                courseType = Game.GetCourseType( touchPosition[ touchPosition.Count -1 ] , monPos);
+                courseType = Game.GetCourseType( touchPosition[ touchPosition.Count -1 ] , touchPos);
         }
 
         if (courseType == CourseType.COURSE_NOT)
@@ -1345,11 +1345,11 @@ public class PlayControl : MonoBehaviour {
             return;
         }
 
-        if( GetPiecePosition( monPos ).pieceMonster )
+        if( GetPiecePosition( touchPos ).pieceMonster )
         {
             // A monster can only close a chain at least iChainCnt long. For example, BLOCK_MON
             // needs three pieces already selected.
-            if( touchPosition.Count < GetPiecePosition(monPos).iChainCnt )
+            if( touchPosition.Count < GetPiecePosition(touchPos).iChainCnt )
                 return;
 
             selectBoss = true;
@@ -1357,14 +1357,14 @@ public class PlayControl : MonoBehaviour {
         else
         {
             /// 피스종류가 다르면
-            if (CheckPieceType(monPos))
+            if (CheckPieceType(touchPos))
                 return;
         }
 
         /// 라인 출력
         if (GetPieceTouchId(touchPosition.Count - 1).pieceBig)  //big
         {
-            GetPieceTouchId(touchPosition.Count - 1).SetPieceLine2_Big( courseType, monPos);
+            GetPieceTouchId(touchPosition.Count - 1).SetPieceLine2_Big( courseType, touchPos);
         }
         else
         {
@@ -1372,14 +1372,14 @@ public class PlayControl : MonoBehaviour {
         }
 
         /// 터치리스트에 추가
-        touchPosition.Add( monPos );
+        touchPosition.Add( touchPos );
 
         MakeComboEffect( false );
         
         /// 피스연출
         if (touchPosition.Count == 4)
         {
-            GetPiecePosition(monPos).SelectPiece(true);
+            GetPiecePosition(touchPos).SelectPiece(true);
 
             for (int i = 0; i < touchPosition.Count; i++)
             {
@@ -1388,15 +1388,15 @@ public class PlayControl : MonoBehaviour {
         }
         else if (touchPosition.Count > 4)
         {
-            GetPiecePosition(monPos).SelectPiece(true);
+            GetPiecePosition(touchPos).SelectPiece(true);
         }
         else
         {
-            GetPiecePosition(monPos).SelectPiece(false);
+            GetPiecePosition(touchPos).SelectPiece(false);
         }
 
         /// 빅피스 체크
-        if( GetPiecePosition( monPos ).pieceBig )
+        if( GetPiecePosition( touchPos ).pieceBig )
             selectBig = true;
 
         // There are drag sounds 1 to 10. Paths longer than 9 reuse sound 10.
@@ -1647,7 +1647,7 @@ public class PlayControl : MonoBehaviour {
 
         bool bChange = false;
 
-        string s =  "Play/NewEffect/";
+        string effectPath =  "Play/NewEffect/";
         switch( tileArr[ changeIndex ].blockType )		/// 제거된 피스근처의 타일종류검색
         {
         case	BlockType.BLOCK_ICE_1:
@@ -1655,7 +1655,7 @@ public class PlayControl : MonoBehaviour {
                 tileArr[ changeIndex ].blockType = BlockType.BLOCK_BASE;
                 tileArr[ changeIndex ].SetCoverObj();
 
-                s = s + "Tile_Broken";
+                effectPath = effectPath + "Tile_Broken";
                 bChange = true;
                 break;
             }
@@ -1663,7 +1663,7 @@ public class PlayControl : MonoBehaviour {
             {
                 tileArr[ changeIndex ].blockType = BlockType.BLOCK_ICE_1;
                 tileArr[ changeIndex ].SetCoverObj();
-                s = s + "Tile_Broken";
+                effectPath = effectPath + "Tile_Broken";
                 bChange = true;
                 break;
             }
@@ -1671,7 +1671,7 @@ public class PlayControl : MonoBehaviour {
             {
                 tileArr[ changeIndex ].blockType = BlockType.BLOCK_ICE_2;
                 tileArr[ changeIndex ].SetCoverObj();
-                s = s + "Tile_Broken";
+                effectPath = effectPath + "Tile_Broken";
                 bChange = true;
                 break;
             }
@@ -1683,7 +1683,7 @@ public class PlayControl : MonoBehaviour {
                 sortLine[ changeIndex%Game.iBoxSizeX ] = true;
                 htPiece[ changeIndex ] = null;
                 tileArr[ changeIndex ].SetCoverObj();
-                s = s + "Tile_Broken";
+                effectPath = effectPath + "Tile_Broken";
 
                 break;
             }
@@ -1691,21 +1691,21 @@ public class PlayControl : MonoBehaviour {
             {
                 tileArr[ changeIndex ].blockType = BlockType.BLOCK_BRICKS_1;
                 tileArr[ changeIndex ].SetCoverObj();
-                s = s + "Tile_Broken";
+                effectPath = effectPath + "Tile_Broken";
                 break;
             }
         case	BlockType.BLOCK_BRICKS_3:
             {
                 tileArr[ changeIndex ].blockType = BlockType.BLOCK_BRICKS_2;
                 tileArr[ changeIndex ].SetCoverObj();
-                s = s + "Tile_Broken";
+                effectPath = effectPath + "Tile_Broken";
                 break;
             }
         default :
             return;
         }
 
-        MakeTileBroken( s , tileArr[ changeIndex ].transform.localPosition, bChange);
+        MakeTileBroken( effectPath , tileArr[ changeIndex ].transform.localPosition, bChange);
     }
 
     /// 선택 라인 주변의 타일리스트 저장
@@ -1904,10 +1904,10 @@ public class PlayControl : MonoBehaviour {
     /// 피스가 제거될때  이펙트
     void	RemoveEffect( Piece removePiece, int addScore )
     {
-        GameObject s = (GameObject)Instantiate(Game.GetResourceList("Play/Effect/star"));
-        s.transform.parent = this.transform;
-        s.transform.localPosition = removePiece.transform.localPosition;
-        s.transform.localScale = new Vector3( 0.6f , 0.6f );
+        GameObject star = (GameObject)Instantiate(Game.GetResourceList("Play/Effect/star"));
+        star.transform.parent = this.transform;
+        star.transform.localPosition = removePiece.transform.localPosition;
+        star.transform.localScale = new Vector3( 0.6f , 0.6f );
 
         MakeNumberObj( removePiece.transform.localPosition , addScore );
         score += addScore;
@@ -2040,7 +2040,7 @@ public class PlayControl : MonoBehaviour {
         }
     }
 
-    void	TouchBox_Relase()
+    void	TouchBox_Release()
     {
         bTboxOpen = false;
 
@@ -2203,7 +2203,7 @@ public class PlayControl : MonoBehaviour {
             // unless a box was just opened this touch.
             if (bTboxCheck && lockPickCnt == 0 && i == removeCount - 1 && !bTboxOpen)
             {
-                usePiece[i].pieceType = 51;
+                usePiece[i].pieceType = (int)BlockType.BLOCK_LOCKPICK;
                 lockPickCnt++;
             }
 
@@ -2478,11 +2478,11 @@ public class PlayControl : MonoBehaviour {
     /// 매칭된후 셔플로 재배치
     void	PieceRefresh(bool bGameover)
     {
-        tempPiece.Clear();
+        shufflePieces.Clear();
         nullPiece.Clear();
 
         Game.iPieceMoveCnt = 0;
-        Piece tempMake;
+        Piece piece;
 
         if( bGameover )
         {
@@ -2491,10 +2491,10 @@ public class PlayControl : MonoBehaviour {
 
             for( int i = 0; i < htPiece.Count; i ++ )
             {
-                tempMake = (Piece)htPiece[ i ];
+                piece = (Piece)htPiece[ i ];
 
                 /// 셔플 포함되지 않는 경우
-                if( NotShuffle(tempMake) )
+                if( NotShuffle(piece) )
                 {
                     nullPiece.Add( i );
                     continue;
@@ -2508,9 +2508,9 @@ public class PlayControl : MonoBehaviour {
 
                 /// 같은 종류 피스가 있으면 현재배치와 상관없이 셔플가능
                 if( !checkedPiece )
-                    checkedPiece = PieceKindAdd( kindList, tempMake.pieceType );
+                    checkedPiece = PieceKindAdd( kindList, piece.pieceType );
 
-                tempPiece.Add( tempMake );
+                shufflePieces.Add( piece );
                 htPiece[ i ] = null;	/// 배치 비교
             }
 
@@ -2526,10 +2526,10 @@ public class PlayControl : MonoBehaviour {
         {
             for( int i = 0; i < htPiece.Count; i ++ )
             {
-                tempMake = (Piece)htPiece[ i ];
+                piece = (Piece)htPiece[ i ];
 
                 /// 셔플 포함되지 않는 경우
-                if( NotShuffle(tempMake) )
+                if( NotShuffle(piece) )
                 {
                     nullPiece.Add( i );
                     continue;
@@ -2540,7 +2540,7 @@ public class PlayControl : MonoBehaviour {
                     nullPiece.Add(i);
                     continue;
                 }
-                tempPiece.Add( tempMake );
+                shufflePieces.Add( piece );
                 htPiece[ i ] = null;	/// 배치 비교
             }
         }
@@ -2556,13 +2556,13 @@ public class PlayControl : MonoBehaviour {
                 {	/// 셔플로 출력될 피스면
                     if (htPiece[offset] == null)
                     {
-                        indexRandom = UnityEngine.Random.Range(0, tempPiece.Count);
-                        htPiece[offset] = tempPiece[indexRandom];
+                        indexRandom = UnityEngine.Random.Range(0, shufflePieces.Count);
+                        htPiece[offset] = shufflePieces[indexRandom];
 
-                        tempPiece[indexRandom].PieceShuffle(GetPositionX(j), GetPositionY(i));	// 셔플 애니메이션
-                        tempPiece[indexRandom].myIndex = j + i * Game.iBoxSizeX;
+                        shufflePieces[indexRandom].PieceShuffle(GetPositionX(j), GetPositionY(i));	// 셔플 애니메이션
+                        shufflePieces[indexRandom].myIndex = j + i * Game.iBoxSizeX;
 
-                        tempPiece.Remove(tempPiece[indexRandom]);
+                        shufflePieces.Remove(shufflePieces[indexRandom]);
                     }
                 }
                 offset ++;
@@ -2642,7 +2642,7 @@ public class PlayControl : MonoBehaviour {
                     }
                     break;
                 default :
-                    TouchBox_Relase();
+                    TouchBox_Release();
                     break;
             }
         }
@@ -2666,10 +2666,10 @@ public class PlayControl : MonoBehaviour {
         }
         if( GetPiecePosition( pieceId ).pieceBig )
         {
-            Piece pce = GetPiecePosition( pieceId );
-            for( int i = 0; i < pce.listPos.Count; i ++ )
+            Piece piece = GetPiecePosition( pieceId );
+            for( int i = 0; i < piece.listPos.Count; i ++ )
             {
-                if( pce.listPos[i] == pieceId)
+                if( piece.listPos[i] == pieceId)
                     return true;
             }
         }
@@ -2679,14 +2679,14 @@ public class PlayControl : MonoBehaviour {
     /// 대기연출관련
     void	Play_Animation()
     {
-        fWatingTime += Time.deltaTime;			/// 피스 대기 타이밍
-        if( fWatingTime < 2.5f )
+        fWaitingTime += Time.deltaTime;			/// 피스 대기 타이밍
+        if( fWaitingTime < 2.5f )
             return;
-        fWatingTime -= 2.5f;
+        fWaitingTime -= 2.5f;
 
         int repeat = UnityEngine.Random.Range( 3, 6 );
         int pieceId = 0;
-        Piece pce;
+        Piece piece;
         for( int i = 0; i < repeat; i ++ )
         {
             /// 램덤한 피스 대기상태
@@ -2706,26 +2706,26 @@ public class PlayControl : MonoBehaviour {
                 continue;
 
 
-            pce = GetPiecePosition( pieceId );
-            if( pce == null)
+            piece = GetPiecePosition( pieceId );
+            if( piece == null)
                 continue;
 
             if( CheckBlockType( tileArr[ pieceId ].blockType ) )
                 continue;
 
-            if (pce.pieceMonster)
+            if (piece.pieceMonster)
             {
-                pce.PlayBossAni("Waiting");
+                piece.PlayBossAni("Waiting");
             }
             else
             {
                 if (repeat % 4 == 0)
                 {
-                    pce.PlayPieceAni("Waiting2");
+                    piece.PlayPieceAni("Waiting2");
                 }
                 else
                 {
-                    pce.PlayPieceAni("Waiting1");
+                    piece.PlayPieceAni("Waiting1");
                 }
             }
         }
@@ -2744,8 +2744,8 @@ public class PlayControl : MonoBehaviour {
         /// 연쇄중인 피스 출력
         for( int i = 0; i < useChain.Length; i ++ )
         {
-            pce = GetPiecePosition( useChain[i] );
-            pce.PlayPieceAni("Jump");
+            piece = GetPiecePosition( useChain[i] );
+            piece.PlayPieceAni("Jump");
         }
     }	
 
@@ -2790,24 +2790,24 @@ public class PlayControl : MonoBehaviour {
 
     bool CheckSkillRemain()
     {
-        Piece tempPiece;
+        Piece piece;
 
         for (int i = 0; i < htPiece.Count; i++)
         {
-            tempPiece = (Piece)htPiece[i];
-            if (tempPiece == null)
+            piece = (Piece)htPiece[i];
+            if (piece == null)
                 continue;
 
             if (tileArr[i].blockType != BlockType.BLOCK_BASE)
                 continue;
 
 
-            if (tempPiece.pieceSkill != PIECE_SKILL.SKILL_NOT)
+            if (piece.pieceSkill != PIECE_SKILL.SKILL_NOT)
             {
                 iComboCnt = 1;
                 iPieceScore = iComboCnt * 100;
                 aroundList.Clear();
-                pSkill.SetSkill(tempPiece, true);
+                pSkill.SetSkill(piece, true);
                 playState = PLAY_STATE.PIECE_COMBO_RUN;
                 return true;
             }
@@ -2851,9 +2851,9 @@ public class PlayControl : MonoBehaviour {
             playState = PLAY_STATE.BONUS_START;
 
             Game.SetResourceList("Play/NewEffect/Bonus_Time");
-            GameObject b = (GameObject)Instantiate(Game.GetResourceList("Play/NewEffect/Bonus_Time"));
-            b.transform.parent = this.transform;
-            b.transform.localPosition = new Vector3(0f, 0f, 0f);
+            GameObject bonusObj = (GameObject)Instantiate(Game.GetResourceList("Play/NewEffect/Bonus_Time"));
+            bonusObj.transform.parent = this.transform;
+            bonusObj.transform.localPosition = new Vector3(0f, 0f, 0f);
             bonusTime = true;
         }
         else
@@ -2935,40 +2935,40 @@ public class PlayControl : MonoBehaviour {
                 iJewelEater = 0;
                 for( int i = 0; i < htPiece.Count ; i ++ )
                 {
-                    Piece bTemp = (Piece) htPiece[i];
-                    if( bTemp == null)
+                    Piece piece = (Piece) htPiece[i];
+                    if( piece == null)
                         continue;
 
-                    switch( bTemp.pieceType )
+                    switch( piece.pieceType )
                     {
 
-                    case 61:
-                        if( bTemp.PlayObstacleAni("Obstacle pot") )
+                    case (int)BlockType.BLOCK_JEWEL_EATER_0:
+                        if( piece.PlayObstacleAni("Obstacle pot") )
                             iJewelEater ++;
                         break;
-                    case 62:
+                    case (int)BlockType.BLOCK_JEWEL_EATER_1:
                         // A type 62 eater on an edge column always turns inward, and in the middle
                         // it picks a side at random.
                         if( i % Game.iBoxSizeX == 0)
                         {
-                            if( bTemp.PlayObstacleAni("Pot_Right") )
+                            if( piece.PlayObstacleAni("Pot_Right") )
                                 iJewelEater ++;
                         }
                         else if( i % Game.iBoxSizeX == Game.iBoxSizeX - 1)
                         {
-                            if( bTemp.PlayObstacleAni("Pot_Left") )
+                            if( piece.PlayObstacleAni("Pot_Left") )
                                 iJewelEater ++;
                         }
                         else
                         {
                             if( UnityEngine.Random.Range(0,2) == 0)
                             {
-                                if( bTemp.PlayObstacleAni("Pot_Left") )
+                                if( piece.PlayObstacleAni("Pot_Left") )
                                     iJewelEater ++;
                             }
                             else
                             {
-                                if( bTemp.PlayObstacleAni("Pot_Right") )
+                                if( piece.PlayObstacleAni("Pot_Right") )
                                     iJewelEater ++;
                             }
                         }
@@ -2999,25 +2999,25 @@ public class PlayControl : MonoBehaviour {
                 // ice, or brick the board.
                 switch (bossPiece.pieceType)
                 {
-                    case 300:
-                    case 301:
-                    case 302:
-                    case 303:
-                    case 304:
+                    case (int)BlockType.BLOCK_ICE_BOSS_1:
+                    case (int)BlockType.BLOCK_ICE_BOSS_2:
+                    case (int)BlockType.BLOCK_ICE_BOSS_3:
+                    case (int)BlockType.BLOCK_ICE_BOSS_4:
+                    case (int)BlockType.BLOCK_ICE_BOSS_5:
                         bossPiece.PlayBossAni("Attack");
                         break;
-                    case 400:
-                    case 401:
-                    case 402:
-                    case 403:
-                    case 404:
+                    case (int)BlockType.BLOCK_ICE2_BOSS_1:
+                    case (int)BlockType.BLOCK_ICE2_BOSS_2:
+                    case (int)BlockType.BLOCK_ICE2_BOSS_3:
+                    case (int)BlockType.BLOCK_ICE2_BOSS_4:
+                    case (int)BlockType.BLOCK_ICE2_BOSS_5:
                         bossPiece.PlayBossAni("Attack2");
                         break;
-                    case 500:
-                    case 501:
-                    case 502:
-                    case 503:
-                    case 504:
+                    case (int)BlockType.BLOCK_BRICKS_BOSS_1:
+                    case (int)BlockType.BLOCK_BRICKS_BOSS_2:
+                    case (int)BlockType.BLOCK_BRICKS_BOSS_3:
+                    case (int)BlockType.BLOCK_BRICKS_BOSS_4:
+                    case (int)BlockType.BLOCK_BRICKS_BOSS_5:
                         bossPiece.PlayBossAni("Attack3");
                         break;
                     default:
@@ -3130,21 +3130,21 @@ public class PlayControl : MonoBehaviour {
     /// 첫번째 위치중에 스킬7번 이 있는지 체크
     int GetSkillPieceIndex()
     {
-        Piece tempPiece;
+        Piece piece;
         
         for (int i = 0; i < htPiece.Count; i++)
         {
-            tempPiece = (Piece)htPiece[i];
+            piece = (Piece)htPiece[i];
 
             /// 어두움 드래곤 체크
-            if (CheckSkillTarget( tempPiece))
+            if (CheckSkillTarget( piece))
                 continue;
 
             /// 주변 타일 출력
             if( CheckBlockType( tileArr[ i].blockType ) )
                 continue;
 
-            if( tempPiece.pieceType / 10 == 5 )
+            if( piece.pieceType / 10 == 5 )
                 return i;
         }
         return 0;
@@ -3168,7 +3168,7 @@ public class PlayControl : MonoBehaviour {
         else
         {
             playState = PLAY_STATE.PLAY;
-            fWatingTime = 0;
+            fWaitingTime = 0;
             iLaughCnt = 0;
         }
 
@@ -3318,7 +3318,7 @@ public class PlayControl : MonoBehaviour {
             {
                 Game.bPieceMove = false;
                 playState = PLAY_STATE.PLAY;
-                fWatingTime = 0;
+                fWaitingTime = 0;
                 iLaughCnt = 0;
                 shuffleObj.SetActive( false );
             }
@@ -3330,8 +3330,8 @@ public class PlayControl : MonoBehaviour {
 
     public void OnClickSkill_1 ()
     {
-        // A skill button is ignored while any skill is already armed (a value above 0).
-        if ((int) Game.skillType > 0 )
+        // A skill button is ignored while any skill is already armed (a value above NOT_SKILL).
+        if (Game.skillType > SKILL_TYPE.NOT_SKILL)
             return;
         Game.skillType = SKILL_TYPE.MAGIC_MISSILE;
 
@@ -3340,7 +3340,7 @@ public class PlayControl : MonoBehaviour {
 
     public void OnClickSkill_2 ()
     {
-        if ((int) Game.skillType > 0 )
+        if (Game.skillType > SKILL_TYPE.NOT_SKILL)
             return;
         Game.skillType = SKILL_TYPE.RAINBOW_CHANGE;
         skillPanel.SetSkillType(Game.skillType);
@@ -3348,7 +3348,7 @@ public class PlayControl : MonoBehaviour {
 
     public void OnClickSkill_3 ()
     {
-        if ((int) Game.skillType > 0 )
+        if (Game.skillType > SKILL_TYPE.NOT_SKILL)
             return;
         Game.skillType = SKILL_TYPE.CROSS_FIRE;
         skillPanel.SetSkillType(Game.skillType);
@@ -3356,7 +3356,7 @@ public class PlayControl : MonoBehaviour {
 
     public void OnClickSkill_4 ()
     {
-        if ((int) Game.skillType > 0 )
+        if (Game.skillType > SKILL_TYPE.NOT_SKILL)
             return;
         Game.skillType = SKILL_TYPE.METEOR_STRIKE;
         skillPanel.SetSkillType(Game.skillType);
@@ -3493,11 +3493,11 @@ public class PlayControl : MonoBehaviour {
         {
             if (tileArr[i].blockType == BlockType.BLOCK_CAKE)
             {
-                GameObject c = (GameObject) Instantiate(Game.GetResourceList("Play/Effect/Obstacle_Cake_Complet"));
-                c.transform.parent = this.transform;
-                c.transform.localPosition = tileArr[i].transform.localPosition;
-                c.GetComponent<Animator>().Play("Obstacle_Cake_Complet", -1, 0);
-                c.GetComponent<AnimationFunc>().targetObj = pieceObj;
+                GameObject cake = (GameObject) Instantiate(Game.GetResourceList("Play/Effect/Obstacle_Cake_Complet"));
+                cake.transform.parent = this.transform;
+                cake.transform.localPosition = tileArr[i].transform.localPosition;
+                cake.GetComponent<Animator>().Play("Obstacle_Cake_Complet", -1, 0);
+                cake.GetComponent<AnimationFunc>().targetObj = pieceObj;
 
                 cakeAni = true;
                 cakeAniCnt++;
@@ -3525,8 +3525,8 @@ public class PlayControl : MonoBehaviour {
         tileArr[tileId].ChangeEaterAnimation();
         bSkillEaterAni = true;
 
-        GameObject s = (GameObject)Instantiate(Game.GetResourceList("Play/NewEffect/Obstacle_Skill_Eater_4"));
-        s.transform.localPosition = tileArr[tileId].transform.localPosition;
+        GameObject effect = (GameObject)Instantiate(Game.GetResourceList("Play/NewEffect/Obstacle_Skill_Eater_4"));
+        effect.transform.localPosition = tileArr[tileId].transform.localPosition;
     }
 
     void    SkillEaterChangeEnd(int tileId)
@@ -3730,7 +3730,7 @@ public class PlayControl : MonoBehaviour {
             return;
 
         GameObject crush;
-        if (piece.pieceType == 61)
+        if (piece.pieceType == (int)BlockType.BLOCK_JEWEL_EATER_0)
         {
             crush = (GameObject)Instantiate(Game.GetResourceList("Play/NewEffect/Obstacle_Jewel_Eater_Crush"));
         }
@@ -3796,16 +3796,16 @@ public class PlayControl : MonoBehaviour {
     /// </summary>
     Vector3 MaxMinCenterPosition(int indexMin, int indexMax)
     {
-        float x = (GetPositionX(indexMin % Game.iBoxSizeX));
-        float y2 = GetPositionY(indexMin / Game.iBoxSizeX);
+        float x1 = GetPositionX(indexMin % Game.iBoxSizeX);
+        float y1 = GetPositionY(indexMin / Game.iBoxSizeX);
 
-        float x2 = (GetPositionX(indexMax % Game.iBoxSizeX));
-        float y3 = (GetPositionY(indexMax / Game.iBoxSizeX));
+        float x2 = GetPositionX(indexMax % Game.iBoxSizeX);
+        float y2 = GetPositionY(indexMax / Game.iBoxSizeX);
 
-        float xLength = x2 - x;
-        float yLength = y2 - y3;
+        float xLength = x2 - x1;
+        float yLength = y1 - y2;
 
-        return new Vector3( x + (xLength * 0.5f), y3 + (yLength * 0.5f));
+        return new Vector3( x1 + (xLength * 0.5f), y2 + (yLength * 0.5f));
     }
 
     void	BossDamageEnd()
@@ -3819,53 +3819,52 @@ public class PlayControl : MonoBehaviour {
     /// </summary>
     void BossAttack()
     {
-        Piece checkPes;
+        Piece checkPiece;
 
         int iOffset = 0;
         int iCount = 8;
         bBossAni = false;
 
-        Piece tmpPiece;
+        Piece piece;
 
-        List<int> kList = new List<int>();
-        kList.Clear();
+        List<int> candidates = new List<int>();
 
         for (int i = 0; i < htPiece.Count; i++)
         {
-            tmpPiece = (Piece)htPiece[i];
+            piece = (Piece)htPiece[i];
 
-            if (tmpPiece == null)
+            if (piece == null)
                 continue;
 
             if (CheckBlockType(tileArr[i].blockType))
                 continue;
 
-            if (tmpPiece.pieceMonster)
+            if (piece.pieceMonster)
                 continue;
 
-            if (tmpPiece.pieceBig)
+            if (piece.pieceBig)
                 continue;
 
-            kList.Add(i);
+            candidates.Add(i);
         }
-        if (kList.Count < iCount)
-            iCount = kList.Count;
+        if (candidates.Count < iCount)
+            iCount = candidates.Count;
 
         while (iCount > 0)
         {
             iOffset = UnityEngine.Random.Range(0, htPiece.Count);
-            checkPes = (Piece)htPiece[iOffset];
+            checkPiece = (Piece)htPiece[iOffset];
 
-            if (checkPes == null)
+            if (checkPiece == null)
                 continue;
 
             if (CheckBlockType(tileArr[iOffset].blockType))
                 continue;
 
-            if (checkPes.pieceMonster)
+            if (checkPiece.pieceMonster)
                 continue;
 
-            if (checkPes.pieceBig)
+            if (checkPiece.pieceBig)
                 continue;
 
             tileArr[iOffset].blockType = BlockType.BLOCK_ICE_1;
@@ -3878,52 +3877,51 @@ public class PlayControl : MonoBehaviour {
 
     void BossAttack2()
     {
-        Piece checkPes;
+        Piece checkPiece;
 
         int iOffset = 0;
         int iCount = 8;
         bBossAni = false;
 
-        Piece tmpPiece;
-        List<int> kList = new List<int>();
-        kList.Clear();
+        Piece piece;
+        List<int> candidates = new List<int>();
 
         for( int i = 0; i < htPiece.Count; i ++ )
         {
-            tmpPiece = (Piece)htPiece[ i ];
+            piece = (Piece)htPiece[ i ];
 
-            if( tmpPiece == null )
+            if( piece == null )
                 continue;
 
             if( CheckBlockType( tileArr[ i ].blockType ) )
                 continue;
 
-            if( tmpPiece.pieceMonster )
+            if( piece.pieceMonster )
                 continue;
 
-            if (tmpPiece.pieceBig)
+            if (piece.pieceBig)
                 continue;
 
-            kList.Add( i );
+            candidates.Add( i );
         }
-        if( kList.Count < iCount )
-            iCount = kList.Count;
+        if( candidates.Count < iCount )
+            iCount = candidates.Count;
 
         while (iCount > 0)
         {
             iOffset = UnityEngine.Random.Range(0, htPiece.Count);
-            checkPes = (Piece)htPiece[iOffset];
+            checkPiece = (Piece)htPiece[iOffset];
 
-            if (checkPes == null)
+            if (checkPiece == null)
                 continue;
 
             if (CheckBlockType(tileArr[iOffset].blockType))
                 continue;
 
-            if (checkPes.pieceMonster)
+            if (checkPiece.pieceMonster)
                 continue;
 
-            if (checkPes.pieceBig)
+            if (checkPiece.pieceBig)
                 continue;
 
             tileArr[iOffset].blockType = BlockType.BLOCK_ICE_3;
@@ -3940,7 +3938,7 @@ public class PlayControl : MonoBehaviour {
     /// </summary>
     void    SetBlockBricks(int iIndex)
     {
-        Piece checkPes = (Piece) htPiece[iIndex];
+        Piece checkPiece = (Piece) htPiece[iIndex];
 
         if (CheckBlockType(tileArr[iIndex].blockType))
         {
@@ -3949,25 +3947,25 @@ public class PlayControl : MonoBehaviour {
             return;
         }
 
-        if (checkPes == null)
+        if (checkPiece == null)
         {
             tileArr[iIndex].blockType = BlockType.BLOCK_BRICKS_3;
             tileArr[iIndex].SetCoverObj();
             return;
         }
 
-        if (checkPes.pieceMonster)
+        if (checkPiece.pieceMonster)
             return;
 
-        if (checkPes.pieceBig)
+        if (checkPiece.pieceBig)
             return;
 
         
         tileArr[iIndex].blockType = BlockType.BLOCK_BRICKS_3;
         tileArr[iIndex].SetCoverObj();
 
-        checkPes.pieceType = -1;
-        checkPes.PieceEmpty();
+        checkPiece.pieceType = -1;
+        checkPiece.PieceEmpty();
     }
 
     /// <summary>

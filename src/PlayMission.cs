@@ -49,13 +49,13 @@ public class PlayMission{
 		case 12:
 			SetMissionCake();
 			break;
-		case 14:
+		case MISSION_KIND.JEWEL_EATER:
 			SetMissionJewelEater();
 			break;
 		case 15:
 			SetMissionTbox();
 			break;
-		case 16:
+		case MISSION_KIND.SKILL_EATER:
 			SetSkillEater();
 			break;
 		default:
@@ -101,13 +101,13 @@ public class PlayMission{
 		case 12:
 			SetMissionCake();
 			break;
-		case 14:
+		case MISSION_KIND.JEWEL_EATER:
 			SetMissionJewelEater();
 			break;
 		case 15:
 			SetMissionTbox();
 			break;
-		case 16:
+		case MISSION_KIND.SKILL_EATER:
 			SetSkillEater();
 			break;
 		default:
@@ -168,18 +168,18 @@ public class PlayMission{
 	/// Sets the mission ice.
 	/// </summary>
 	void SetMissionIce(){
-		Tile curPiece;
+		Tile curTile;
 		int IceCnt = 0;
 		
 		// Ice layers add up: a level-3 ice tile counts as 3 remaining hits.
 		for(int i=0;i<pCtl.htPiece.Count;i++){
-			curPiece = pCtl.tileArr[i];
+			curTile = pCtl.tileArr[i];
 			
-			if(curPiece == null) continue;
+			if(curTile == null) continue;
 			
-			if(curPiece.blockType == BlockType.BLOCK_ICE_1) IceCnt ++;
-			if(curPiece.blockType == BlockType.BLOCK_ICE_2) IceCnt +=2;
-			if(curPiece.blockType == BlockType.BLOCK_ICE_3) IceCnt +=3;
+			if(curTile.blockType == BlockType.BLOCK_ICE_1) IceCnt ++;
+			if(curTile.blockType == BlockType.BLOCK_ICE_2) IceCnt +=2;
+			if(curTile.blockType == BlockType.BLOCK_ICE_3) IceCnt +=3;
 			
 		}
 		pCtl.topUi.missionUI.SetObstacleNum(IceCnt);
@@ -193,7 +193,7 @@ public class PlayMission{
 	/// Sets the mission bulb.
 	/// </summary>
 	void SetMissionBulb(){
-		pCtl.topUi.missionUI.SetBlubNum();
+		pCtl.topUi.missionUI.SetBulbNum();
 		// Cleared once the number of lit bulbs reaches the target.
 		if(Game.iClearCount <= Game.iBulbOnCount){
 			pCtl.stageClear = true;

@@ -191,7 +191,7 @@ public class PlaySkill {
 			Game.iPieceType = Game.dat.GetMission().lTileType[Random.Range(0, Game.iPieceCnt)];
 		
 		for(int i=0;i<pCtl.htPiece.Count;i++){
-			Piece curPiece = ((Piece)pCtl.htPiece[i]);
+			Piece curPiece = (Piece)pCtl.htPiece[i];
 			if(curPiece.pieceType == Game.iPieceType){
 				
 				skillPosition1.Add(i);
@@ -206,13 +206,13 @@ public class PlaySkill {
 			if(i == iSkillPiece)continue;
 			skillPosition2.Add(i);
 		}
-		int rCnt = 0;
+		int position = 0;
 		// Random order without repeats: each index moves from list 2 to list 1 once, so the whole
 		// board clears in shuffled order.
 		while(true){
-			rCnt = skillPosition2[Random.Range(0, skillPosition2.Count)];
-			skillPosition1.Add(rCnt);
-			skillPosition2.Remove(rCnt);
+			position = skillPosition2[Random.Range(0, skillPosition2.Count)];
+			skillPosition1.Add(position);
+			skillPosition2.Remove(position);
 			iRemoveCnt++;
 			if(skillPosition2.Count == 0) break;
 		}
@@ -341,9 +341,9 @@ public class PlaySkill {
 		}
 		if(pieceDat.bObstacle){
 			switch(pieceDat.pieceType){
-			case 61:
-			case 62:
-				pieceDat.SetObstacleTriger("tSkillAttack");
+			case (int)BlockType.BLOCK_JEWEL_EATER_0:
+			case (int)BlockType.BLOCK_JEWEL_EATER_1:
+				pieceDat.SetObstacleTrigger("tSkillAttack");
 				break;
 			}
 			return;

@@ -59,10 +59,10 @@ public class PuzzlePiece : MonoBehaviour
     readonly float fDefaultSpeed = 800.0f;          // 조각 기본 낙하속도
     readonly float fAcceleration = 1500.0f;         // 조각 낙하가속도
     readonly float fWidthSpeed = 800.0f;            // 조각 좌우 이동속도
-    readonly float fShupleTime = 1.5f;              // 조각 셔플 시간설정
+    readonly float fShuffleTime = 1.5f;              // 조각 셔플 시간설정
     readonly float fChangeTime = 0.2f;              // 조각 스와프 시간설정
     readonly float fSkillTime = 0.4f;               // 스킬 사용시
-    float fShupleMul;                               // 계산 줄이기 위해서
+    float fShuffleMul;                               // 계산 줄이기 위해서
     float fChangeMul;                               // 계산 줄이기 위해서
     float fSkillMul;                                // 계산 줄이기 위해서
     float fInhaleMul;                               // 계산 줄이기 위해서
@@ -101,7 +101,7 @@ public class PuzzlePiece : MonoBehaviour
     {
         // Reciprocals are cached so each frame's lerp uses a multiply. moveTime * fChangeMul runs
         // from 0 to 1 over 0.2 s.
-        fShupleMul = 1.0f / fShupleTime;
+        fShuffleMul = 1.0f / fShuffleTime;
         fSkillMul = 1.0f / fSkillTime;
         fChangeMul = 1.0f / fChangeTime;
         fInhaleMul = 1.0f / fInhale;
@@ -296,9 +296,9 @@ public class PuzzlePiece : MonoBehaviour
                 break;
             case MoveType.MOVE_SHUFFLE:     // 셔플
                 moveTime += Time.deltaTime;
-                if (moveTime < fShupleTime)
+                if (moveTime < fShuffleTime)
                 {
-                    myPos = Vector3.Lerp(vecMoveStart, vecTargetPos, moveTime * fShupleMul);
+                    myPos = Vector3.Lerp(vecMoveStart, vecTargetPos, moveTime * fShuffleMul);
                 }
                 else
                 {
@@ -1232,11 +1232,11 @@ public class PuzzlePiece : MonoBehaviour
     }
     #endregion
 
-    public void SetObstacleTriger(string strTrigerName)
+    public void SetObstacleTrigger(string strTriggerName)
     {
         // iDelayCnt is set here.
         iDelayCnt = 1;
-        pieceAni.SetTrigger(strTrigerName);
+        pieceAni.SetTrigger(strTriggerName);
     }
 
     public bool MonsterBroken()

@@ -1227,28 +1227,28 @@ public class PuzzleSkillRuntime : MonoBehaviour
         // Mission kinds with no case here leave removePieceIdx at -1, so a random cell is targeted.
         switch(Game.iMissionKind)
         {
-            case Misson.JewelEater:
+            case MISSION_KIND.JEWEL_EATER:
                 removePieceIdx = Magnifier_JewelEater(removePiece.myIndex);
                 break;
-            case Misson.Rock:
+            case MISSION_KIND.ROCK:
                 removePieceIdx = Magnifier_Rock(removePiece.myIndex);
                 break;
-            case Misson.SkillEater:
+            case MISSION_KIND.SKILL_EATER:
                 removePieceIdx = Magnifier_SkillEater(removePiece.myIndex);
                 break;
 
-            case Misson.Boss:
+            case MISSION_KIND.BOSS:
                 removePieceIdx = Magnifier_Boss();
                 break;
             
-            case Misson.Clue:
+            case MISSION_KIND.CLUE:
                 removePieceIdx = Magnifier_Clue(removePiece.myIndex);
                 break;
-            case Misson.LineFish:
+            case MISSION_KIND.FISH:
                 removePieceIdx = Magnifier_Fish(removePiece.myIndex);
                 checkTile = true;
                 break;
-            case Misson.Monster:
+            case MISSION_KIND.MONSTER:
                 removePieceIdx = Magnifier_Monster(removePiece.myIndex);
                 break;
         }   // switch

@@ -165,8 +165,8 @@ public class Tile : MonoBehaviour
 
         // The chain effect gets no parent, so the tile's local position becomes its position at
         // the scene root.
-        GameObject optionObj = Instantiate(Game.GetResourceList("Play/NewEffect/Obstacle_Tbox_Chain")) as GameObject;
-        optionObj.transform.localPosition = transform.localPosition;
+        GameObject chainObj = Instantiate(Game.GetResourceList("Play/NewEffect/Obstacle_Tbox_Chain")) as GameObject;
+        chainObj.transform.localPosition = transform.localPosition;
     }
 
 	void SetSkillEaterAnimation()
