@@ -134,11 +134,11 @@ public class ManaEff : MonoBehaviour {
             // 1/5초에 한번씩 이펙트 생성
             if (Time.time - fMakeEff > 0.2f)
             {
-                ManaTail ManaTails = ((GameObject)Instantiate(Resources.Load("Play/Effect/Mana/ManaTail"))).GetComponent<ManaTail>();
-                ManaTails.fCurPosX = effTransform.localPosition.x;
-                ManaTails.fCurPosY = effTransform.localPosition.y;
-                ManaTails.fSpeedX = Random.Range(-50, 50);
-                ManaTails.fSpeedY = Random.Range(50, 150);
+                ManaTail manaTail = ((GameObject)Instantiate(Resources.Load("Play/Effect/Mana/ManaTail"))).GetComponent<ManaTail>();
+                manaTail.fCurPosX = effTransform.localPosition.x;
+                manaTail.fCurPosY = effTransform.localPosition.y;
+                manaTail.fSpeedX = Random.Range(-50, 50);
+                manaTail.fSpeedY = Random.Range(50, 150);
 
                 // Adding 0.2 rather than resetting keeps the average rate at five per second even
                 // with uneven frame times.

@@ -56,14 +56,14 @@ public class PuzzleEffectMaker : MonoBehaviour {
 	private int jewelEaterCnt1 = 0;
 	private int jewelEaterCnt2 = 0;
 	private int rockEffCnt = 0;
-	private int prisonBorkenCnt = 0;
+	private int prisonBrokenCnt = 0;
 	private int dynamiteCnt = 0;
 	private int effectTestCnt = 0;
 	private int clueEffCnt = 0;
 	private int monEffCnt = 0;
 	private int numCnt = 0;
 	private int starCnt = 0;
-	private int flarerFloorCnt = 0;
+	private int flareFloorCnt = 0;
 	private int skill9PieceCnt = 0;
 	private int flareEffCnt = 0;
 	private int magnifierCnt = 0;
@@ -286,10 +286,10 @@ public class PuzzleEffectMaker : MonoBehaviour {
 		rockEff[rockEffCnt].gameObject.SetActive(true);
 		//  이미지 초기화 시키기
 		for(int i=0;i<rockEff[rockEffCnt].sprRander.Length;i++){
-			string tmp = rockEff[rockEffCnt].sprRander[i].sprite.name;
+			string spriteName = rockEff[rockEffCnt].sprRander[i].sprite.name;
 			// An empty sprite name makes Substring throw, and so does a child renderer with no
 			// sprite.
-			if( tmp.Substring (tmp.Length - 1, 1) == "0"){
+			if( spriteName.Substring (spriteName.Length - 1, 1) == "0"){
 				rockEff[rockEffCnt].sprRander[i].sprite = Game.GetBrokenEffSprite(type, 0);
 			}else{
 				rockEff[rockEffCnt].sprRander[i].sprite = Game.GetBrokenEffSprite(type, 1);
@@ -305,13 +305,13 @@ public class PuzzleEffectMaker : MonoBehaviour {
 	}
 	//  갇힌 느낌표 파괴 이펙트
 	public void MakePrisonBroken(Vector3 vecPos){
-		prisonBrokenEff[prisonBorkenCnt].gameObject.SetActive(true);
-		prisonBrokenEff[prisonBorkenCnt].transform.localPosition = vecPos;
-		prisonBrokenEff[prisonBorkenCnt].anim.Play("prison_broken_effe", -1, 0);
-		if(prisonBorkenCnt < maxRockEff-1){
-			prisonBorkenCnt++;
+		prisonBrokenEff[prisonBrokenCnt].gameObject.SetActive(true);
+		prisonBrokenEff[prisonBrokenCnt].transform.localPosition = vecPos;
+		prisonBrokenEff[prisonBrokenCnt].anim.Play("prison_broken_effe", -1, 0);
+		if(prisonBrokenCnt < maxRockEff-1){
+			prisonBrokenCnt++;
 		}else{
-			prisonBorkenCnt=0;
+			prisonBrokenCnt=0;
 		}
 	}
 	//  다이나마이트 파괴 이펙트
@@ -327,14 +327,14 @@ public class PuzzleEffectMaker : MonoBehaviour {
 	}
 //  섬광 아이템 반사이펙트
 	public void MakeFlareFloor(Vector3 vecPos, Vector3 vecScale){
-		FlareFloor[flarerFloorCnt].gameObject.SetActive(true);
-		FlareFloor[flarerFloorCnt].transform.localPosition = vecPos;
-		FlareFloor[flarerFloorCnt].transform.localScale = vecScale;
-		FlareFloor[flarerFloorCnt].Play("FloreFloor", -1, 0);
-		if(flarerFloorCnt < maxFlareFloor-1){
-			flarerFloorCnt++;
+		FlareFloor[flareFloorCnt].gameObject.SetActive(true);
+		FlareFloor[flareFloorCnt].transform.localPosition = vecPos;
+		FlareFloor[flareFloorCnt].transform.localScale = vecScale;
+		FlareFloor[flareFloorCnt].Play("FloreFloor", -1, 0);
+		if(flareFloorCnt < maxFlareFloor-1){
+			flareFloorCnt++;
 		}else{
-			flarerFloorCnt=0;
+			flareFloorCnt=0;
 		}
 	}
 	//  이펙트 테스트

@@ -45,31 +45,31 @@ public class PuzzleFish : MonoBehaviour {
         switch (fishType)
         {
             case 1:
-                base.transform.localPosition = new Vector3(42.5f, 0f, 0f);
+                transform.localPosition = new Vector3(42.5f, 0f, 0f);
                 this.sprFish.transform.Rotate(0f, 0f, 90f);
                 this.sprFish.transform.localScale = new Vector3(-1f, 1f, 1f);
                 this.strMoveAni = "Fish_2_1";
                 break;
             case 2:
-                base.transform.localPosition = new Vector3(0f, -42.5f, 0f);
+                transform.localPosition = new Vector3(0f, -42.5f, 0f);
                 this.strMoveAni = "Fish_1_2";
                 break;
             case 3:
-                base.transform.localPosition = new Vector3(42.5f, -42.5f, 0f);
+                transform.localPosition = new Vector3(42.5f, -42.5f, 0f);
                 this.strMoveAni = "Fish_2_2";
                 break;
             case 4:
-                base.transform.localPosition = new Vector3(90f, 0f, 0f);
+                transform.localPosition = new Vector3(90f, 0f, 0f);
                 this.sprFish.transform.Rotate(0f, 0f, 90f);
                 this.sprFish.transform.localScale = new Vector3(-1f, 1f, 1f);
                 this.strMoveAni = "Fish_3_1";
                 break;
             case 5:
-                base.transform.localPosition = new Vector3(0f, -90f, 0f);
+                transform.localPosition = new Vector3(0f, -90f, 0f);
                 this.strMoveAni = "Fish_1_3";
                 break;
             case 6:
-                base.transform.localPosition = new Vector3(90f, -90f, 0f);
+                transform.localPosition = new Vector3(90f, -90f, 0f);
                 this.strMoveAni = "Fish_3_3";
                 break;
         }
@@ -91,7 +91,7 @@ public class PuzzleFish : MonoBehaviour {
         Game.pCtl.SendMessage("FishEnd");
         // Unlike the pooled effects, the fish is destroyed, not deactivated, after its end message
         // is sent.
-        UnityEngine.Object.Destroy(base.gameObject);
+        Destroy(gameObject);
     }
 
     //  보물상자로 이동하기

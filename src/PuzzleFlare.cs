@@ -12,10 +12,10 @@ public class PuzzleFlare : MonoBehaviour {
 	private float fMoveTime;
 	
 	public void SetStart() {
-		float fPos = Random.Range(1.2f, 1.8f);
+		float fScale = Random.Range(1.2f, 1.8f);
 		fMoveTime = 0;
 		gameObject.transform.localPosition = curPos;
-		gameObject.transform.localScale = new Vector3(fPos, fPos);
+		gameObject.transform.localScale = new Vector3(fScale, fScale);
 		// A positive delay defers starting the animation to Update, where it plays once the delay
 		// runs out.
 		if(fDelayTime == 0) {

@@ -9,13 +9,13 @@ public class PuzzleNumber : MonoBehaviour {
 	public int iNumColor = 0;
 	public int iNumber = 0;
 	public int iWidth;
-	private int iChiper = 0;
+	private int iCipher = 0;
 	public Vector3 myVec;
 	public Animator anim;
 	//-----------------------------------------------------------------------
 	public void SetStart() {
 		bool bNumber = true;
-		iChiper = 0;
+		iCipher = 0;
 		iWidth = 0;
 		anim.Play("ScoreAni", -1, 0f);
 		for(int i=0; i<sprImage.Length; i++) {
@@ -25,7 +25,7 @@ public class PuzzleNumber : MonoBehaviour {
 				// digit is drawn even for 0.
 				sprImage[i].sprite = GetScoreNumSprite(iNumber % 10);
 				iWidth += (int)sprImage[i].sprite.rect.width;
-				iChiper++;
+				iCipher++;
 			} else {
 				sprImage[i].gameObject.SetActive(false);
 			}
@@ -36,11 +36,11 @@ public class PuzzleNumber : MonoBehaviour {
 			}
 		}
 		// Adds one pixel of gap between each pair of digits.
-		iWidth += iChiper - 1;
+		iWidth += iCipher - 1;
 		// Places the highest digit first at the left edge, e.g. two 10 px digits give width 21 and
 		// start at -5.
-		int ePos = (-iWidth / 2) + (int)(sprImage[iChiper - 1].sprite.rect.width / 2);
-		for(int i = iChiper - 1; i > -1; i--) {
+		int ePos = (-iWidth / 2) + (int)(sprImage[iCipher - 1].sprite.rect.width / 2);
+		for(int i = iCipher - 1; i > -1; i--) {
 			sprImage[i].transform.localPosition = new Vector3(ePos, 0f);
 			if(i == 0) {
 				break;

@@ -70,7 +70,7 @@ public class PuzzlePiece : MonoBehaviour
     float fEffect = 0;
     [System.NonSerialized]
     public bool bMonster = false;
-    int iMonSterType;
+    int iMonsterType;
     [System.NonSerialized]
     public bool bDynamite = false;
     [System.NonSerialized]
@@ -418,7 +418,7 @@ public class PuzzlePiece : MonoBehaviour
                 bDynamite = true;
                 break;
             case 21:
-                iMonSterType = 1;
+                iMonsterType = 1;
                 bMonster = true;
                 break;
             case 22:
@@ -438,11 +438,11 @@ public class PuzzlePiece : MonoBehaviour
                 iBossType = 0;
                 break;
             case 26:
-                iMonSterType = 2;
+                iMonsterType = 2;
                 bMonster = true;
                 break;
             case 27:
-                iMonSterType = 3;
+                iMonsterType = 3;
                 bMonster = true;
                 break;
             case 99:
@@ -623,7 +623,7 @@ public class PuzzlePiece : MonoBehaviour
         pieceObj = ((GameObject)GameObject.Instantiate(Game.GetResourceList("Play/Monster_Ani")));
 
         SpriteRenderer[] targetAry = pieceObj.GetComponentsInChildren<SpriteRenderer>(true);
-        Sprite targetSp = Game.GetObstacleSprite("monster" + iMonSterType);
+        Sprite targetSp = Game.GetObstacleSprite("monster" + iMonsterType);
         for (int i = 0; i < targetAry.Length; i++)
         {
             targetAry[i].sprite = targetSp;
@@ -1244,7 +1244,7 @@ public class PuzzlePiece : MonoBehaviour
         Game.puzEffMaker.MakeMonEffect(transform.localPosition);
         // Types 1 and 2 are destroyed and return true. Type 3 drops to type 2 and only changes its
         // sprite, so it takes another hit to remove.
-        switch (iMonSterType)
+        switch (iMonsterType)
         {
             case 1:
             case 2:
@@ -1254,9 +1254,9 @@ public class PuzzlePiece : MonoBehaviour
                 Game.iMonsterCount--;
                 return true;
             case 3:
-                iMonSterType = 2;
+                iMonsterType = 2;
                 SpriteRenderer[] targetAry = pieceObj.GetComponentsInChildren<SpriteRenderer>(true);
-                Sprite targetSp = Game.GetObstacleSprite("monster" + iMonSterType);
+                Sprite targetSp = Game.GetObstacleSprite("monster" + iMonsterType);
                 for (int i = 0; i < targetAry.Length; i++)
                 {
                     targetAry[i].sprite = targetSp;

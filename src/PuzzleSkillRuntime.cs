@@ -743,13 +743,13 @@ public class PuzzleSkillRuntime : MonoBehaviour
         // 제거대상 피스(스킬 피스 제외)
         for(int i=0; i<pCtl.htPiece.Count; i++)
         {
-            PuzzlePiece tempPiece = (PuzzlePiece)pCtl.htPiece[i];
+            PuzzlePiece candidate = (PuzzlePiece)pCtl.htPiece[i];
 
             // Only plain pieces of the target colour qualify. Skill pieces are never recoloured.
-            if(pCtl.GetPieceColor(i, false) == removePiece.selectColor && tempPiece.pieceSkill == PIECE_SKILL.SKILL_NOT)
+            if(pCtl.GetPieceColor(i, false) == removePiece.selectColor && candidate.pieceSkill == PIECE_SKILL.SKILL_NOT)
             {
                 // 제거 대상 피스 리스트 추가
-                basePiece.Add(tempPiece);
+                basePiece.Add(candidate);
             }
         }
 
@@ -827,12 +827,12 @@ public class PuzzleSkillRuntime : MonoBehaviour
         // 제거대상 피스(스킬 피스 제외)
         for(int i=0; i<pCtl.htPiece.Count; i++)
         {
-            PuzzlePiece tempPiece = (PuzzlePiece)pCtl.htPiece[i];
+            PuzzlePiece candidate = (PuzzlePiece)pCtl.htPiece[i];
 
-            if(pCtl.GetPieceColor(i, false) == removePiece.selectColor && tempPiece.pieceSkill == PIECE_SKILL.SKILL_NOT)
+            if(pCtl.GetPieceColor(i, false) == removePiece.selectColor && candidate.pieceSkill == PIECE_SKILL.SKILL_NOT)
             {
                 // 제거 대상 피스 리스트 추가
-                basePiece.Add(tempPiece);
+                basePiece.Add(candidate);
             }
         }
         
@@ -905,12 +905,12 @@ public class PuzzleSkillRuntime : MonoBehaviour
         // 제거대상 피스(스킬 피스 제외)
         for(int i=0; i<pCtl.htPiece.Count; i++)
         {
-            PuzzlePiece tempPiece = (PuzzlePiece)pCtl.htPiece[i];
+            PuzzlePiece candidate = (PuzzlePiece)pCtl.htPiece[i];
 
-            if(pCtl.GetPieceColor(i, false) == removePiece.selectColor && tempPiece.pieceSkill == PIECE_SKILL.SKILL_NOT)
+            if(pCtl.GetPieceColor(i, false) == removePiece.selectColor && candidate.pieceSkill == PIECE_SKILL.SKILL_NOT)
             {
                 // 제거 대상 피스 리스트 추가
-                basePiece.Add(tempPiece);
+                basePiece.Add(candidate);
             }
         }   // for i
         
@@ -1054,7 +1054,7 @@ public class PuzzleSkillRuntime : MonoBehaviour
     private int Magnifier_JewelEater(int myIdx)
     {
         PuzzlePiece piece;
-        int removePiece = -1;
+        int removeIdx = -1;
 
         for(int i=0; i<pCtl.htPiece.Count; i++)
         {
@@ -1063,23 +1063,23 @@ public class PuzzleSkillRuntime : MonoBehaviour
             if(piece.bJewelEater)
             {
                 // 체크 됐는지
-                removePiece = Check_Height_Line(i, myIdx);
-                if(removePiece > -1)
+                removeIdx = Check_Height_Line(i, myIdx);
+                if(removeIdx > -1)
                 {
-                    return removePiece;
+                    return removeIdx;
                 }
             }   // if jewelEater
 
         }   // for i
 
-        return removePiece;
+        return removeIdx;
     }
 
     // 제거 대상 : 바위(유리함정) 위에 있는 제거 해도 되는 piece
     private int Magnifier_Rock(int myIdx)
     {
         PuzzlePiece piece;
-        int removePiece = -1;
+        int removeIdx = -1;
         
         for(int i=0; i<pCtl.htPiece.Count; i++)
         {
@@ -1088,22 +1088,22 @@ public class PuzzleSkillRuntime : MonoBehaviour
             if(piece.bDynamite)
             {
                 // 체크 됐는지
-                removePiece = Check_Height_Line(i, myIdx);
-                if(removePiece > -1)
+                removeIdx = Check_Height_Line(i, myIdx);
+                if(removeIdx > -1)
                 {
-                    return removePiece;
+                    return removeIdx;
                 }
             }   // if dynamite
         }   // for i
 
-        return removePiece;
+        return removeIdx;
     }
 
     // 제거 대상 : 스킬 봉쇄 타일(타일 or piece 위에 있음)
     private int Magnifier_SkillEater(int myIdx)
     {
         PuzzleTile puzTile;
-        int removePiece = -1;
+        int removeIdx = -1;
 
         // Loops over htPiece.Count but reads puzzleTileArr, so both are taken to have one entry
         // per cell.
@@ -1122,13 +1122,13 @@ public class PuzzleSkillRuntime : MonoBehaviour
             }   // if SkillEater
         }   // for i
         
-        return removePiece;
+        return removeIdx;
     }
 
     private int Magnifier_Clue(int myIdx)
     {
         PuzzlePiece piece;
-        int removePiece = -1;
+        int removeIdx = -1;
 
         for(int i=0; i<pCtl.htPiece.Count; i++)
         {
@@ -1144,7 +1144,7 @@ public class PuzzleSkillRuntime : MonoBehaviour
             }   // if clue
         }   // for i
 
-        return removePiece;
+        return removeIdx;
     }
 
     // 제거 대상 : 물안에 물고기가 있는 타일
@@ -1152,7 +1152,7 @@ public class PuzzleSkillRuntime : MonoBehaviour
     private int Magnifier_Fish(int myIdx)
     {
         PuzzleTile puzTile;
-        int removePiece = -1;
+        int removeIdx = -1;
         
         for(int i=0; i<pCtl.htPiece.Count; i++)
         {
@@ -1171,13 +1171,13 @@ public class PuzzleSkillRuntime : MonoBehaviour
             }
         }   // for i
 
-        return removePiece;
+        return removeIdx;
     }
     
     private int Magnifier_Monster(int myIdx)
     {
         PuzzlePiece piece;
-        int removePiece = -1;
+        int removeIdx = -1;
 
         for(int i=0; i<pCtl.htPiece.Count; i++)
         {
@@ -1193,7 +1193,7 @@ public class PuzzleSkillRuntime : MonoBehaviour
             }   // if monster
         }   // for i
 
-        return removePiece;
+        return removeIdx;
     }
 
     /// <summary>

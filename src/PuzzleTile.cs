@@ -108,7 +108,6 @@ public class PuzzleTile : MonoBehaviour{
 	
 	private void MakeClearBlock(){
 		sprLayer3.gameObject.SetActive(true);
-		SpriteRenderer sprRender = coverObj.GetComponent<SpriteRenderer>();
 		sprLayer3.sprite = Game.GetObstacleSprite("clear_block_" + layer3 % 10);
 	}
 	/// <summary>
@@ -121,7 +120,7 @@ public class PuzzleTile : MonoBehaviour{
 		bTileMove = false;
 		bPieceRemove = false;
 		bCheckSelect = false;
-		switch((int)(layer4 / 10)){
+		switch(layer4 / 10){
 			case 1: strSprite += "Obstacle_Ice_" + layer4 % 10; break;
 			case 2: 
 				strSprite += "Block" + layer4 % 10;

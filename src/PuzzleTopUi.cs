@@ -66,9 +66,7 @@ public class PuzzleTopUi : MonoBehaviour{
 		}
 	}
 	private string GetScoreString(int score){
-		string strScore = score.ToString();
-		strScore = string.Format("{0}", score.ToString("n0"));
-		return strScore;
+		return score.ToString("n0");
 	}
 	
 	
@@ -188,7 +186,7 @@ public class PuzzleTopUi : MonoBehaviour{
 	/// </summary>
 	public void SetMission(bool bMake){
 		switch(Game.iMissionKind){
-			case 14: 
+			case MISSION_KIND.JEWEL_EATER:
 				newNum = Game.iClearCount - Game.iJewelEaterCount;
 				if(bMake){
 					missionIcon.spriteName = "icon_Mission_b";
@@ -196,7 +194,7 @@ public class PuzzleTopUi : MonoBehaviour{
 				}
 				missionTxt.text = newNum + "/" + Game.iClearCount;
 				break;
-			case 15: 
+			case MISSION_KIND.ROCK:
 				newNum = Game.iClearCount - Game.iRockCount;
 				if(bMake){
 					missionIcon.spriteName = "icon_Mission_c";
@@ -204,7 +202,7 @@ public class PuzzleTopUi : MonoBehaviour{
 				}
 				missionTxt.text = newNum + "/" + Game.iClearCount;
 				break;
-			case 16: 
+			case MISSION_KIND.SKILL_EATER:
 				newNum = Game.iClearCount - Game.iSkillEaterCount;
 				if(bMake){
 					missionIcon.spriteName = "icon_Mission_d";
@@ -212,7 +210,7 @@ public class PuzzleTopUi : MonoBehaviour{
 				}
 				missionTxt.text = newNum + "/" + Game.iClearCount;
 				break;
-			case 17: 
+			case MISSION_KIND.BOSS:
 				newNum = Game.iClearCount - Game.iBossCount;
 				if(bMake){
 					missionIcon.spriteName = "icon_Mission_g";
@@ -220,7 +218,7 @@ public class PuzzleTopUi : MonoBehaviour{
 				}
 				missionTxt.text = newNum + "/" + Game.iClearCount;
 				break;
-			case 101: 
+			case MISSION_KIND.CLUE:
 				newNum = Game.iClueCount;
 				if(bMake){
 					missionIcon.spriteName = "icon_Mission_e";
@@ -228,7 +226,7 @@ public class PuzzleTopUi : MonoBehaviour{
 				}
 				missionTxt.text = newNum + "/" + Game.iClearCount;
 				break;
-			case 102: 
+			case MISSION_KIND.FISH:
 				newNum = Game.iFishCount;
 				if(bMake){
 					missionIcon.spriteName = "icon_Mission_f";
@@ -236,7 +234,7 @@ public class PuzzleTopUi : MonoBehaviour{
 				}
 				missionTxt.text = newNum + "/" + Game.iClearCount;
 				break;
-			case 103: 
+			case MISSION_KIND.MONSTER:
 				newNum = Game.iMonsterCount;
 				if(bMake){
 					missionIcon.spriteName = "icon_Mission_a";

@@ -16,13 +16,13 @@ public class ThDDrawManager : MonoBehaviour
     {
         // The offset is added to the half screen size and then scaled by the screen rate, giving
         // 500 units below centre when posX is 0.
-        float screenWidth = ((Game.fWidth2 + posX)*Game.fWidthRate);
-        float screenHeight = ((Game.fHeight2 + posY)*Game.fHeightRate);
+        float screenX = (Game.fWidth2 + posX)*Game.fWidthRate;
+        float screenY = (Game.fHeight2 + posY)*Game.fHeightRate;
 
         fAniTime = Time.time;
 
         // The z value of 10 places the effect 10 units in front of the 3D camera.
-        Vector3 screenPos = Game.camera3D.ScreenToWorldPoint(new Vector3(screenWidth, screenHeight, 10));
+        Vector3 screenPos = Game.camera3D.ScreenToWorldPoint(new Vector3(screenX, screenY, 10));
         anim.transform.localPosition = screenPos;
 
         anim.transform.LookAt(Game.camera3D.transform);
