@@ -19,10 +19,10 @@ public class AchievementBar : MonoBehaviour {
 		itemSprite.transform.localScale = new Vector3(0.8f, 0.8f, 1);
 		
 		// Explain must contain "@": the text before it goes to explain1 and the text after it to
-		// explain2. Without an "@", temp[1] throws.
-		string[] temp = achievement.Explain.Split("@"[0]);
-		explain1.text = temp[0];
-		explain2.text = temp[1];
+		// explain2. Without an "@", parts[1] throws.
+		string[] parts = achievement.Explain.Split('@');
+		explain1.text = parts[0];
+		explain2.text = parts[1];
 		
 		if(achievement.bReward == true){
 			Cover.SetActive(true);

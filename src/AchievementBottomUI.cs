@@ -44,8 +44,8 @@ public class AchievementBottomUI : MonoBehaviour {
 				
 				// The text after "@" in Explain is the reward name, so an Explain without "@"
 				// throws here.
-				string[] temp = Game.userData.achivementStar[i].Explain.Split("@"[0]);
-				RewardItemName.text = temp[1];
+				string[] parts = Game.userData.achivementStar[i].Explain.Split('@');
+				RewardItemName.text = parts[1];
 				RewardItem.spriteName = GetItemSpriteName(Game.userData.achivementStar[i].rewardItemType);
 				RewardItem.MakePixelPerfect();
 				
@@ -136,7 +136,7 @@ public class AchievementBottomUI : MonoBehaviour {
 			
 			GameObject RewardPop = Resources.Load("Pop_up/Reward_Get_PopUp") as GameObject;
 			// Reads the same entry as data, because data was reinserted at currentRewardIndex.
-			string[] splitSet = Game.userData.achivementStar[currentRewardIndex].Explain.Split("@"[0]);
+			string[] splitSet = Game.userData.achivementStar[currentRewardIndex].Explain.Split('@');
 			string desc1 = Game.dat.GetCommonTxt("REWARD_TEXT04");
 			string desc2 = Game.dat.GetCommonTxt("REWARD_TEXT05");
 			desc2 = string.Format(desc2, splitSet[1]);

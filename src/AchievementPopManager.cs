@@ -12,11 +12,11 @@ public class AchievementPopManager : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		for(int i = 0; i < Game.userData.achivementStar.Count; i++){
-			GameObject temp = Instantiate(Resources.Load("Pop_up/Reward_Bar"), new Vector3(0,0,0), Quaternion.identity) as GameObject;
-			AchievementBar tempBar = temp.GetComponent<AchievementBar>();
-			tempBar.transform.parent = Grid.transform;
-			tempBar.transform.localScale = new Vector3(1, 1, 1);
-			tempBar.Setting(Game.userData.achivementStar[i]);	
+			GameObject barObj = Instantiate(Resources.Load("Pop_up/Reward_Bar"), new Vector3(0,0,0), Quaternion.identity) as GameObject;
+			AchievementBar achievementBar = barObj.GetComponent<AchievementBar>();
+			achievementBar.transform.parent = Grid.transform;
+			achievementBar.transform.localScale = new Vector3(1, 1, 1);
+			achievementBar.Setting(Game.userData.achivementStar[i]);	
 		}
 		
 		Game.popUpCount ++;

@@ -19,27 +19,27 @@ public class AddTurnPopManager : MonoBehaviour {
 		
 		// Mission kinds not listed here keep the label's existing text.
 		switch(Game.dat.GetMission().iKind){
-		case 14:
+		case MISSION_KIND.JEWEL_EATER:
 			Explain.text = Game.dat.GetCommonTxt("ADD_TURN6");
 			break;
-		case 15:
+		case MISSION_KIND.ROCK:
 			Explain.text = Game.dat.GetCommonTxt("ADD_TURN3");
 			break;
-		case 16:
+		case MISSION_KIND.SKILL_EATER:
 			Explain.text = Game.dat.GetCommonTxt("ADD_TURN5");
 			break;
 		case 13:
-		case 17:
+		case MISSION_KIND.BOSS:
 		case 18:
 			Explain.text = Game.dat.GetCommonTxt("ADD_TURN9");
 			break;
-		case 101:
+		case MISSION_KIND.CLUE:
 			Explain.text = Game.dat.GetCommonTxt("ADD_TURN7");
 			break;
-		case 102:
+		case MISSION_KIND.FISH:
 			Explain.text = Game.dat.GetCommonTxt("ADD_TURN4");
 			break;
-		case 103:
+		case MISSION_KIND.MONSTER:
 			Explain.text = Game.dat.GetCommonTxt("ADD_TURN8");
 			break;
 		}

@@ -31,11 +31,11 @@ public class AreaIcon : MonoBehaviour {
 		}
 		else
 		{
-			Texture tempTex = Resources.Load("pjcR/image/Stars/Worldmap_planet0"+_idx) as Texture;
-			StarImage.mainTexture = tempTex;
+			Texture starTex = Resources.Load("pjcR/image/Stars/Worldmap_planet0"+_idx) as Texture;
+			StarImage.mainTexture = starTex;
 			// Copies the texture size so the UITexture matches the image.
-			StarImage.width = tempTex.width;
-			StarImage.height = tempTex.height;
+			StarImage.width = starTex.width;
+			StarImage.height = starTex.height;
 			LockSprite.enabled = true;
 		}
 	}

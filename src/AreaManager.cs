@@ -63,26 +63,26 @@ public class AreaManager : MonoBehaviour {
 		StarPos = new Vector3[STARNUM];
 		StarTrans = new Transform[STARNUM];
 		for(int i=0; i< STARNUM; i++){
-			Transform StarTemp = NGUITools.AddChild(TransPanel.gameObject, Resources.Load ("pjcR/LoadR/Star") as GameObject).transform;
+			Transform star = NGUITools.AddChild(TransPanel.gameObject, Resources.Load ("pjcR/LoadR/Star") as GameObject).transform;
 			// The name matters: AreaIcon.StarClk checks "Star1", and StageCheck accepts any name
 			// containing "Star".
-			StarTemp.name = "Star"+ (i+1);
-			StarTemp.parent = TransPanel;
-			StarTemp.GetComponent<AreaIcon>().SetStar(i);
+			star.name = "Star"+ (i+1);
+			star.parent = TransPanel;
+			star.GetComponent<AreaIcon>().SetStar(i);
 			
 			// The integer Range gives x in [-200, 200), and y is i*800, so the last planet sits at
 			// 2400.
 			StarPos[i].x = Random.Range(-200, 200);
 			StarPos[i].y = i * STARMOVEGAB;
 			StarPos[i].z = 0;
-			StarTemp.localPosition = StarPos[i];
-			StarTrans[i] = StarTemp;
+			star.localPosition = StarPos[i];
+			StarTrans[i] = star;
 			// The label is moved onto the panel so it stays outside the star's later scale
 			// changes.
-			StarTemp.FindChild("Label").parent = TransPanel;
+			star.FindChild("Label").parent = TransPanel;
 			// Planets other than the current one start at STARSCALEV (half) scale.
 			if(i != 0 )
-				StarTemp.localScale = 0.5f * Vector3.one;
+				star.localScale = STARSCALEV * Vector3.one;
 		}
 		
 		// Offsets the panel by the first planet's x so that planet starts centred.

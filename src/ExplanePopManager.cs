@@ -71,27 +71,27 @@ public class ExplanePopManager : MonoBehaviour
         // This picks the icon by mission kind. Kinds not listed keep the sprite's current name.
         switch (Game.dat.GetMission().iKind)
         {
-            case 14: //mission potal
+            case MISSION_KIND.JEWEL_EATER: //mission potal
                 sprite.spriteName = "icon_Mission_b";
                 break;
-            case 15: // mission copy
+            case MISSION_KIND.ROCK: // mission copy
                 sprite.spriteName = "icon_Mission_c";
                 break;
-            case 16: // mission collect
+            case MISSION_KIND.SKILL_EATER: // mission collect
                 sprite.spriteName = "icon_Mission_d";
                 break;
             case 13: // mission target
-            case 17: // mission spawn
+            case MISSION_KIND.BOSS: // mission spawn
             case 18: //ON time
                 sprite.spriteName = "icon_Mission_g";
                 break;
-            case 101: //square change
+            case MISSION_KIND.CLUE: //square change
                 sprite.spriteName = "icon_Mission_e";
                 break;
-            case 102: // destroy block
+            case MISSION_KIND.FISH: // destroy block
                 sprite.spriteName = "icon_Mission_f";
                 break;
-            case 103: // step
+            case MISSION_KIND.MONSTER: // step
                 sprite.spriteName = "icon_Mission_a";
                 break;
         }

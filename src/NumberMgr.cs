@@ -38,8 +38,8 @@ public class NumberMgr : MonoBehaviour {
 	
 	string NumberData;
 	int nowDepth;
-	int maxChiper;
-	int curChiper;
+	int maxCipher;
+	int curCipher;
 	
 	Transform[] Objects;
 	UISprite[] numSprite;
@@ -47,16 +47,16 @@ public class NumberMgr : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Must be called before StringSetting. It creates _MaxChiper child sprites, all showing '0'.
+	/// Must be called before StringSetting. It creates _MaxCipher child sprites, all showing '0'.
 	/// </summary>
-	public void MakeNumber(int _MaxChiper)
+	public void MakeNumber(int _MaxCipher)
 	{
 		nowDepth = 0;
-		maxChiper = _MaxChiper;
-		numSprite = new UISprite[maxChiper];
-		Objects = new Transform[maxChiper];
+		maxCipher = _MaxCipher;
+		numSprite = new UISprite[maxCipher];
+		Objects = new Transform[maxCipher];
 		
-		for(int i=0; i<maxChiper; ++i)
+		for(int i=0; i<maxCipher; ++i)
 		{
 			CharMaker('0', i);
 		}
@@ -65,12 +65,12 @@ public class NumberMgr : MonoBehaviour {
 	void StringSetting()
 	{
 		char[] buff = NumberData.ToCharArray();
-		// Characters beyond maxChiper are ignored, and unused slots are hidden.
-		curChiper = Mathf.Min(buff.Length, maxChiper);
+		// Characters beyond maxCipher are ignored, and unused slots are hidden.
+		curCipher = Mathf.Min(buff.Length, maxCipher);
 		
-		for(int i=0; i<maxChiper; ++i)
+		for(int i=0; i<maxCipher; ++i)
 		{
-			if(i < curChiper)
+			if(i < curCipher)
 			{
 				Objects[i].gameObject.SetActive(true);
 				// Characters not listed below keep the sprite they showed before.
@@ -155,7 +155,7 @@ public class NumberMgr : MonoBehaviour {
 	{
 		float checkSum = 0;
 		
-		for(int i=0; i<curChiper; ++i)
+		for(int i=0; i<curCipher; ++i)
 		{
 			TempVector.Set(checkSum + GetNumWidth(i)/2, 0, 0);
 			Objects[i].localPosition = TempVector;
@@ -170,11 +170,11 @@ public class NumberMgr : MonoBehaviour {
 	{
 		float checkSum = 0;
 		
-		for(int i=0; i<curChiper; ++i)
+		for(int i=0; i<curCipher; ++i)
 		{
-			TempVector.Set(checkSum - GetNumWidth(curChiper-1-i)/2, 0, 0);
-			Objects[curChiper-1-i].localPosition = TempVector;
-			checkSum -= GetNumWidth(curChiper-1-i)+NumberGab;
+			TempVector.Set(checkSum - GetNumWidth(curCipher-1-i)/2, 0, 0);
+			Objects[curCipher-1-i].localPosition = TempVector;
+			checkSum -= GetNumWidth(curCipher-1-i)+NumberGab;
 		}
 	}
 	
@@ -182,14 +182,14 @@ public class NumberMgr : MonoBehaviour {
 	{
 		float checkSum = 0;
 		
-		for(int i=0; i<curChiper; ++i)
+		for(int i=0; i<curCipher; ++i)
 		{
 			checkSum -= GetNumWidth(i)/2;
 		}
 		
-		checkSum -= (curChiper-1)*NumberGab/2;
+		checkSum -= (curCipher-1)*NumberGab/2;
 		
-		for(int i=0; i<curChiper; ++i)
+		for(int i=0; i<curCipher; ++i)
 		{
 			TempVector.Set(checkSum + GetNumWidth(i)/2, 0, 0);
 			Objects[i].localPosition = TempVector;

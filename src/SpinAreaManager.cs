@@ -147,15 +147,15 @@ public class SpinAreaManager : MonoBehaviour {
 					StartCoroutine("StarUIEnable",false);
 				}
 
-				float cal = dragValue / DRAGRATE + TSBaseD;
+				float degree = dragValue / DRAGRATE + TSBaseD;
 
 				// The ring angle is kept inside (-550, 0). Chapter n rests at -(n-1)*50, so 0 is
 				// chapter 1 and -550 is chapter 12.
-				if(cal < 0 && cal > -550){
+				if(degree < 0 && degree > -550){
 					// LastValues is a ring buffer of the last SCROLLVALUENUM per-move deltas. On
 					// release their average becomes the starting fling speed.
-					LastValues[lastIdx] = cal - nowD;
-					nowD = cal;
+					LastValues[lastIdx] = degree - nowD;
+					nowD = degree;
 
 					Game.PlaySE("Eff_Chapter_000");
 
@@ -251,7 +251,7 @@ public class SpinAreaManager : MonoBehaviour {
 		quickAreaIdx = nowAreaIdx+1;
 		
 		// There are 12 chapters, so there is no step right from chapter 12.
-		if(nowAreaIdx > 11){
+		if(nowAreaIdx > STARNUM - 1){
 			return;
 		}
 		
@@ -361,7 +361,7 @@ public class SpinAreaManager : MonoBehaviour {
 
 		Game.topUI = NGUITools.AddChild (GameObject.Find ("UI Root"), Resources.Load ("pjcR/LoadR/StageTop") as GameObject).GetComponent<TopUI> ();
 		Game.topUI.parentIdx = 1;
-		Game.topUI.GetComponent<TopUI> ().SetStageText ();
+		Game.topUI.SetStageText ();
 
 
 		StarPos = new Vector3[STARNUM];
@@ -385,13 +385,13 @@ public class SpinAreaManager : MonoBehaviour {
 
 		GameObject star = Resources.Load("pjcR/LoadR/SpinStar") as GameObject;
 
-		GameObject temp = null;
+		GameObject planet = null;
 
 		// Unlocked art exists only for chapters 1–5, so the unlocked count is capped at 5. Chapter
 		// 1 is always unlocked.
-		long _ConnectCount = CurAbleChapter ;
-		if (_ConnectCount > 5)
-			_ConnectCount = 5;
+		long connectCount = CurAbleChapter ;
+		if (connectCount > Game.LASTCHAPTER)
+			connectCount = Game.LASTCHAPTER;
 
 		for(int i=0;i<STARNUM;i++){
 			Transform tStar = NGUITools.AddChild (TransPanel.gameObject, star).transform;
@@ -401,61 +401,61 @@ public class SpinAreaManager : MonoBehaviour {
 			switch(i){
 
 			case 0:
-				temp = Instantiate (Resources.Load ("Play/Planet/Aries")) as GameObject;
+				planet = Instantiate (Resources.Load ("Play/Planet/Aries")) as GameObject;
 				break;
 
 			case 1:
-				if(_ConnectCount > i)
-					temp = Instantiate (Resources.Load ("Play/Planet/Libra")) as GameObject;
+				if(connectCount > i)
+					planet = Instantiate (Resources.Load ("Play/Planet/Libra")) as GameObject;
 				else
 				{
-					temp = new GameObject("Libra_lock");
-					temp.AddComponent<SpriteRenderer>();
-					temp.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/Libra_lock");
-					temp.GetComponent<SpriteRenderer>().sortingOrder = 3;
+					planet = new GameObject("Libra_lock");
+					planet.AddComponent<SpriteRenderer>();
+					planet.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/Libra_lock");
+					planet.GetComponent<SpriteRenderer>().sortingOrder = 3;
 				}
 				break;
 
 			case 2:
-				if(_ConnectCount > i)
-					temp = Instantiate (Resources.Load ("Play/Planet/Aqua")) as GameObject;
+				if(connectCount > i)
+					planet = Instantiate (Resources.Load ("Play/Planet/Aqua")) as GameObject;
 				else
 				{
-					temp = new GameObject("Aquarius_lock");
-					temp.AddComponent<SpriteRenderer>();
-					temp.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/Aquarius_lock");
-					temp.GetComponent<SpriteRenderer>().sortingOrder = 3;
+					planet = new GameObject("Aquarius_lock");
+					planet.AddComponent<SpriteRenderer>();
+					planet.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/Aquarius_lock");
+					planet.GetComponent<SpriteRenderer>().sortingOrder = 3;
 				}
 				break;
 
 			case 3:
-				if(_ConnectCount > i)
-					temp = Instantiate (Resources.Load ("Play/Planet/Goat")) as GameObject;
+				if(connectCount > i)
+					planet = Instantiate (Resources.Load ("Play/Planet/Goat")) as GameObject;
 				else
 				{
-					temp = new GameObject("goat_lock");
-					temp.AddComponent<SpriteRenderer>();
-					temp.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/goat_lock");
-					temp.GetComponent<SpriteRenderer>().sortingOrder = 3;
+					planet = new GameObject("goat_lock");
+					planet.AddComponent<SpriteRenderer>();
+					planet.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/goat_lock");
+					planet.GetComponent<SpriteRenderer>().sortingOrder = 3;
 				}
 				break;
 			case 4:
-				if(_ConnectCount > i)
-					temp = Instantiate (Resources.Load ("Play/Planet/Cancer")) as GameObject;
+				if(connectCount > i)
+					planet = Instantiate (Resources.Load ("Play/Planet/Cancer")) as GameObject;
 				else
 				{
-					temp = new GameObject("Cancer_lock");
-					temp.AddComponent<SpriteRenderer>();
-					temp.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/crab_lock");
-					temp.GetComponent<SpriteRenderer>().sortingOrder = 3;
+					planet = new GameObject("Cancer_lock");
+					planet.AddComponent<SpriteRenderer>();
+					planet.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/crab_lock");
+					planet.GetComponent<SpriteRenderer>().sortingOrder = 3;
 				}
 				break;
 
 			default:
-				temp = new GameObject("Chapters_lock");
-				temp.AddComponent<SpriteRenderer>();
-				temp.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/Chapters_lock");
-				temp.GetComponent<SpriteRenderer>().sortingOrder = 3;
+				planet = new GameObject("Chapters_lock");
+				planet.AddComponent<SpriteRenderer>();
+				planet.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("pjcR/SpinArea/Chapters_lock");
+				planet.GetComponent<SpriteRenderer>().sortingOrder = 3;
 				break;
 				
 			}
@@ -480,22 +480,22 @@ public class SpinAreaManager : MonoBehaviour {
 				StarTrans[i].localScale = Vector3.one * (1 - Mathf.Abs(TempD.z) / STARENABLEANGLE);
 			}
 			
-			if(temp!=null){
-				temp.transform.parent = tStar;
-				temp.transform.rotation = Quaternion.identity;
-				temp.transform.localPosition = new Vector3(0,-320);
+			if(planet!=null){
+				planet.transform.parent = tStar;
+				planet.transform.rotation = Quaternion.identity;
+				planet.transform.localPosition = new Vector3(0,-320);
 
 				// Unlocked planets are scaled to 0.6 and have their PlanetBack child hidden.
 				// Locked sprites move to the back camera's layer at full scale.
-				if(_ConnectCount > i || i == 0){
-					temp.transform.localScale = new Vector3(0.6f,0.6f);
-					temp.transform.FindChild("PlanetBack").gameObject.SetActive(false);
+				if(connectCount > i || i == 0){
+					planet.transform.localScale = new Vector3(0.6f,0.6f);
+					planet.transform.FindChild("PlanetBack").gameObject.SetActive(false);
 
 				}
 				else
 				{
-					temp.layer = Game.cameraBack.gameObject.layer;
-					temp.transform.localScale = new Vector3(1f, 1f);
+					planet.layer = Game.cameraBack.gameObject.layer;
+					planet.transform.localScale = new Vector3(1f, 1f);
 				}
 				
 			}
@@ -514,14 +514,14 @@ public class SpinAreaManager : MonoBehaviour {
 				
 					for(int k=0;k<GropList.Count;k++){
 						// The stage's chapter must match this ring slot (i+1).
-						StageScore ss = Game.userData.StageScores.Find(x=>x.CHAPTER_IDX == (i+1)  && Game.GetStageIdx(x.STAGE_IDX) == GropList[k].Idx);
-						if(ss!=null)
-							StarCount += ss.STAR;
+						StageScore stageScore = Game.userData.StageScores.Find(x=>x.CHAPTER_IDX == (i+1)  && Game.GetStageIdx(x.STAGE_IDX) == GropList[k].Idx);
+						if(stageScore!=null)
+							StarCount += stageScore.STAR;
 					}
 					
 					// For example, 7 stars over 3 stages gives level 2, which loads ChapterStar_2.
 					// Level 0 shows no badge. A group with no stages would divide by zero.
-					int findLv = ((int)StarCount / GropList.Count);
+					int findLv = StarCount / GropList.Count;
 
 					if(findLv > 0){
 						Transform eTrans = (Instantiate (Stars[findLv-1]) as GameObject).transform;
@@ -543,7 +543,7 @@ public class SpinAreaManager : MonoBehaviour {
 		TempPos.y = 0;
 		TransPanel.localPosition = TempPos;
 
-		nowD = -(50f * (nowAreaIdx-1));
+		nowD = -(STARGABDEGREE * (nowAreaIdx-1));
 
 		SpinPosSet (nowD);
 
@@ -565,8 +565,8 @@ public class SpinAreaManager : MonoBehaviour {
 	
 	public void ChapterTutoSetting(){
 		Game.PlaySE ("Eff_Stage_007");
-		Transform tr = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load("pjcR/Controller/ChapterTutoPop") as GameObject).transform;
-		tr.parent = this.transform.parent;
+		Transform tutoPop = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load("pjcR/Controller/ChapterTutoPop") as GameObject).transform;
+		tutoPop.parent = this.transform.parent;
 		
 	}
 

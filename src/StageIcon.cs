@@ -75,29 +75,29 @@ public class StageIcon : MonoBehaviour {
 	{
 		// Mission ids are chapter*1000 + stage number; for example, chapter 2, stage 5 gives 2005.
 		// Unknown kinds fall back to the Mission1 icon.
-		int nowKnd = Game.dat.GetMissionFromIdx ( Game.iGameChapter*1000 + (_num+1) ).iKind;
+		int nowKind = Game.dat.GetMissionFromIdx ( Game.iGameChapter*1000 + (_num+1) ).iKind;
 		
-		switch(nowKnd)
+		switch(nowKind)
 		{
-		case 102:
+		case MISSION_KIND.FISH:
 			return "icon_Mission1_b";
 			
-		case 101:
+		case MISSION_KIND.CLUE:
 			return "icon_Mission2_b";
 			
-		case 103:
+		case MISSION_KIND.MONSTER:
 			return "icon_Mission3_b";
 			
-		case 14:
+		case MISSION_KIND.JEWEL_EATER:
 			return "icon_Mission4_b";
 			
-		case 16:
+		case MISSION_KIND.SKILL_EATER:
 			return "icon_Mission5_b";
 			
-		case 15:
+		case MISSION_KIND.ROCK:
 			return "icon_Mission6_b";
 			
-		case 17:
+		case MISSION_KIND.BOSS:
 			return "icon_Mission7_b";
 			
 		default:
@@ -107,29 +107,29 @@ public class StageIcon : MonoBehaviour {
 	
 	string GetIconTSpriteName(int _num)
 	{
-		int nowKnd = Game.dat.GetMissionFromIdx ( Game.iGameChapter*1000 + (_num+1) ).iKind;
+		int nowKind = Game.dat.GetMissionFromIdx ( Game.iGameChapter*1000 + (_num+1) ).iKind;
 		
-		switch(nowKnd)
+		switch(nowKind)
 		{
-		case 102:
+		case MISSION_KIND.FISH:
 			return "icon_Mission1_a";
 			
-		case 101:
+		case MISSION_KIND.CLUE:
 			return "icon_Mission2_a";
 			
-		case 103:
+		case MISSION_KIND.MONSTER:
 			return "icon_Mission3_a";
 			
-		case 14:
+		case MISSION_KIND.JEWEL_EATER:
 			return "icon_Mission4_a";
 			
-		case 16:
+		case MISSION_KIND.SKILL_EATER:
 			return "icon_Mission5_a";
 			
-		case 15:
+		case MISSION_KIND.ROCK:
 			return "icon_Mission6_a";
 			
-		case 17:
+		case MISSION_KIND.BOSS:
 			return "icon_Mission7_a";
 			
 		default:
@@ -160,7 +160,7 @@ public class StageIcon : MonoBehaviour {
 
 		if (_star > 0)
 		{
-			BaseTSprite.enabled = true;;
+			BaseTSprite.enabled = true;
 			IconTSprite.enabled = true;
 		}
 		else

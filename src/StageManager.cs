@@ -28,7 +28,7 @@ public class StageManager : MonoBehaviour
     private float LastSize;
     private float cameraBaseSize;
 
-    private bool b_ZomAni;
+    private bool b_ZoomAni;
     #endregion
     #region public Var
     public Transform TransPanel;
@@ -117,18 +117,18 @@ public class StageManager : MonoBehaviour
     }
     private float GetDistance(Vector2[] _Pos)
     {
-        Vector2 TempPos = _Pos[0] - _Pos[1];
+        Vector2 diff = _Pos[0] - _Pos[1];
 
-        float TempY = Mathf.Abs(TempPos.x);
-        float TempX = Mathf.Abs(TempPos.y);
+        float diffX = Mathf.Abs(diff.x);
+        float diffY = Mathf.Abs(diff.y);
 
-        return Mathf.Sqrt(TempY * TempY + TempX * TempX);
+        return Mathf.Sqrt(diffX * diffX + diffY * diffY);
     }
 
     //해당 씬의 터치 여부 체크
     public bool StageTouchAbleChecker()
     {
-        if (b_ZomAni || b_fullScreen || b_fullAni)
+        if (b_ZoomAni || b_fullScreen || b_fullAni)
         {
             return false;
         }
@@ -140,11 +140,11 @@ public class StageManager : MonoBehaviour
     /// </summary>
     private void StageCheck()
     {
-        if (b_ZomAni || b_fullScreen || b_fullAni) return;
+        if (b_ZoomAni || b_fullScreen || b_fullAni) return;
         if (Game.popUpCount > 0) return;
         if (b_DualCheck)
         {
-            int TempCnt = 0;
+            int touchCnt = 0;
             for (int i = 0; i < Input.touchCount; i++)
             {
                 if (Input.GetTouch(i).phase == TouchPhase.Moved || Input.GetTouch(i).phase == TouchPhase.Stationary)
@@ -152,16 +152,16 @@ public class StageManager : MonoBehaviour
                     if (FingerIds[0] == Input.GetTouch(i).fingerId)
                     {
                         NowDoubleClkedPos[0] = Input.GetTouch(i).position;
-                        ++TempCnt;
+                        ++touchCnt;
                     }
                     if (FingerIds[1] == Input.GetTouch(i).fingerId)
                     {
                         NowDoubleClkedPos[1] = Input.GetTouch(i).position;
-                        ++TempCnt;
+                        ++touchCnt;
                     }
                 }
 
-                if (TempCnt == 2)
+                if (touchCnt == 2)
                 {
                     b_DualCheck = true;
 
@@ -224,15 +224,15 @@ public class StageManager : MonoBehaviour
                     if (Input.touchCount > 1)
                     {
                         Debug.Log("Dual");
-                        int TempCnt = 0;
+                        int touchCnt = 0;
                         for (int i = 0; i < Input.touchCount; i++)
                         {
                             // Only the first two touches are recorded.
-                            MapDoubleClkedPos[TempCnt] = Input.GetTouch(i).position;
-                            FingerIds[TempCnt] = Input.GetTouch(i).fingerId;
-                            ++TempCnt;
+                            MapDoubleClkedPos[touchCnt] = Input.GetTouch(i).position;
+                            FingerIds[touchCnt] = Input.GetTouch(i).fingerId;
+                            ++touchCnt;
 
-                            if (TempCnt == 2)
+                            if (touchCnt == 2)
                             {
                                 b_DualCheck = true;
                                 b_MapDraged = false;
@@ -268,7 +268,7 @@ public class StageManager : MonoBehaviour
             // stored clamped so the next pinch starts from the settled size.
             if (GuiCamera.orthographicSize < 0.8f || GuiCamera.orthographicSize > 1.0f)
             {
-                b_ZomAni = true;
+                b_ZoomAni = true;
             }
             LastSize = Mathf.Min(Mathf.Max(GuiCamera.orthographicSize, 0.8f), 1.0f);
             b_DualCheck = false;
@@ -432,8 +432,8 @@ public class StageManager : MonoBehaviour
 
             Vector3 TempPos = (BackTrans.localPosition + TransBG.localPosition) * -1.0f;
 
-            Tex_Star.transform.parent.transform.localScale = new Vector3(1, 1, 1);
-            Tex_Star.transform.parent.transform.localPosition = TempPos;
+            Tex_Star.transform.parent.localScale = new Vector3(1, 1, 1);
+            Tex_Star.transform.parent.localPosition = TempPos;
             Tex_Star.transform.parent.gameObject.SetActive(true);
         }
         else
@@ -455,8 +455,7 @@ public class StageManager : MonoBehaviour
         float ScaleMap = MAPWIDTH / MAPHEIGHT;
 
         Vector3 fullScreenVec;
-        Vector3 TempVec;
-        TempVec = new Vector3();
+        Vector3 TempVec = new Vector3();
 
         if (ScaleMap > ScaleScreen)
         {
@@ -502,8 +501,8 @@ public class StageManager : MonoBehaviour
             TransMeteor.gameObject.SetActive(true);
             transMyPos.gameObject.SetActive(false);
 
-            Tex_Star.transform.parent.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-            Tex_Star.transform.parent.transform.localPosition = new Vector3(0, 0, 0);
+            Tex_Star.transform.parent.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+            Tex_Star.transform.parent.localPosition = new Vector3(0, 0, 0);
             Tex_Star.transform.parent.gameObject.SetActive(false);
         }
         else
@@ -549,10 +548,10 @@ public class StageManager : MonoBehaviour
             Game.topUI = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load("pjcR/LoadR/StageTop") as GameObject).GetComponent<TopUI>();
         Game.topUI.parentIdx = 2;
 
-        Game.topUI.GetComponent<TopUI>().SetStageText();
+        Game.topUI.SetStageText();
 
         // Move Logic
-        int TempCnt = 0;
+        int starCnt = 0;
         LastValues = new Vector2[3];
         scrollBase = new Vector2();
         MapClkedPos = new Vector2();
@@ -560,7 +559,7 @@ public class StageManager : MonoBehaviour
         NowDoubleClkedPos = new Vector2[2];
         FingerIds = new int[2];
         LastSize = 1.0f;
-        b_ZomAni = false;
+        b_ZoomAni = false;
         // ---------------------
 
         Tex_Star.mainTexture = Resources.Load(string.Format("pjcR/image/Stage/Constellation_{0:d2}", Game.iGameChapter - 1)) as Texture;
@@ -671,8 +670,8 @@ public class StageManager : MonoBehaviour
 
             TempTrans.localPosition = TempPos;
 
-            Tex_Star.transform.parent.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-            Tex_Star.transform.parent.transform.localPosition = new Vector3(0, 0, 0);
+            Tex_Star.transform.parent.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+            Tex_Star.transform.parent.localPosition = new Vector3(0, 0, 0);
         }
         //-------------------------
 
@@ -753,12 +752,12 @@ public class StageManager : MonoBehaviour
             StagePos[i].x -= TempScreenW / 2.0f;
             StagePos[i].y += (MAPHEIGHT - TempScreenH / 2.0f);
             TempTrans.localPosition = StagePos[i];
-            TempCnt = Game.myData.GetStageStar(i + 1);
+            starCnt = Game.myData.GetStageStar(i + 1);
             
             // The road to stage i is drawn when that stage is cleared or already has stars; stage
             // 0 has no previous stage to connect to.
             if ((NowCheck > i && i > 0)||
-                (TempCnt>0&&i>0))
+                (starCnt>0&&i>0))
             {
                 MakeStarLoad(StarLoad, StagePos[i], StagePos[i - 1]);
             }
@@ -781,7 +780,7 @@ public class StageManager : MonoBehaviour
                 SetTrain(true);
             }
 
-            TempTrans.GetComponent<StageIcon>().StageSetting(i, TempCnt, this);
+            TempTrans.GetComponent<StageIcon>().StageSetting(i, starCnt, this);
             if (Game.iGameStage == (i + 1))
             {
                 // Centering on a stage means negating its position, then clamping to the drag
@@ -887,7 +886,7 @@ public class StageManager : MonoBehaviour
     }
     private void ZoomUpdate()
     {
-        if (b_ZomAni)
+        if (b_ZoomAni)
         {
             if (GuiCamera.orthographicSize < 0.8f)
             {
@@ -897,7 +896,7 @@ public class StageManager : MonoBehaviour
                 if (GuiCamera.orthographicSize > 0.8f)
                 {
                     GuiCamera.orthographicSize = 0.8f;
-                    b_ZomAni = false;
+                    b_ZoomAni = false;
                 }
             }
 
@@ -909,7 +908,7 @@ public class StageManager : MonoBehaviour
                 if (GuiCamera.orthographicSize < 1.0f)
                 {
                     GuiCamera.orthographicSize = 1.0f;
-                    b_ZomAni = false;
+                    b_ZoomAni = false;
                 }
             }
         }
@@ -1085,7 +1084,7 @@ public class StageManager : MonoBehaviour
     {
         if (result_)
         {
-            EndADSow(true);
+            EndADShow(true);
         }
     }
     /// <summary>
@@ -1095,11 +1094,11 @@ public class StageManager : MonoBehaviour
     {
         if (result_)
         {
-            EndADSow(false);
+            EndADShow(false);
         }
     }
 
-    public void EndADSow(bool popup_)
+    public void EndADShow(bool popup_)
     {
         // The reward time restarts the regen countdown that SetADButton uses to refill the button
         // cover.
@@ -1114,13 +1113,13 @@ public class StageManager : MonoBehaviour
 
         if (!popup_)
             return;
-        GameObject TempGameObject = Resources.Load("Pop_up/Reward_Get_PopUp") as GameObject;
-        string str1 = Game.dat.GetCommonTxt("ADREWARD_TEXT01");
-        string str2 = Game.dat.GetCommonTxt("ADREWARD_TEXT02");
-        str2 = string.Format(str2,Game.dat.GetCommonTxt("ADREWARD_TEXT03"));
-        TempGameObject.GetComponent<RewardGetPopup>().Init(str1, str2, 4);
+        GameObject rewardPop = Resources.Load("Pop_up/Reward_Get_PopUp") as GameObject;
+        string title = Game.dat.GetCommonTxt("ADREWARD_TEXT01");
+        string message = Game.dat.GetCommonTxt("ADREWARD_TEXT02");
+        message = string.Format(message,Game.dat.GetCommonTxt("ADREWARD_TEXT03"));
+        rewardPop.GetComponent<RewardGetPopup>().Init(title, message, 4);
 
-        NGUITools.AddChild(Game.uiRoot, TempGameObject);
+        NGUITools.AddChild(Game.uiRoot, rewardPop);
         Game.PlaySE("Eff_Ingame_026");
     }
 
@@ -1332,16 +1331,16 @@ public class StageManager : MonoBehaviour
     {
         float TempDistance = Vector3.Distance(curVec, oldVec);
 
-        int t = (int) (TempDistance / 40.0f);
+        int dotCnt = (int) (TempDistance / 40.0f);
 
-        for (int i = 0; i < t; i++)
+        for (int i = 0; i < dotCnt; i++)
         {
             // The first two and the last dot positions are skipped so the road leaves a gap around
             // each stage icon; segments under 160 long get no dots.
-            if (i > 1 && (t-1) > i)
+            if (i > 1 && (dotCnt-1) > i)
             {
                 Transform TempTrans = NGUITools.AddChild(IconTrans.gameObject, gameObj).transform;
-                TempTrans.localPosition = Vector3.Lerp(oldVec, curVec, (float) i/(float) t);
+                TempTrans.localPosition = Vector3.Lerp(oldVec, curVec, (float) i/dotCnt);
             }
         }
     }
@@ -1358,7 +1357,7 @@ public class StageManager : MonoBehaviour
         {
             // Dots are spaced about 40 units apart from oldVec; a 200 long segment gives 5 dots at
             // t = 0, 0.2, ..., 0.8, never reaching curVec.
-            StarPos[i] = Vector3.Lerp(oldVec, curVec, (float)i / (float)(starCnt));
+            StarPos[i] = Vector3.Lerp(oldVec, curVec, (float)i / starCnt);
             bStarLoad[i] = false;
         }
 
@@ -1454,11 +1453,8 @@ public class StageManager : MonoBehaviour
             }
             if (bMoveTrain)
             {
-                float fPosX = 0;
-                float fPosY = 0;
-
-                fPosX = fx + trainMoveCnt / 800.0f * moveLeft;
-                fPosY = fy + trainMoveCnt/800.0f * moveTop;
+                float fPosX = fx + trainMoveCnt / 800.0f * moveLeft;
+                float fPosY = fy + trainMoveCnt/800.0f * moveTop;
 
                 GuiCamera.transform.localPosition = new Vector3(fPosX, fPosY, -100);
             }
@@ -1534,12 +1530,12 @@ public class StageManager : MonoBehaviour
     #region UFO
     void SetUFO()
     {
-        Vector3 TempPos = TransPanel.localPosition;
+        Vector3 panelPos = TransPanel.localPosition;
 
         // The UFO is placed in background space, which scrolls at half the panel offset, hence the
         // halved and negated panel position.
-        ufoX = (TempPos.x / 2.0f) * -1.0f +  Random.Range(100, 500);
-        ufoY = (TempPos.y / 2.0f) * -1.0f + Random.Range(-200, 600);
+        ufoX = (panelPos.x / 2.0f) * -1.0f +  Random.Range(100, 500);
+        ufoY = (panelPos.y / 2.0f) * -1.0f + Random.Range(-200, 600);
 
         ufoGap = Random.Range(0.5f, 1.1f);
 

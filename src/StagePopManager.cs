@@ -8,7 +8,7 @@ using System.Linq;
 /// Orders friend scores from highest to lowest, so index 0 of the sorted ranking list is the top
 /// scorer.
 /// </summary>
-public class FrinedStageRankCompare : IComparer<FriendStageScore>
+public class FriendStageRankCompare : IComparer<FriendStageScore>
 {
 	public int Compare(FriendStageScore x, FriendStageScore y)
 	{
@@ -96,7 +96,7 @@ public class StagePopManager : MonoBehaviour
 	bool b_Draged;
 	bool b_Scroll;
 	bool b_Fix;
-	float TarGetPos;
+	float TargetPos;
     int nowSFrame;
     float MapClkPosX;
     float[] LastValues;
@@ -143,7 +143,7 @@ public class StagePopManager : MonoBehaviour
             case POPTYPE.STAGE:
 				// Mission kind 101 uses its own mission label, which also shows the clue object in
 				// StagePopSetting.
-				if(Game.dat.GetMission().iKind == 101)
+				if(Game.dat.GetMission().iKind == MISSION_KIND.CLUE)
 				{
 					StagePopSetting(text_Mission, true);
 				}
@@ -154,7 +154,7 @@ public class StagePopManager : MonoBehaviour
                 break;
 
             case POPTYPE.SUCCESS:
-                SucessPopSetting();
+                SuccessPopSetting();
                 break;
 
             case POPTYPE.FAIL:
@@ -171,18 +171,18 @@ public class StagePopManager : MonoBehaviour
 
 		Transform train;
 		Transform back;
-		Vector3 v3T = Vector3.zero;
+		Vector3 carPos = Vector3.zero;
 
-		FrinedStageRankCompare frsCp = new FrinedStageRankCompare();
+		FriendStageRankCompare rankCompare = new FriendStageRankCompare();
 
 		// The shared ranking list is sorted in place, so rank indexes below refer to the sorted
 		// order.
-		Game.userData.NowStageRank.Sort(frsCp);
+		Game.userData.NowStageRank.Sort(rankCompare);
 		
 		train = ((GameObject)Instantiate(Resources.Load ("Play/NewEffect/Train_ranking"))).transform;
 		train.parent = TrainParent;
 		train.localScale = Vector3.one;
-		train.localPosition = v3T;
+		train.localPosition = carPos;
 		
 		// The fixed cars hold ranks 0 through 3, and the six cloned cars added below hold ranks 4
 		// through 9.
@@ -193,12 +193,12 @@ public class StagePopManager : MonoBehaviour
 		
 		for(int i=0; i<6; ++i)
 		{
-			v3T = Vector3.zero;
+			carPos = Vector3.zero;
 			back = ((GameObject)Instantiate(Resources.Load ("Play/NewEffect/Train_ranking_back"))).transform;
 			back.parent = train.FindChild("Train_ranking_Img_7_2");
 			back.localScale = Vector3.one;
-			v3T.x = TRAINGAB * (i+1);
-			back.localPosition = v3T;
+			carPos.x = TRAINGAB * (i+1);
+			back.localPosition = carPos;
 			back.GetComponent<Train_rankingObj>().Setting(i+4);	
 		}
 		
@@ -235,8 +235,8 @@ public class StagePopManager : MonoBehaviour
 				back = ((GameObject)Instantiate(Resources.Load ("Play/NewEffect/Train_ranking_back"))).transform;
 				back.parent = train.FindChild("Train_ranking_Img_7_2");
 				back.localScale = Vector3.one;
-				v3T.x = 1295.0f;
-				back.localPosition = v3T;
+				carPos.x = 1295.0f;
+				back.localPosition = carPos;
 
 				nowMax = 1455.0f;
 
@@ -250,15 +250,15 @@ public class StagePopManager : MonoBehaviour
 				back = ((GameObject)Instantiate(Resources.Load ("Play/NewEffect/Train_ranking_back"))).transform;
 				back.parent = train.FindChild("Train_ranking_Img_7_2");
 				back.localScale = Vector3.one;
-				v3T.x = 1295.0f;
-				back.localPosition = v3T;
+				carPos.x = 1295.0f;
+				back.localPosition = carPos;
 				back.GetComponent<Train_rankingObj>().Setting(myRank-1);
 				
 				back = ((GameObject)Instantiate(Resources.Load ("Play/NewEffect/Train_ranking_back"))).transform;
 				back.parent = train.FindChild("Train_ranking_Img_7_2");
 				back.localScale = Vector3.one;
-				v3T.x = 1480.0f;
-				back.localPosition = v3T;
+				carPos.x = 1480.0f;
+				back.localPosition = carPos;
 				back.GetComponent<Train_rankingObj>().Setting(myRank);
 				
 				
@@ -330,34 +330,34 @@ public class StagePopManager : MonoBehaviour
 		
             switch(Game.dat.GetMission().iKind)
             {
-                case 14:
+                case MISSION_KIND.JEWEL_EATER:
                     MissionSprite.spriteName = "icon_Mission_b";
                 break;
 				
-				case 15:
+				case MISSION_KIND.ROCK:
                     MissionSprite.spriteName = "icon_Mission_c";
                 break;
 				
-				case 16:
+				case MISSION_KIND.SKILL_EATER:
                     MissionSprite.spriteName = "icon_Mission_d";
                 break;
 				
 				case 13:
-				case 17:
+				case MISSION_KIND.BOSS:
 				case 18:
                     MissionSprite.spriteName = "icon_Mission_g";
                 break;
 				
-				case 101:
+				case MISSION_KIND.CLUE:
                     MissionSprite.spriteName = "icon_Mission_e";
 					Clue.SetActive(true);
 				break;
 				
-				case 102:
+				case MISSION_KIND.FISH:
                     MissionSprite.spriteName = "icon_Mission_f";
 				break;
 				
-				case 103:
+				case MISSION_KIND.MONSTER:
                     MissionSprite.spriteName = "icon_Mission_a";
 				break;
             }
@@ -372,7 +372,7 @@ public class StagePopManager : MonoBehaviour
     void FailPopSetting()
     {
     }
-    void SucessPopSetting()
+    void SuccessPopSetting()
     {
 		
 		// Progress only moves forward. The chapter is raised first, its stage count starting over,
@@ -405,7 +405,7 @@ public class StagePopManager : MonoBehaviour
         {
             // Counts up in 50 steps. With point 1000 the display reads 20, 40, …, 1000, and the
             // last step always shows the exact score.
-            number_Point1.StringSetting(string.Format("{0}", ((point * (i + 1)) / ScoreFrame).ToString("n0")), 1);
+            number_Point1.StringSetting(((point * (i + 1)) / ScoreFrame).ToString("n0"), 1);
 
             yield return new WaitForFixedUpdate();
         }
@@ -416,7 +416,7 @@ public class StagePopManager : MonoBehaviour
 
         for (int i = 0; i < ScoreFrame; i++)
         {
-            number_Point2.StringSetting(string.Format("{0}", ((point * (i + 1)) / ScoreFrame).ToString("n0")), 1);
+            number_Point2.StringSetting(((point * (i + 1)) / ScoreFrame).ToString("n0"), 1);
 
             yield return new WaitForFixedUpdate();
         }
@@ -882,21 +882,21 @@ public class StagePopManager : MonoBehaviour
 			return;
 		}
 		
-		if(TarGetPos > nowPos)
+		if(TargetPos > nowPos)
 		{
 			nowPos += FixMoveSpeed;
-			if(nowPos > TarGetPos)
+			if(nowPos > TargetPos)
 			{
-				nowPos = TarGetPos;
+				nowPos = TargetPos;
 				b_Fix = false;
 			}
 		}
 		else
 		{
 			nowPos -= FixMoveSpeed;
-			if(nowPos < TarGetPos)
+			if(nowPos < TargetPos)
 			{
-				nowPos = TarGetPos;
+				nowPos = TargetPos;
 				b_Fix = false;
 			}
 		}
@@ -906,16 +906,16 @@ public class StagePopManager : MonoBehaviour
 	public void MyButtonClk()
 	{
 		b_Fix = true;
-		TarGetPos = MyPos;
+		TargetPos = MyPos;
 		// Auto-scroll covers the distance in at most about 10 frames, at no less than 30 units per
 		// frame.
-		FixMoveSpeed = Mathf.Max(FIXSPEED, Mathf.Abs(TarGetPos - nowPos) / 10.0f);
+		FixMoveSpeed = Mathf.Max(FIXSPEED, Mathf.Abs(TargetPos - nowPos) / 10.0f);
 	}
 	
 	public void TopButtonClk()
 	{
 		b_Fix = true;
-		TarGetPos = 0.0f;
+		TargetPos = 0.0f;
 		FixMoveSpeed = Mathf.Max(FIXSPEED, -nowPos / 10.0f);
 	}
     // Update is called once per frame

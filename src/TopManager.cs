@@ -238,9 +238,9 @@ public class TopManager : MonoBehaviour
     public void TutoClk()
     {
         Game.PlaySE("Eff_Stage_007");
-        Transform copyOb_option =
+        Transform tutoPop =
         NGUITools.AddChild(gameObject, Resources.Load("pjcR/Controller/TutoPop") as GameObject).transform;
-        copyOb_option.transform.parent = base.transform.parent;
+        tutoPop.parent = transform.parent;
     }
 
     /// <summary>
@@ -385,9 +385,9 @@ public class TopManager : MonoBehaviour
         /// <summary>
         /// Only the save result comes here, since DataSave sets this callback.
         /// </summary>
-        private void OnNetProcessDelegate(GoogleNetMassage _success)
+        private void OnNetProcessDelegate(GoogleNetMassage result)
     {
-        switch(_success)
+        switch(result)
         {
             case GoogleNetMassage.SUCCESS:
             {
@@ -434,9 +434,8 @@ public class TopManager : MonoBehaviour
         // The preview plays once, when the finger lifts after a change, at the new volume.
         if (b_SeSoundChanged && Game.GetTouchUp())
         {
-            AudioObject AO;
-            AO = AudioController.Play("Eff_Ingame_000");
-            AO.volume = Game.soundSE;
+            AudioObject preview = AudioController.Play("Eff_Ingame_000");
+            preview.volume = Game.soundSE;
             b_SeSoundChanged = false;
         }
 

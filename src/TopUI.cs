@@ -64,10 +64,9 @@ public class TopUI : MonoBehaviour {
 	
 	void BGSetting()
 	{
-		int ihei = BG_C.height;
-		float temp = 50f;
+		int height = BG_C.height;
 		
-		BG_C.SetRect(0,0,Game.fWidth,ihei);
+		BG_C.SetRect(0,0,Game.fWidth,height);
 
 		
 		BG_C.transform.localPosition = new Vector3(0,-10,0);
@@ -75,22 +74,21 @@ public class TopUI : MonoBehaviour {
 	
 	void TimeSetting()
 	{
-        string strTemp = string.Empty;
-        strTemp = string.Format("{0}", Game.userData.userInfo.CASH.ToString("n0"));
+        string strTemp = Game.userData.userInfo.CASH.ToString("n0");
         Text_GoldNum.StringSetting( strTemp, 10);
 		
 		MoonSetting();
 		
 		Game.HeartNTimeUpdate();
 		
-		strTemp = string.Format("{0}", Game.userData.userInfo.HEART.ToString("n0"));
+		strTemp = Game.userData.userInfo.HEART.ToString("n0");
 		Text_MoonNum.StringSetting( strTemp, 10);
 				
 		if(Game.userData.userInfo.HEART < Game.userData.HEARTMAX)
 		{
 			TimeSpan ts = DateTime.Now - Game.userData.userInfo.FINAL_HEART_UPDATE;
 			ts = HeartRegenTime - ts;
-			Text_Time.text = string.Empty + string.Format("{0:d2}", ts.Minutes) + ":" + string.Format("{0:d2}", ts.Seconds);
+			Text_Time.text = string.Format("{0:d2}", ts.Minutes) + ":" + string.Format("{0:d2}", ts.Seconds);
 			Text_Time.gameObject.SetActive(true);
 			Text_Max.gameObject.SetActive(false);
 		}		
@@ -191,12 +189,12 @@ public class TopUI : MonoBehaviour {
 		{
 			return;
 		}
-		Transform PurChasePopping = NGUITools.AddChild(this.gameObject, Game.OptionPop).transform;
-		PurChasePopping.parent = transform.parent;
-		PurChasePopping.localPosition =  Vector3.zero;
+		Transform options = NGUITools.AddChild(this.gameObject, Game.OptionPop).transform;
+		options.parent = transform.parent;
+		options.localPosition =  Vector3.zero;
 		
-		TopManager tempp = PurChasePopping.GetComponent<TopManager>();
-		tempp.Setting((TopManager.POPTYPE)Game.GetnowPause());
+		TopManager optionPop = options.GetComponent<TopManager>();
+		optionPop.Setting((TopManager.POPTYPE)Game.GetnowPause());
 	}
 	
 	public void OnClickFacebookLogin()
@@ -215,7 +213,7 @@ public class TopUI : MonoBehaviour {
 	
 	public void BackButtonClk()
 	{
-		Transform temp = transform.parent.parent;
+		Transform stageParent = transform.parent.parent;
 		if(parentIdx == 2)
 		{
 			if(transform.parent.parent.FindChild("Stages(Clone)").GetComponent<StageManager>().bGoPopUp == true)
@@ -224,7 +222,7 @@ public class TopUI : MonoBehaviour {
 			}
 		}
 		
-		temp.FindChild("Stages(Clone)").GetComponent<StageManager>().BackButtonClk();
+		stageParent.FindChild("Stages(Clone)").GetComponent<StageManager>().BackButtonClk();
 	}
 	
 	public void SetStageText()

@@ -41,10 +41,8 @@ public class TopUi : MonoBehaviour
 
 	string 	GetScoreString( int score )
 	{
-		string str = score.ToString();
 		// "n0" adds group separators for the current culture, e.g. 12345 shows as "12,345".
-		str = string.Format("{0}", score.ToString("n0"));
-		return str;
+		return score.ToString("n0");
 	}
 	
 	/// <summary>
@@ -86,16 +84,16 @@ public class TopUi : MonoBehaviour
 			switch( iStar )
 			{
 			case 0:
-				moveX = startX + (float)score / (float)Game.iStar1Score * (star1X - startX);
+				moveX = startX + (float)score / Game.iStar1Score * (star1X - startX);
 				break;
 			case 1:
-				moveX = star1X + (float)(score - Game.iStar1Score) / (float)(Game.iStar2Score - Game.iStar1Score) * (star2X - star1X);
+				moveX = star1X + (float)(score - Game.iStar1Score) / (Game.iStar2Score - Game.iStar1Score) * (star2X - star1X);
 				break;
 			case 2:
-				moveX = star2X + (float)(score - Game.iStar2Score) / (float)(Game.iStar3Score - Game.iStar2Score) * (star3X - star2X);
+				moveX = star2X + (float)(score - Game.iStar2Score) / (Game.iStar3Score - Game.iStar2Score) * (star3X - star2X);
 				break;
 			case 3:
-				moveX = star3X + (float)(score - Game.iStar3Score) / (float)(Game.iMaxScore - Game.iStar3Score) * ( 0 - star3X);
+				moveX = star3X + (float)(score - Game.iStar3Score) / (Game.iMaxScore - Game.iStar3Score) * ( 0 - star3X);
 				break;
 			}
 		}

@@ -109,12 +109,12 @@ public class TutoPopManager : MonoBehaviour
             b_MapDraged = false;
             b_Scroll = true;
             //어디로 튈지 체크
-            float temp = MoveTrans.localPosition.x;
+            float panelX = MoveTrans.localPosition.x;
             // Within 50 units of the current page, the view springs back; further away it moves
             // one page in the drag direction.
-            if (Mathf.Abs((nowAreaIdx * -POPGAB) - temp) < 50f)
+            if (Mathf.Abs((nowAreaIdx * -POPGAB) - panelX) < 50f)
             {
-                if (nowAreaIdx * -POPGAB - temp > 0)
+                if (nowAreaIdx * -POPGAB - panelX > 0)
                 {
                     nowDir = DIRTYPE.DIR_RETURNL;
                 }
@@ -124,7 +124,7 @@ public class TutoPopManager : MonoBehaviour
 
                 }
             }
-            else if (nowAreaIdx * -POPGAB - temp > 0)
+            else if (nowAreaIdx * -POPGAB - panelX > 0)
             {
                 nowDir = DIRTYPE.DIR_RIGHT;
             }
@@ -275,18 +275,18 @@ public class TutoPopManager : MonoBehaviour
         float sW = Screen.width;
         float sH = Screen.height;
         // The arrow offset scales with width over height against a 1.5 ratio; example 1920 by 1080
-        // gives 1.5/0.5625 ≈ 2.67 and go ≈ 1147.
+        // gives 1.5/0.5625 ≈ 2.67 and arrowX ≈ 1147.
         float ratio = 1.5f / (sH / sW);
-        float go = 430 * ratio;
-        ArrowR.localPosition = new Vector3(go, 0, 0);
-        ArrowR.GetComponent<TweenPosition>().from = new Vector3(go, 0, 0);
+        float arrowX = 430 * ratio;
+        ArrowR.localPosition = new Vector3(arrowX, 0, 0);
+        ArrowR.GetComponent<TweenPosition>().from = new Vector3(arrowX, 0, 0);
         // The arrows bob 8 units toward the center.
-        ArrowR.GetComponent<TweenPosition>().to = new Vector3(go-8, 0, 0);
+        ArrowR.GetComponent<TweenPosition>().to = new Vector3(arrowX-8, 0, 0);
 
 
-        ArrowL.localPosition = new Vector3(-go, 0, 0);
-        ArrowL.GetComponent<TweenPosition>().from = new Vector3(-go, 0, 0);
-        ArrowL.GetComponent<TweenPosition>().to = new Vector3(-(go - 8), 0, 0);
+        ArrowL.localPosition = new Vector3(-arrowX, 0, 0);
+        ArrowL.GetComponent<TweenPosition>().from = new Vector3(-arrowX, 0, 0);
+        ArrowL.GetComponent<TweenPosition>().to = new Vector3(-(arrowX - 8), 0, 0);
 
         Game.popUpCount++;
     }
@@ -316,9 +316,9 @@ public class TutoPopManager : MonoBehaviour
 		//PopUp 오픈 후 버튼 동작
         if (b_OpenEnd && !PopAni.isPlaying)
         {
-            foreach (UIPlayAnimation componentsI in CloseAni.GetComponents<UIPlayAnimation>())
+            foreach (UIPlayAnimation closeAnimation in CloseAni.GetComponents<UIPlayAnimation>())
             {
-                componentsI.enabled = true;
+                closeAnimation.enabled = true;
             }
             b_OpenEnd = false;
         }

@@ -73,17 +73,17 @@ public class UIDragLabel : MonoBehaviour {
         //언더 width이고 옵션이 true이면(+ 등록 조건), 혹은 항상 true이면
 		if(dragOption == DRAGOPTION.ALWAYS || (dragOption == DRAGOPTION.UNDERWIDTH && TextSize.x > pixelWidth))
         {
-			tweenPos.gameObject.GetComponent<TweenPosition>().enabled = true;
-			tweenPos.GetComponent<TweenPosition>().method = method;
-			tweenPos.GetComponent<TweenPosition>().style = style;
-			tweenPos.GetComponent<TweenPosition>().duration = tweenSpeed;
+			tweenPos.enabled = true;
+			tweenPos.method = method;
+			tweenPos.style = style;
+			tweenPos.duration = tweenSpeed;
 			// The tween runs from +width to -width, so the whole text crosses the clip area.
-			tweenPos.GetComponent<TweenPosition>().from = new Vector3(TextSize.x , 0 , 0);
-			tweenPos.GetComponent<TweenPosition>().to = new Vector3(-TextSize.x , 0 , 0);
+			tweenPos.from = new Vector3(TextSize.x , 0 , 0);
+			tweenPos.to = new Vector3(-TextSize.x , 0 , 0);
 		}
 		else
         {
-			tweenPos.gameObject.GetComponent<TweenPosition>().enabled = false;
+			tweenPos.enabled = false;
 			// Text that does not scroll is reset to the center, so a stopped tween leaves no
 			// offset.
 			TargetLabel.transform.localPosition = Vector3.zero;
